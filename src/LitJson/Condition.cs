@@ -1,0 +1,14 @@
+namespace LitJson
+{
+    /// <summary>
+    /// These are the lexer's parsing states.
+    /// </summary>
+    internal enum Condition
+    {
+        InArray,
+        InObject,
+        NotAProperty,
+        Property,
+        Value
+    }
+}
