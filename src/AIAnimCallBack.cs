@@ -4,7 +4,6 @@
  * Animator and Lod_2 so both detail levels show the same pose.
  */
 using UnityEngine;
-using ZENDADOR;
 
 public class AIAnimCallBack : MonoBehaviour {
     [SerializeField]

@@ -194,7 +194,7 @@ public class GameController : MonoBehaviour
     {
         public string Name;
         public int FacilityValue;
-        public double Value;
+        public float Value;
 
 
         public string ID1;
@@ -237,15 +237,15 @@ public class GameController : MonoBehaviour
 
         public int Money;
 
-        public double AttackTime;
+        public float AttackTime;
         public int Miss;
-        public double AttackDistance;
-        public double FieldDistance;
-        public double ChangeTime;
-        public double RoateSpeed;
+        public float AttackDistance;
+        public float FieldDistance;
+        public float ChangeTime;
+        public float RoateSpeed;
 
-        public double PatrolSpeed;
-        public double ChaseSpeed;
+        public float PatrolSpeed;
+        public float ChaseSpeed;
     }
 
     public class AirshipInfo
@@ -262,7 +262,7 @@ public class GameController : MonoBehaviour
         public string Name;
         public string ID;
         public int Speed;
-        public double Gravity;
+        public float Gravity;
         public int[] Damage;
     }
 
@@ -274,7 +274,7 @@ public class GameController : MonoBehaviour
         public int Money;
 
         public int ArrowSpeed;
-        public double Gravity;
+        public float Gravity;
         public int[] ArrowDamage;
 
         public int Move;

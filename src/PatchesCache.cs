@@ -1,39 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// Segment kinds. Names ending in two biomes, such as Patch_Forest_Cave, are single transition
-/// pieces. Only Patch_Forest and Patch_Cave map to arrays.
-/// </summary>
-public enum Patches
-{
-    /// <summary>
-    ///森林 
-    /// </summary>
-    Patch_Forest,
-    Patch_Forest_Forest,
-    Patch_Forest_Cave,
-
-    /// <summary>
-    ///洞穴 
-    /// </summary>
-    Patch_Cave,
-    Patch_Cave_Cave,
-    Patch_Cave_Canyou,
-    Patch_Cave_Forest,
-
-    /// <summary>
-    ///峡谷 
-    /// </summary>
-    Patch_Canyon_00,
-    Patch_Canyon_01,
-    Patch_Canyon_02,
-    Patch_Canyon_03,
-
-    Patch_Canyon_Canyon,
-    Patch_Canyon_Cave,
-}
-
-/// <summary>
 /// The pool of segment objects, set in the Inspector. Each object must carry a PatchController.
 /// </summary>
 public class PatchesCache : MonoBehaviour

@@ -10,4 +10,5 @@ public enum ShootType
     HEAD = 0,    // 瞄準頭部標記
     BODY = 1,    // 瞄準身體標記
     Balloon = 2, // 瞄準氣球標記
+    SHIELD = 3,  // 瞄準盾牌標記
 }
