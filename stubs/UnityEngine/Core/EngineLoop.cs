@@ -115,6 +115,7 @@ namespace UnityEngine
             sceneBuilders.Clear();
             Resources.registered.Clear();
             Exceptions.Clear();
+            Debug.Lines.Clear();
             Input.Clear();
             Time.Reset();
             Invokes.Clear();

@@ -18,12 +18,15 @@ namespace UnityEngine
         }
     }
 
+    // Unity's name for it, all lower case like JNI's.
+#pragma warning disable CS8981
     /// <summary>An argument for a raw JNI call; only the object reference is used here.</summary>
     public struct jvalue
     {
         /// <summary>An object reference (a raw object pointer).</summary>
         public IntPtr l;
     }
+#pragma warning restore CS8981
 
     /// <summary>
     /// A Java object made from .NET. Only the Java classes known to the
