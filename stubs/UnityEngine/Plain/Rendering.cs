@@ -304,24 +304,27 @@ namespace UnityEngine
         public DepthTextureMode depthTextureMode { get; set; }
 
         /// <summary>
-        /// The camera of the first active object tagged "MainCamera", when that
-        /// camera is enabled; otherwise null.
+        /// The first enabled camera on an active object tagged "MainCamera",
+        /// or null if there is none.
         /// </summary>
         public static Camera main
         {
             get
             {
-                GameObject tagged = GameObject.FindGameObjectWithTag("MainCamera");
+                GameObject[] tagged = GameObject.FindGameObjectsWithTag("MainCamera");
                 if (tagged == null)
                 {
                     return null;
                 }
-                Camera camera = tagged.GetComponent<Camera>();
-                if (camera == null || !camera.enabled)
+                foreach (GameObject candidate in tagged)
                 {
-                    return null;
+                    Camera camera = candidate.GetComponent<Camera>();
+                    if (camera != null && camera.enabled)
+                    {
+                        return camera;
+                    }
                 }
-                return camera;
+                return null;
             }
         }
     }
