@@ -116,6 +116,7 @@ namespace UnityEngine
             Resources.registered.Clear();
             Exceptions.Clear();
             Debug.Lines.Clear();
+            PlainState.Reset();
             Input.Clear();
             Time.Reset();
             Invokes.Clear();

@@ -144,9 +144,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Calls the method methodID on the object obj (from GetRawObject).
-        /// Each argument is an object reference in jvalue.l: one made here
-        /// reaches the method as that AndroidJavaObject's reference, any other
-        /// (such as a native surface) as the raw pointer.
+        /// Each argument is the object reference in its jvalue.l, handed on as
+        /// it is (MediaPlayer's setSurface keeps it as its surface).
         /// </summary>
         public static void CallVoidMethod(IntPtr obj, IntPtr methodID, jvalue[] args)
         {
