@@ -65,8 +65,8 @@ public class JumpComponent : MonoBehaviour {
             }
             transform.forward = Vector3.Lerp(transform.forward, lookAt, Time.deltaTime * 8);
             Gravity.y = g * (dTime += Time.deltaTime);
-            transform.Translate(speed * Time.deltaTime);
-            transform.Translate(Gravity * Time.deltaTime);
+            transform.Translate(speed * Time.deltaTime, Space.World);
+            transform.Translate(Gravity * Time.deltaTime, Space.World);
         }
     }
 }

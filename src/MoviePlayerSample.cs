@@ -202,7 +202,6 @@ public class MoviePlayerSample : MonoBehaviour
 		AndroidJNI.CallVoidMethod( mediaPlayer.GetRawObject(), setSurfaceMethodId, jArgs );
 		try {
 			mediaPlayer.Call("setDataSource", new object[] {mediaPath});
-            mediaPlayer.Call("setDataSource", new object[] { "/storage/extSdCard/Oculus/Movies/Trailers/Splash.mp4" });
 			mediaPlayer.Call("prepare");
 			// Looping must be set before start for playback to repeat.
 			mediaPlayer.Call("setLooping", new object[] {true});
