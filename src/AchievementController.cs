@@ -105,6 +105,13 @@ public class AchievementController : MonoBehaviour
 	    InitAchievementInfoLocalList();
         if (isStart)
 	    {
+            foreach (AchieveMentBalloon balloon in new[] { AchieveMentBalloon_Obj_0, AchieveMentBalloon_Obj_1, AchieveMentBalloon_Obj_2 })
+            {
+                if (AchievementInfoLocalList[balloon.index].isActive == 1 && AchievementInfoLocalList[balloon.index].isGet == 0)
+                {
+                    balloon.EffectShine.Play();
+                }
+            }
         }
 	}
 	
