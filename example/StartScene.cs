@@ -186,7 +186,9 @@ namespace Example
             enterText.AddComponent<Button>();
             enterText.AddComponent<Text>().text = "Enter";
             enterText.AddComponent<UIShowText>();
-            Wire.Add<Text>(enterText, "DescriptionText").gameObject.SetActive(false);
+            Text description = Wire.Add<Text>(enterText, "DescriptionText");
+            description.text = "Start the ride";
+            description.gameObject.SetActive(false);
             Text start = Wire.Add<Text>(ui, "StartText");
             start.text = "Press any key";
             Wire.Set(crl, "cameraMain", camera);

@@ -108,6 +108,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void L2_L3_TopLevelsShowMaxAndRefuseUpgradesWhateverTheGold()
+        {
+            Host.Start("StartScene", () =>
+            {
+                PlayerPrefs.SetInt("Gold", 99999);
+                PlayerPrefs.SetInt("BowID", 2);
+                PlayerPrefs.SetInt("BalloonID", 3);
+            });
+            Assert.Equal("MAX", TextOf("TextBowCostGold"));
+            Assert.Equal("MAX", TextOf("TextBalloonCostGold"));
+            Shoot(StartScene.BowYaw);
+            Shoot(StartScene.BalloonYaw);
+            Assert.False(Shown("UPDATEBOW/Confirm"));
+            Assert.False(Shown("UPDATEBALLON/Confirm"));
+            Assert.Equal(99999, PlayerPrefs.GetInt("Gold"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
         public void L3_BalloonUpgradeCountsDownAndSavesTheNextLevel()
         {
             Host.Start("StartScene", () => PlayerPrefs.SetInt("Gold", 700));
@@ -170,6 +189,7 @@ namespace Game.Tests
             Reload("StartScene");
             Assert.False(Host.Find<AchieveMentBalloon>("AchieveMentBalloon_0").EffectShine.isPlaying);
             Assert.True(Host.Find<AchieveMentBalloon>("AchieveMentBalloon_2").EffectShine.isPlaying);
+            Assert.Empty(EngineLoop.Exceptions);
         }
 
         [Fact]
@@ -211,6 +231,7 @@ namespace Game.Tests
             Program.Run("click EnterText");
             Host.Frames(1);
             Assert.Equal("Game", Scene);
+            Assert.Empty(EngineLoop.Exceptions);
         }
 
         [Fact]
