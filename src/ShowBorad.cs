@@ -56,6 +56,9 @@ public class ShowBorad : MonoBehaviour {
 
     public void SetBroad(Score _score)
     {
+        ShowGold(_score.Gold);
+        ShowmTime(_score.Time);
+        ShowDistance(_score.Distance);
     }
 
     /// <summary>
