@@ -146,6 +146,8 @@ public class AIController : MonoBehaviour
         //get collider
         m_damages[0] = transform.Find("Collider").transform.Find("HandShot").gameObject.GetComponent<AIDamage>();
         m_damages[1] = transform.Find("Collider").transform.Find("BodyShot").gameObject.GetComponent<AIDamage>();
+        m_damages[0].TakeDmg += (damage, bulletIndex, forward, type) => { TakeDamage(damage, bulletIndex); return false; };
+        m_damages[1].TakeDmg += (damage, bulletIndex, forward, type) => { TakeDamage(damage, bulletIndex); return false; };
     }
 
     /// <summary>

@@ -68,6 +68,7 @@ public class ArcherAi : MonoBehaviour
 		game = GameController.GetInstacne ();
 		player = game.GetCurrentPlayer ().gameObject;
 		Archer_LOD1_Ani = this.GetComponent<Animator> ();
+		model = this.transform.Find ("Model").gameObject;
 		GroundAIRes ();
 	}
 
