@@ -1,0 +1,201 @@
+using System.Collections.Generic;
+using System.Globalization;
+using Example;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The ride through the Game scene: G1, G2, G11 and G12, and the rules they rest on.</summary>
+    public class GameRideTests
+    {
+        static GameController Game
+        {
+            get { return GameController.GetInstacne(); }
+        }
+
+        static float Number(string name)
+        {
+            return float.Parse(GameObject.Find(name).GetComponent<Text>().text.Replace(" M", "").TrimEnd('%'), CultureInfo.InvariantCulture);
+        }
+
+        static GameObject[] Maps
+        {
+            get { return Host.Find<PatchesRandomizer>("PatchesRandomizer").Maps; }
+        }
+
+        static AudioSource Sound(string name)
+        {
+            return GameObject.Find("AudioController").transform.Find(name).GetComponent<AudioSource>();
+        }
+
+        static void Tap(KeyCode key)
+        {
+            Program.Run("press " + key);
+            Program.Run("release " + key);
+        }
+
+        [Fact]
+        public void G1_TheRideStartsAfterLoadingAndTheBoardCounts()
+        {
+            Host.Start("Game", () =>
+            {
+                PlayerPrefs.SetInt("BalloonID", 2);
+                PlayerPrefs.SetInt("BowID", 1);
+            });
+            PlayerController player = Game.GetCurrentPlayer();
+            Assert.Equal(200f, player.MaxHP);
+            Assert.Equal(55f, player.transform.Find("PlayerCharacter").GetComponent<PlayerCharacter>().MaxPower);
+            Assert.True(player.IsLockDraw);
+
+            Host.Wait(2f);
+            Assert.Equal(GameController.GameState.Gaming, Game.CurrentGameState);
+            Assert.True(player.transform.position.z > 10f);
+            float time = Number("TextTime");
+            float distance = Number("TextDistance");
+            Assert.InRange(time, 1.5f, 2f);
+            Assert.True(distance > 0f);
+
+            Host.Wait(2f);
+            Assert.True(Number("TextTime") > time + 1.9f);
+            Assert.True(Number("TextDistance") > distance);
+            Assert.Equal("0.00", GameObject.Find("TextGold").GetComponent<Text>().text);
+            Assert.False(player.IsLockDraw);
+            Assert.Null(GameObject.Find("Loading_0"));
+            Assert.Null(GameObject.Find("Loading_1"));
+            Assert.Null(GameObject.Find("Loading_2"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void G2_PatchesRecycleAndTheStageChangesSkyFogAndBoard()
+        {
+            Host.Start("Game");
+            Material sky = RenderSettings.skybox;
+            Host.Wait(0.6f);
+            // The opening patch's EndCube shows the mid-way board.
+            Assert.Equal("1", GameObject.Find("Stage_num").GetComponent<Text>().text);
+            Assert.Equal("0.00", GameObject.Find("Coin_num").GetComponent<Text>().text);
+            Assert.Equal("0.00%", GameObject.Find("Hit_num").GetComponent<Text>().text);
+            Assert.EndsWith(" M", GameObject.Find("Distance_num").GetComponent<Text>().text);
+            GameObject first = Maps[2];
+            Assert.Equal("Patch_Canyon_Canyon", first.name);
+            Host.Wait(1f);
+            Assert.Equal(1f, sky.GetFloat("_change"));
+            Assert.Equal(0f, sky.GetFloat("_dark"));
+
+            // Faster time: the ride passes five MidCubes.
+            Tap(KeyCode.Alpha1);
+            Tap(KeyCode.Alpha1);
+            Tap(KeyCode.Alpha1);
+            Host.Wait(2f);
+            Assert.Equal(-1000f, first.transform.position.y);
+            Assert.False(first.transform.Find("Scene").gameObject.activeSelf);
+            Assert.Equal(new[] { "Patch_Canyon_02", "Patch_Canyon_03", "Patch_Canyon_Cave", "Patch_Cave_0" }, System.Array.ConvertAll(Maps, m => m.name));
+            for (int i = 1; i < 4; i++)
+            {
+                Assert.Equal(Maps[i - 1].transform.Find("NextBornPoint").position, Maps[i].transform.position);
+            }
+            Assert.True(Maps[3].transform.Find("Scene/Ground").gameObject.activeInHierarchy);
+            Assert.Equal(0f, sky.GetFloat("_dark"));
+
+            // The cave's opening patch blends the sky and fog to stage 4.
+            Host.Wait(1f);
+            Assert.Equal(0f, sky.GetFloat("_change"));
+            Assert.Equal(1f, sky.GetFloat("_dark"));
+            Assert.Equal(0.2f, RenderSettings.fogColor.r, 4);
+            Assert.Equal(0.3f, RenderSettings.fogColor.b, 4);
+            Assert.Equal(4, Game.GetNextStage());
+
+            Tap(KeyCode.Q);
+            Assert.Equal("2", GameObject.Find("Stage_num").GetComponent<Text>().text);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void G11_PauseHoldsTheRideAndKeysStepTheTimeScale()
+        {
+            Host.Start("Game");
+            Host.Wait(1f);
+            Game.Pause();
+            Host.Frames(1);
+            string time = GameObject.Find("TextTime").GetComponent<Text>().text;
+            Vector3 at = Game.GetCurrentPlayer().transform.position;
+            Host.Wait(1f);
+            Assert.Equal(GameController.GameState.Pause, Game.CurrentGameState);
+            Assert.Equal(time, GameObject.Find("TextTime").GetComponent<Text>().text);
+            Assert.Equal(at, Game.GetCurrentPlayer().transform.position);
+            Assert.False(Camera.main.GetComponent<AudioListener>().enabled);
+
+            Game.Resume();
+            Host.Wait(0.5f);
+            Assert.True(Number("TextTime") > float.Parse(time, CultureInfo.InvariantCulture));
+            Assert.True(Camera.main.GetComponent<AudioListener>().enabled);
+
+            Tap(KeyCode.Alpha1);
+            Assert.Equal(2f, Time.timeScale);
+            Tap(KeyCode.Alpha2);
+            Tap(KeyCode.Alpha2);
+            Assert.Equal(0f, Time.timeScale);
+            float stopped = Number("TextTime");
+            Host.Wait(0.5f);
+            Assert.Equal(stopped, Number("TextTime"));
+        }
+
+        [Fact]
+        public void G12_MusicFollowsStartLowHpHealAndGameOver()
+        {
+            Host.Start("Game");
+            Host.Wait(3f);
+            Assert.False(Sound("BGM").isPlaying);
+            Host.Wait(1f);
+            Assert.True(Sound("BGM").isPlaying);
+
+            for (int i = 0; i < 4; i++)
+            {
+                Tap(KeyCode.O);
+            }
+            Assert.True(Sound("PlayerOnhitAudio").isPlaying);
+            Assert.True(Sound("LowHPBGM").isPlaying);
+            Assert.False(Sound("BGM").isPlaying);
+            Assert.NotNull(GameObject.Find("hurt_20"));
+
+            Tap(KeyCode.I);
+            Assert.True(Sound("HealAudio").isPlaying);
+            Assert.False(Sound("LowHPBGM").isPlaying);
+            Assert.True(Sound("BGM").isPlaying);
+            Assert.Null(GameObject.Find("hurt_20"));
+
+            Game.GetCurrentPlayer().HP = 10f;
+            Tap(KeyCode.O);
+            Host.Frames(2);
+            Assert.True(Sound("PlayerDownAudio").isPlaying);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void StageWalk_FollowsTheLevelRowsWithTransitionPatches()
+        {
+            Host.Start("Game");
+            Host.Wait(0.3f);
+            PatchesRandomizer randomizer = Host.Find<PatchesRandomizer>("PatchesRandomizer");
+            List<string> laid = new List<string> { Maps[2].name, Maps[3].name };
+            for (int i = 0; i < 16; i++)
+            {
+                randomizer.OnHalfWay();
+                laid.Add(Maps[3].name);
+                Host.Frames(1);
+            }
+            Assert.Equal(new[]
+            {
+                "Patch_Canyon_Canyon", "Patch_Canyon_00", "Patch_Canyon_01", "Patch_Canyon_02", "Patch_Canyon_03",
+                "Patch_Canyon_Cave", "Patch_Cave_0", "Patch_Cave_1", "Patch_Cave_2",
+                "Patch_Cave_Forest", "Patch_Forest_0", "Patch_Forest_1", "Patch_Forest_2",
+                "Patch_Forest_Forest", "Patch_Forest_0", "Patch_Forest_1", "Patch_Forest_2", "Patch_Forest_Cave"
+            }, laid);
+            Assert.Equal(7, Game.GetNowLevelNum());
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+}
