@@ -60,6 +60,8 @@ namespace Game.Tests
             Host.Wait(2f);
             Assert.True(Number("TextTime") > time + 1.9f);
             Assert.True(Number("TextDistance") > distance);
+            // Balloon row 2 moves 6: a tenth of it per second of ride.
+            Assert.Equal(0.6f, Number("TextDistance") / Number("TextTime"), 2);
             Assert.Equal("0.00", GameObject.Find("TextGold").GetComponent<Text>().text);
             Assert.False(player.IsLockDraw);
             Assert.Null(GameObject.Find("Loading_0"));
@@ -107,6 +109,9 @@ namespace Game.Tests
             Assert.Equal(0.2f, RenderSettings.fogColor.r, 4);
             Assert.Equal(0.3f, RenderSettings.fogColor.b, 4);
             Assert.Equal(4, Game.GetNextStage());
+            // The path's end handed the player the path of the patch now ridden.
+            float along = Game.GetCurrentPlayer().transform.position.z - Maps[1].transform.position.z;
+            Assert.InRange(along, GameScene.PatchLength / 2f, GameScene.PatchLength);
 
             Tap(KeyCode.Q);
             Assert.Equal("2", GameObject.Find("Stage_num").GetComponent<Text>().text);
@@ -179,13 +184,14 @@ namespace Game.Tests
         {
             Host.Start("Game");
             Host.Wait(0.3f);
+            // The walk alone, without frames: no patch is ridden, shown or populated meanwhile.
             PatchesRandomizer randomizer = Host.Find<PatchesRandomizer>("PatchesRandomizer");
             List<string> laid = new List<string> { Maps[2].name, Maps[3].name };
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < 200; i++)
             {
                 randomizer.OnHalfWay();
                 laid.Add(Maps[3].name);
-                Host.Frames(1);
+                Assert.Equal(Maps[2].transform.Find("NextBornPoint").position, Maps[3].transform.position);
             }
             Assert.Equal(new[]
             {
@@ -193,9 +199,46 @@ namespace Game.Tests
                 "Patch_Canyon_Cave", "Patch_Cave_0", "Patch_Cave_1", "Patch_Cave_2",
                 "Patch_Cave_Forest", "Patch_Forest_0", "Patch_Forest_1", "Patch_Forest_2",
                 "Patch_Forest_Forest", "Patch_Forest_0", "Patch_Forest_1", "Patch_Forest_2", "Patch_Forest_Cave"
-            }, laid);
-            Assert.Equal(7, Game.GetNowLevelNum());
+            }, laid.GetRange(0, 18));
+            // Past the table's 40 rows (stage 0 draws a stage at random) every transition is one the
+            // cache holds: canyon never leads straight into forest, nor forest into canyon.
+            Assert.True(Game.GetNowLevelNum() > 41);
+            Assert.DoesNotContain(laid, name => name.Contains("Canyon_Forest") || name.Contains("Forest_Canyon"));
+            Assert.Empty(Debug.Lines.FindAll(line => line.StartsWith("Error")));
             Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void LevelRows_HaveDifficultyRowsAndMonstersForEveryStage()
+        {
+            Host.Start("Game");
+            Host.Frames(1);
+            for (int level = 1; level <= 45; level++)
+            {
+                GameController.LevelInfo row = Game.GetNextLevelInfo();
+                Assert.Equal(level < 40 ? level : 40, row.Level);
+                Assert.Contains(row.Stage, new[] { 0, 2, 3, 4 });
+                for (int stage = 2; stage <= 4; stage++)
+                {
+                    Assert.InRange(row.FacilityValue, 1, Game.difficultyInfoList[stage - 1].Count);
+                }
+            }
+            HashSet<string> monsters = new HashSet<string>(Game.monsterInfoList.ConvertAll(m => m.ID));
+            foreach (List<GameController.DifficultyInfo> table in Game.difficultyInfoList)
+            {
+                foreach (GameController.DifficultyInfo row in table)
+                {
+                    foreach (int[] pair in new[] { row.num1, row.num2, row.num3, row.num4, row.num5, row.num6, row.num7, row.num8, row.num9 })
+                    {
+                        Assert.Equal(2, pair.Length);
+                        Assert.True(pair[0] <= pair[1]);
+                    }
+                    foreach (string id in new[] { row.ID1, row.ID2, row.ID3, row.ID4, row.ID5, row.ID6 })
+                    {
+                        Assert.True(id == "" || monsters.Contains(id), id);
+                    }
+                }
+            }
         }
     }
 }
