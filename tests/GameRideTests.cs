@@ -132,6 +132,8 @@ namespace Game.Tests
             Assert.Equal(time, GameObject.Find("TextTime").GetComponent<Text>().text);
             Assert.Equal(at, Game.GetCurrentPlayer().transform.position);
             Assert.False(Camera.main.GetComponent<AudioListener>().enabled);
+            Tap(KeyCode.O);
+            Assert.Equal(100f, Game.GetCurrentPlayer().HP);
 
             Game.Resume();
             Host.Wait(0.5f);
