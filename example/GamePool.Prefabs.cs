@@ -87,14 +87,14 @@ namespace Example
             {
                 body[4] = Helmet(model);
             }
-            Wire.Set(ai, "isBodyEquipment", shield);
-            Wire.Set(ai, "isHeadEquipment", helmet);
             Wire.Set(ai, "body", body);
             Wire.Set(ai, "Axeman", Materials("Axeman"));
             Wire.Set(ai, "weapon_equipment", Materials("Weapon"));
             Wire.Set(ai, "Bullet_Pre", AxeBullet(go));
             if (ai is GroundAI)
             {
+                Wire.Set(ai, "isBodyEquipment", shield);
+                Wire.Set(ai, "isHeadEquipment", helmet);
                 Wire.Set(ai, "Weapon_Pos", go.transform.Find("Weapon_Pos"));
             }
         }

@@ -1,0 +1,400 @@
+using System.Collections.Generic;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>G5 spawning, G6 enemies, G7 head-shot combo: through the Game scene and its AIPool.</summary>
+    public class EnemyTests
+    {
+        static GameController Game
+        {
+            get { return GameController.GetInstacne(); }
+        }
+
+        static PlayerController Player
+        {
+            get { return Game.GetCurrentPlayer(); }
+        }
+
+        static float ScoreGold
+        {
+            get { return ((Score)Wire.Get(Game, "gameScore")).Gold; }
+        }
+
+        /// <summary>Starts the Game scene, lets the ride begin, then holds it so the player stands still.</summary>
+        static void StartHeld()
+        {
+            Host.Start("Game");
+            Host.Wait(0.5f);
+            Game.CurrentGameState = GameController.GameState.Idle;
+        }
+
+        /// <summary>Takes an enemy from the pool and starts it beside the player, as RefrashMonster does.</summary>
+        static GameObject Spawn(string id, float x, float y = -12f, float z = 0f, float value = 1f)
+        {
+            GameObject go = AIPool.GetInstacne().GetAiByName(id);
+            go.SetActive(true);
+            Vector3 pos = Player.transform.position + new Vector3(x, y, z);
+            if (go.GetComponent<GroundAI>() != null)
+            {
+                go.GetComponent<GroundAI>().Init(id, value, id == "axe013");
+            }
+            else if (go.GetComponent<ArcherAi>() != null)
+            {
+                go.GetComponent<ArcherAi>().Init(id, value, false);
+            }
+            else if (go.GetComponent<BalloonArcherAi>() != null)
+            {
+                go.GetComponent<BalloonArcherAi>().Init(id, value);
+            }
+            else
+            {
+                go.GetComponent<DragonKidAi>().Init(id, value);
+                go.GetComponent<DragonKidAi>().SetMovementArea(pos);
+            }
+            go.transform.position = pos;
+            go.transform.LookAt(Player.transform);
+            Host.Wait(0.2f);
+            return go;
+        }
+
+        /// <summary>A hit on a zone the way ArrowEffect makes it: AIDamage.TakeDamage with the zone's forward.</summary>
+        static bool Hit(GameObject enemy, string zone, int damage, int bullet = 0)
+        {
+            Transform t = enemy.transform.Find("Collider/" + zone);
+            return t.GetComponent<AIDamage>().TakeDamage(damage, bullet, t.forward);
+        }
+
+        /// <summary>A clone of the player's arrow flying a short straight path into target.</summary>
+        static GameObject Shoot(Vector3 target, int damage)
+        {
+            GameObject arrow = Object.Instantiate(GameObject.Find("Arrow"));
+            Arrow a = arrow.GetComponent<Arrow>();
+            Vector3 from = target + new Vector3(-4f, 0, 0);
+            a.Path = new List<Vector3> { from, target, target + new Vector3(4f, 0, 0) };
+            a.SetBeginPos();
+            a.Damage = damage;
+            a.Shoot(0.5f);
+            arrow.GetComponent<ArrowEffect>().SetArrow(0);
+            Host.Wait(0.15f);
+            return arrow;
+        }
+
+        static void AssertPaid(int gold)
+        {
+            Assert.Equal(gold, PlayerPrefs.GetInt("Gold"));
+            Assert.Equal(gold, ScoreGold);
+            Assert.Equal(gold, PlayerPrefs.GetInt("AchGold01Gold"));
+        }
+
+        [Fact]
+        public void SpawnGroups_PlaceARowsCounts_RecycleAndGameOverReturnThem()
+        {
+            Host.Start("Game");
+            Host.Wait(0.5f);
+            Game.Pause();
+            DistributionMonster cave = (DistributionMonster)Wire.Get(Object.FindObjectOfType<PatchesRandomizer>(), "Cavedistribution");
+            cave.SetDiffculty(4, 10);
+            Host.Frames(2);
+            GameController.DifficultyInfo row = Game.difficultyInfoList[3][9];
+            string[] ids = { row.ID1, row.ID2, row.ID3, row.ID4, row.ID5, row.ID6, row.ID7, row.Bullet1, row.Bullet2 };
+            int[][] nums = { row.num1, row.num2, row.num3, row.num4, row.num5, row.num6, row.num7, row.num8, row.num9 };
+            for (int i = 0; i < ids.Length; i++)
+            {
+                if (ids[i] != "")
+                {
+                    string field = ids[i] == "fbomb" ? "FloatBombNum" : ids[i] + "Num";
+                    Assert.InRange(cave.patchControllers.Sum(p => (int)Wire.Get(p, field)), nums[i][0], nums[i][1]);
+                }
+            }
+            Assert.All(cave.patchControllers, p => Assert.Equal(3, p.FacilityValue));
+
+            PatchController patch = cave.patchControllers[0];
+            int ground = patch.arc015Num + patch.axe012Num + patch.axe011Num;
+            int towers = patch.bart012Num;
+            int items = patch.mos010Num + patch.FloatBombNum + patch.monbox01Num + patch.heal01Num + patch.bull04Num;
+            patch.transform.position = new Vector3(0, 0, 400);
+            patch.SetDifficulty();
+            Host.Wait(3f);
+            List<GameObject> placed = AIPool.GetInstacne().GetAcitveList().Where(g => g.activeSelf).ToList();
+            List<GameObject> mine = placed.Where(g => g.transform.position.z > 390).ToList();
+            Assert.Equal(ground, mine.Count(g => g.GetComponent<GroundAI>() != null || g.GetComponent<ArcherAi>() != null));
+            Assert.Equal(towers, mine.Count(g => g.GetComponent<TowerAI>() != null));
+            Assert.InRange(mine.Count(g => g.CompareTag("BarrelBoom")), 0, towers);
+            Assert.Equal(ground + towers + items, mine.Count(g => !g.CompareTag("BarrelBoom")));
+            Assert.Equal(mine.Count, mine.Select(g => g.transform.position).Distinct().Count());
+            Vector3[] points = patch.GetComponentsInChildren<Transform>().Where(t => t.parent != null && t.parent.GetComponent<RefrashMonster>() != null).Select(t => t.position).ToArray();
+            Assert.All(mine.Where(g => !g.CompareTag("BarrelBoom")), g => Assert.Contains(g.transform.position, points));
+
+            patch.Reset();
+            List<GameObject> recycled = mine.Where(g => g.GetComponent<FloatBomb>() == null && g.GetComponent<ChestBox>() == null).ToList();
+            Assert.All(recycled, g => Assert.DoesNotContain(g, AIPool.GetInstacne().GetAcitveList()));
+            Host.Wait(2.5f);
+            Assert.All(recycled, g => Assert.False(g.activeSelf));
+
+            Game.Resume();
+            Player.EnemyAttack(1000, Player.transform.position);
+            Host.Frames(3);
+            foreach (Transform root in GameObject.Find("AIPool").transform)
+            {
+                Assert.All(root.Cast<Transform>(), t => Assert.False(t.gameObject.activeSelf));
+            }
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void AxeMan_HelmetAndShieldBlock_ArrowsRebound_HeadShotKillsAndPays()
+        {
+            StartHeld();
+            GameObject axe = Spawn("axe012", 16f);
+            GroundAI ai = axe.GetComponent<GroundAI>();
+            Assert.Equal(100f, ai.GetHp());
+
+            GameObject arrow = Shoot(axe.transform.Find("Collider/HandShot").position, 10);
+            Assert.True(arrow.GetComponent<Rigidbody>().useGravity);
+            Assert.False(axe.transform.Find("Model/Helmet").gameObject.activeSelf);
+            Assert.True(Hit(axe, "BodyShot", 10));
+            Assert.True(Hit(axe, "BodyShot", 10));
+            Assert.False(axe.transform.Find("Model/Shield").gameObject.activeSelf);
+            Assert.Equal(100f, ai.GetHp());
+
+            arrow = Shoot(axe.transform.Find("Collider/BodyShot").position, 10);
+            Assert.False(arrow.GetComponent<Rigidbody>().useGravity);
+            Assert.True(arrow.GetComponent<ArrowEffect>().StopMove);
+            Assert.Equal(90f, ai.GetHp());
+            Assert.Equal(GroundAI.AIState.UnderAttack, ai.CurrentState);
+
+            Assert.False(Hit(axe, "HandShot", 1));
+            Host.Frames(2);
+            AssertPaid(18);
+            Host.Wait(3.1f);
+            Assert.False(axe.activeSelf);
+            Assert.Equal("axe012", axe.transform.parent.name);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void ArmedEnemies_ThrowAndShootInRange_NothingMovesOrFiresWhilePaused()
+        {
+            StartHeld();
+            GameObject axe = Spawn("axe010", 16f);
+            GameObject archer = Spawn("arc010", -16f);
+            GameObject dragon = Spawn("mos010", 0f, 8f, 20f);
+            Host.Wait(6f);
+            Assert.InRange(Player.HP, 0f, 99f);
+            Assert.Equal(GroundAI.AIState.Attack, axe.GetComponent<GroundAI>().CurrentState);
+            Assert.Equal(ArcherAi.AIState.Attack, archer.GetComponent<ArcherAi>().CurrentState);
+
+            Game.CurrentGameState = GameController.GameState.Gaming;
+            Game.Pause();
+            Host.Wait(1.5f);
+            float hp = Player.HP;
+            Vector3 at = dragon.transform.position;
+            int flying = GameObject.FindWithTag("RecycleBin").transform.childCount;
+            Host.Wait(6f);
+            Assert.Equal(hp, Player.HP);
+            Assert.Equal(at, dragon.transform.position);
+            Assert.True(GameObject.FindWithTag("RecycleBin").transform.childCount <= flying);
+            Assert.Equal(DragonKidAi.AIState.Pause, dragon.GetComponent<DragonKidAi>().CurrentState);
+            Assert.Equal(0f, axe.GetComponent<Animator>().speed);
+
+            Game.Resume();
+            Host.Frames(2);
+            Assert.Equal(ArcherAi.AIState.Attack, archer.GetComponent<ArcherAi>().CurrentState);
+            Assert.Equal(1f, axe.GetComponent<Animator>().speed);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void SpecialAmmo_IceFreezesLightningShocksAndKillsBombStuns()
+        {
+            StartHeld();
+            GameObject axe = Spawn("axe010", 16f, -30f);
+            Hit(axe, "BodyShot", 5, 3);
+            GroundAI ground = axe.GetComponent<GroundAI>();
+            Renderer body = axe.transform.Find("Model/Body").GetComponent<Renderer>();
+            Assert.Equal(GroundAI.AIState.FrozenHit, ground.CurrentState);
+            Assert.Equal(0f, axe.GetComponent<Animator>().speed);
+            Assert.Equal("Axeman_Frozen", body.sharedMaterial.name);
+            Host.Wait(4.1f);
+            Assert.Equal("Axeman", body.sharedMaterial.name);
+            Assert.Equal(55f, ground.GetHp());
+
+            Hit(axe, "HandShot", 5, 1);
+            Assert.Equal(50f, ground.GetHp());
+            Assert.Equal(GroundAI.AIState.UnderAttack, ground.CurrentState);
+            Assert.True(axe.GetComponent<Animator>().GetBool("boom"));
+
+            GameObject archer = Spawn("arc010", -16f, -30f);
+            Hit(archer, "BodyShot", 100, 2);
+            Assert.False(archer.transform.Find("Model").gameObject.activeSelf);
+            Assert.Equal(0, PlayerPrefs.GetInt("Gold"));
+            Host.Wait(2.4f);
+            Assert.True(archer.transform.Find("Model").gameObject.activeSelf);
+            AssertPaid(10);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void BalloonArcher_BalloonTakesTwoHits_ThenFallsAndPays()
+        {
+            StartHeld();
+            GameObject archer = Spawn("ballarc010", 16f, 0f, 0f, 2f);
+            BalloonArcherAi ai = archer.GetComponent<BalloonArcherAi>();
+            Assert.True(Hit(archer, "BalloonShot", 10));
+            Assert.Equal(100f, ai.GetHp());
+            Assert.True(archer.transform.Find("Balloon").gameObject.activeSelf);
+
+            Assert.False(Hit(archer, "BalloonShot", 10));
+            Assert.False(archer.transform.Find("Balloon").gameObject.activeSelf);
+            Host.Frames(2);
+            Rigidbody rb = archer.GetComponent<Rigidbody>();
+            Assert.False(rb.isKinematic);
+            Assert.True(rb.useGravity);
+            AssertPaid(30);
+            Host.Wait(2.4f);
+            Assert.False(archer.activeSelf);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void Dragons_TakeHitsChaseAndDieForNothing()
+        {
+            StartHeld();
+            GameObject kid = Spawn("mos010", 0f, 8f, 40f);
+            GameObject elite = Spawn("drag010", 20f, 10f);
+            DragonKidAi ai = kid.GetComponent<DragonKidAi>();
+            Assert.Equal(DragonKidAi.AIState.Chase, ai.CurrentState);
+            float far = Vector3.Distance(kid.transform.position, Player.transform.position);
+            Host.Wait(1f);
+            Assert.True(Vector3.Distance(kid.transform.position, Player.transform.position) < far);
+            Assert.True(elite.transform.Find("Model/V_Dragon_fire").GetComponent<ParticleSystem>().isPlaying);
+
+            Assert.False(Hit(kid, "BodyShot", 30));
+            Assert.Equal(50f, ai.GetHp());
+            Assert.Equal(DragonKidAi.AIState.UnderAttack, ai.CurrentState);
+            Hit(kid, "BodyShot", 60);
+            Host.Wait(6.5f);
+            Assert.False(kid.activeSelf);
+            Assert.Equal(0, PlayerPrefs.GetInt("Gold"));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void Tower_ArcherAndBarrelFromItsGroup_ArrowsWreckItForItsOwnPay()
+        {
+            StartHeld();
+            RefrashMonster group = GameObject.Find("PownPointsTower").GetComponent<RefrashMonster>();
+            Transform point = group.transform.GetChild(0);
+            group.RefrashTower("bart010", 3, 2f);
+            GameObject tower = AIPool.GetInstacne().GetAcitveList().First(g => g.GetComponent<TowerAI>() != null && g.transform.position == point.position);
+            Host.Wait(0.2f);
+            TowerAI ai = tower.GetComponent<TowerAI>();
+            Assert.Equal(300, ai.HP);
+            Assert.True(tower.transform.Find("TowerMonster").gameObject.activeSelf);
+
+            Shoot(tower.transform.position + new Vector3(0, 4f, 0), 120);
+            Assert.Equal(180, ai.HP);
+            Shoot(tower.transform.position + new Vector3(0, 2f, 0), 200);
+            Host.Frames(2);
+            Assert.False(tower.transform.Find("TowerMode1").gameObject.activeSelf);
+            Assert.True(tower.transform.Find("TowerMode2").gameObject.activeSelf);
+            Assert.Equal(ArcherAi.AIState.Inactive, tower.transform.Find("TowerMonster").GetComponent<ArcherAi>().CurrentState);
+            AssertPaid(30 + 10);
+
+            GameObject keg = AIPool.GetInstacne().GetAcitveList().FirstOrDefault(g => g.CompareTag("BarrelBoom") && g.transform.position == point.GetChild(0).position);
+            if (keg != null)
+            {
+                Shoot(keg.transform.position, 10);
+                Assert.True(keg.transform.Find("BrokenBucket").gameObject.activeSelf);
+            }
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void EliteArcher_InitWithMovePoints_GearBlocks_KillPays()
+        {
+            StartHeld();
+            GameObject move = new GameObject("Movepoints");
+            move.transform.position = Player.transform.position + new Vector3(16f, -14f, 0);
+            Wire.Child(move, "A", new Vector3(0, 0, 5f));
+            Wire.Child(move, "B", new Vector3(0, 0, -5f));
+            GameObject elite = GamePool.BuildLoose("ArcherAiElite");
+            elite.SetActive(true);
+            ArcherAiElite ai = elite.GetComponent<ArcherAiElite>();
+            ai.Init("arc011", 1f, true, move);
+            Host.Wait(0.2f);
+            Assert.Equal(move.transform.position + new Vector3(0, 2f, 0), elite.transform.position);
+            Assert.Equal(move.transform.Find("A").position, ai.TargetA);
+            Assert.Equal(move.transform.Find("B").position, ai.TargetB);
+            Assert.Equal(50f, ai.GetHp());
+            Assert.True(Hit(elite, "HandShot", 10));
+            Assert.True(Hit(elite, "BodyShot", 10));
+            Assert.True(Hit(elite, "BodyShot", 10));
+            Assert.False(Hit(elite, "BodyShot", 10));
+            Assert.Equal(40f, ai.GetHp());
+            Hit(elite, "HandShot", 1);
+            Host.Frames(2);
+            AssertPaid(12);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void DragonPrototype_AndOldController_TakeTheirHits()
+        {
+            StartHeld();
+            GameObject proto = GamePool.BuildLoose("DragonAIStart");
+            proto.SetActive(true);
+            Host.Wait(0.2f);
+            DragonAIStart dragon = proto.GetComponent<DragonAIStart>();
+            Assert.Equal(DragonAIStart.AIState.Idle, dragon.CurrentState);
+            Hit(proto, "BodyShot", 10, 3);
+            Assert.Equal(DragonAIStart.AIState.FrozenHit, dragon.CurrentState);
+            Assert.Equal(0f, proto.GetComponent<Animator>().speed);
+            Host.Wait(2.6f);
+            Assert.Equal(DragonAIStart.AIState.Alert, dragon.CurrentState);
+            Hit(proto, "BodyShot", 10);
+            Host.Frames(1);
+            Assert.Equal(DragonAIStart.AIState.UnderAttack, dragon.CurrentState);
+
+            GameObject old = GamePool.BuildLoose("AIController");
+            old.transform.position = Player.transform.position + new Vector3(16f, -12f, 0);
+            old.SetActive(true);
+            AIController ai = old.GetComponent<AIController>();
+            ai.Init("axe010", AIController.AIType.Ground, 1f);
+            Host.Wait(0.2f);
+            Assert.Equal(60f, ai.GetHp());
+            Assert.False(Hit(old, "BodyShot", 10));
+            Assert.Equal(50f, ai.GetHp());
+            Hit(old, "HandShot", 50);
+            Host.Frames(2);
+            Assert.Equal(AIController.AIState.Inactive, ai.CurrentState);
+            AssertPaid(10);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void HeadShotCombo_CountsHeadShotsInARow_HidesAfter8s_AndCountsForAchievements()
+        {
+            StartHeld();
+            GameObject combo = ((HeadShotCombo)Object.FindObjectOfType(typeof(HeadShotCombo))).transform.Find("Combo").gameObject;
+            GameObject axe = Spawn("axe010", 16f);
+            Shoot(axe.transform.Find("Collider/HandShot").position, 10);
+            Assert.True(combo.activeSelf);
+            Assert.Equal("1", combo.GetComponentInChildren<UnityEngine.UI.Text>().text);
+            Hit(Spawn("axe010", -16f), "HandShot", 10);
+            Hit(Spawn("arc010", 16f, -14f), "HandShot", 10);
+            Assert.Equal("3", combo.GetComponentInChildren<UnityEngine.UI.Text>().text);
+            Assert.Equal(3, PlayerPrefs.GetInt("AchHead01Head"));
+            Host.Wait(7f);
+            Assert.True(combo.activeSelf);
+            Host.Wait(1.5f);
+            Assert.False(combo.activeSelf);
+            Assert.Equal(0, HeadShotCombo.GetInstacne().GetComboInt());
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+    }
+}
