@@ -377,6 +377,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnimationEvents_PickIdlePosesOnlyWhileIdle_AndEndTheHitLayer()
+        {
+            StartHeld();
+            GameObject axe = Spawn("axe010", 60f);
+            GameObject archer = Spawn("arc010", 70f);
+            GameObject balloon = Spawn("ballarc010", 16f, 0f);
+            Animator main = axe.transform.Find("Model").GetComponent<Animator>();
+            main.SetFloat("idle_type", 9f);
+            axe.transform.Find("Model").SendMessage("RandomIdleState");
+            Assert.InRange(main.GetFloat("idle_type"), 0f, 2f);
+            Assert.Equal(main.GetFloat("idle_type"), axe.transform.Find("Model/Lod_2").GetComponent<Animator>().GetFloat("idle_type"));
+            archer.GetComponent<Animator>().SetFloat("idle_type", 9f);
+            archer.SendMessage("RandomIdleState");
+            Assert.InRange(archer.GetComponent<Animator>().GetFloat("idle_type"), 0f, 2f);
+
+            Hit(balloon, "BodyShot", 1);
+            Assert.Equal(1f, balloon.GetComponent<Animator>().GetLayerWeight(1));
+            balloon.GetComponent<Animator>().SetFloat("idle_type", 9f);
+            balloon.SendMessage("RandomIdleState");
+            Assert.Equal(9f, balloon.GetComponent<Animator>().GetFloat("idle_type"));
+            balloon.SendMessage("BeenHit");
+            Assert.Equal(0f, balloon.GetComponent<Animator>().GetLayerWeight(1));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
         public void HeadShotCombo_CountsHeadShotsInARow_HidesAfter8s_AndCountsForAchievements()
         {
             StartHeld();
