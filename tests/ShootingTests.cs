@@ -1,0 +1,246 @@
+using System.Collections.Generic;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>G3 shooting, G4 special ammo and G13 the auto turret, in the Game scene.</summary>
+    public class ShootingTests
+    {
+        /// <summary>Starts the Game scene and waits out the loading screen that locks the bow (3.8 s).</summary>
+        private static void StartGame(int bowId = 0)
+        {
+            Host.Start("Game", () => PlayerPrefs.SetInt("BowID", bowId));
+            Host.Wait(4f);
+        }
+
+        private static List<Arrow> Arrows()
+        {
+            return GameObject.FindWithTag("RecycleBin").GetComponentsInChildren<Arrow>().ToList();
+        }
+
+        /// <summary>As typed: look, press Mouse0, wait, release Mouse0; returns the arrows the shot made.</summary>
+        private static List<Arrow> Shoot(float pitch, float hold = 0.5f)
+        {
+            List<Arrow> before = Arrows();
+            Program.Look(0f, pitch);
+            EngineLoop.Press(KeyCode.Mouse0);
+            EngineLoop.Frame(Program.FrameTime);
+            if (hold > 0f)
+            {
+                Host.Wait(hold);
+            }
+            EngineLoop.Release(KeyCode.Mouse0);
+            Host.Frames(2);
+            return Arrows().Except(before).ToList();
+        }
+
+        private static void Key(KeyCode key)
+        {
+            EngineLoop.Press(key);
+            Host.Frames(1);
+            EngineLoop.Release(key);
+            Host.Frames(1);
+        }
+
+        /// <summary>Takes an object from the pool and places it, as the spawn groups do.</summary>
+        private static GameObject Place(string id, Vector3 position)
+        {
+            GameObject go = AIPool.GetInstacne().GetAiByName(id);
+            go.SetActive(true);
+            if (go.GetComponent<GroundAI>() != null)
+            {
+                go.GetComponent<GroundAI>().Init(id, 2f, false);
+            }
+            go.transform.position = position;
+            return go;
+        }
+
+        private static float Hp(GameObject enemy)
+        {
+            return enemy.GetComponent<GroundAI>().GetHp();
+        }
+
+        private static string Bow()
+        {
+            return string.Join(",", new[] { "Bow_main", "Weapon_boom", "Weapon_ice" }.Where(n => GameObject.Find("Weapon").transform.Find(n).gameObject.activeSelf));
+        }
+
+        private static string Ammo(Arrow arrow)
+        {
+            return string.Join(",", new[] { "Modle", "Ammo_Boom", "Ammo_Lighting", "Ammo_Ice", "Autoarrow_fast" }.Where(n => arrow.transform.Find(n).gameObject.activeSelf));
+        }
+
+        private static bool InBin(string name)
+        {
+            return GameObject.FindWithTag("RecycleBin").transform.Cast<Transform>().Any(t => t.name == name);
+        }
+
+        [Fact]
+        public void DrawnArrowFollowsTheArcAndSticksInTheGround()
+        {
+            StartGame();
+            // A release with no draw power cancels.
+            Assert.Empty(Shoot(10f, 0f));
+
+            List<Arrow> shot = Shoot(10f);
+            Arrow arrow = Assert.Single(shot);
+            Assert.Equal(LayerMask.NameToLayer("Bullet"), arrow.gameObject.layer);
+            List<Vector3> path = arrow.Path;
+            Assert.True(path.Count > 10);
+            while (arrow.isShoot)
+            {
+                Vector3 p = arrow.transform.position;
+                float off = Enumerable.Range(0, path.Count - 1).Min(i => DistanceToSegment(p, path[i], path[i + 1]));
+                Assert.True(off < 0.01f, "off the arc by " + off);
+                Host.Frames(1);
+            }
+            Assert.True(InBin("TerrainEffect(Clone)"));
+            Vector3 stuck = arrow.transform.position;
+            Assert.InRange(stuck.y, -1f, 0.5f);
+            Host.Wait(0.5f);
+            Assert.Equal(stuck, arrow.transform.position);
+            Host.Wait(0.6f);
+            Assert.True(arrow == null);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        private static float DistanceToSegment(Vector3 p, Vector3 a, Vector3 b)
+        {
+            Vector3 ab = b - a;
+            float t = Mathf.Clamp01(Vector3.Dot(p - a, ab) / ab.sqrMagnitude);
+            return Vector3.Distance(p, a + ab * t);
+        }
+
+        [Fact]
+        public void TripleBowShootsThreeArrowsAndTheBoardCountsShotsAndHits()
+        {
+            StartGame(2);
+            List<Arrow> shot = Shoot(0f);
+            Assert.Equal(3, shot.Count);
+            Arrow middle = shot.Single(a => a.name == "Arrow(Clone)");
+            foreach (Arrow side in shot.Where(a => a.name == "ArrowS"))
+            {
+                Vector3 to = side.Path[20] - side.Path[0];
+                Vector3 mid = middle.Path[20] - middle.Path[0];
+                to.y = mid.y = 0f;
+                Assert.InRange(Vector3.Angle(mid, to), 3.5f, 4.5f);
+            }
+            // An ammo crate on the middle arrow's arc: one hit of three shots.
+            GameObject box = Place("bull01", middle.Path[12]);
+            Host.Wait(0.5f);
+            Assert.True(box.transform.Find("Smoke").gameObject.activeSelf);
+            Key(KeyCode.Q);
+            Assert.Equal("33.00%", Host.Find<UnityEngine.UI.Text>("Hit_num").text);
+        }
+
+        [Theory]
+        [InlineData("bull01", "Weapon_boom", "Modle,Ammo_Boom")]
+        [InlineData("bull02", "Weapon_ice", "Ammo_Lighting")]
+        [InlineData("bull03", "Weapon_ice", "Ammo_Ice")]
+        [InlineData("bull05", "Bow_main", "Modle,Autoarrow_fast")]
+        public void ShootingAnAmmoCrateEquipsItsAmmo(string crate, string bow, string ammo)
+        {
+            StartGame();
+            Arrow first = Assert.Single(Shoot(0f));
+            Place(crate, first.Path[12]);
+            Host.Wait(0.5f);
+            Assert.True(first == null);
+            Assert.Equal(bow, Bow());
+
+            Arrow next = Assert.Single(Shoot(0f, 0.2f));
+            Assert.Equal(ammo, Ammo(next));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void DebugKeysEquipAmmoThatLastsEightShots()
+        {
+            StartGame();
+            var keys = new[]
+            {
+                (KeyCode.J, "Weapon_boom", "Modle,Ammo_Boom"), (KeyCode.L, "Weapon_ice", "Ammo_Ice"),
+                (KeyCode.F5, "Bow_main", "Modle,Autoarrow_fast"), (KeyCode.F4, "Bow_main", "Modle"),
+                (KeyCode.H, "Bow_main", "Modle"), (KeyCode.K, "Weapon_ice", "Ammo_Lighting"),
+            };
+            foreach ((KeyCode key, string bow, string ammo) in keys)
+            {
+                Key(key);
+                Assert.Equal(bow, Bow());
+                Assert.Equal(ammo, Ammo(Assert.Single(Shoot(-5f, 0.1f))));
+            }
+            // Lightning has spent one of its 8 rounds above.
+            for (int i = 0; i < 7; i++)
+            {
+                Assert.Equal("Ammo_Lighting", Ammo(Assert.Single(Shoot(-5f, 0.1f))));
+            }
+            Assert.Equal("Bow_main", Bow());
+            Assert.Equal("Modle", Ammo(Assert.Single(Shoot(-5f, 0.1f))));
+        }
+
+        [Fact]
+        public void BombBlastDamagesEnemiesInRangeAndBreaksBarrels()
+        {
+            StartGame();
+            Key(KeyCode.J);
+            Arrow bomb = Assert.Single(Shoot(20f));
+            Vector3 land = bomb.Path.First(p => p.y < 0f);
+            GameObject near = Place("axe010", land + new Vector3(2f, 0f, 0f));
+            GameObject far = Place("axe010", land + new Vector3(12f, 0f, 0f));
+            GameObject keg = Place("powderkeg", land + new Vector3(-2f, 0f, 0f));
+            Host.Wait(1.5f);
+
+            int blast = GameController.GetInstacne().specialBulletList[0].Damage[1];
+            Assert.Equal(120f - blast, Hp(near));
+            Assert.Equal(120f, Hp(far));
+            Assert.True(keg.transform.Find("BrokenBucket").gameObject.activeSelf);
+            Host.Wait(1f);
+        }
+
+        [Fact]
+        public void GameOverUnequipsSpecialAmmo()
+        {
+            StartGame();
+            Key(KeyCode.L);
+            Assert.Equal("Weapon_ice", Bow());
+            for (int i = 0; i < 5; i++)
+            {
+                Key(KeyCode.O);
+            }
+            Host.Frames(2);
+            Assert.Equal("Bow_main", Bow());
+        }
+
+        [Fact]
+        public void AutoWeaponTurnsToAnEnemyInRangeAndFiresEveryOneAndAHalfSeconds()
+        {
+            Host.Start("Game");
+            AutoWeapon turret = GameScene.BuildAutoWeapon(new Vector3(100f, 20f, 0f), true);
+            // Out of range (over 15 units) is ignored.
+            Place("axe010", new Vector3(112f, 19f, 12f));
+            Host.Wait(0.5f);
+            Assert.Equal(Vector3.forward, turret.transform.forward);
+
+            GameObject enemy = Place("axe010", new Vector3(107f, 19f, 7f));
+            List<int> shots = new List<int>();
+            int count = 0;
+            for (int frame = 0; frame < 300; frame++)
+            {
+                Host.Frames(1);
+                int now = UIController.GetInstacne().ShotTimes;
+                if (now > count)
+                {
+                    shots.Add(frame);
+                    count = now;
+                }
+            }
+            Vector3 to = enemy.transform.position - turret.transform.position;
+            Assert.True(Vector3.Angle(to, turret.transform.forward) < 6f);
+            Assert.Equal(2, shots.Count);
+            Assert.InRange(shots[1] - shots[0], 89, 91);
+            Assert.Equal(20f, Hp(enemy));
+        }
+    }
+}
