@@ -200,6 +200,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ChainLightningHopsToFourEnemies()
+        {
+            StartGame();
+            Key(KeyCode.K);
+            Vector3 land = Shoot(20f)[0].Path.First(p => p.y < 0f);
+            List<GameObject> enemies = Enumerable.Range(0, 5).Select(i => Place("axe010", land + new Vector3(3f + 2f * i, 0f, i % 2 == 0 ? 2f : -2f))).ToList();
+            Host.Wait(4.5f);
+
+            int bolt = GameController.GetInstacne().specialBulletList[1].Damage[1];
+            Assert.Equal(4, enemies.Count(e => Hp(e) == 120f - bolt));
+            Assert.Equal(1, enemies.Count(e => Hp(e) == 120f));
+        }
+
+        [Fact]
+        public void HomingArrowTurnsToAnEnemyOffItsArc()
+        {
+            StartGame();
+            Vector3 player = GameObject.Find("PlayerCharacter").transform.position;
+            GameObject enemy = Place("axe010", player + new Vector3(6f, -15f, 25f));
+            Key(KeyCode.F5);
+            Arrow arrow = Assert.Single(Shoot(0f));
+            int damage = arrow.Damage;
+            Host.Wait(2.5f);
+
+            Assert.Equal(120f - damage, Hp(enemy));
+        }
+
+        [Fact]
         public void GameOverUnequipsSpecialAmmo()
         {
             StartGame();
@@ -210,6 +238,7 @@ namespace Game.Tests
                 Key(KeyCode.O);
             }
             Host.Frames(2);
+            Assert.Equal(0f, GameController.GetInstacne().GetCurrentPlayer().HP);
             Assert.Equal("Bow_main", Bow());
         }
 
