@@ -79,6 +79,7 @@ public class PlayerController : MonoBehaviour {
 
         // Player 受傷時的動態效果
         UIController.GetInstacne().HurtPosition(transform, hitpos);
+        playerCharacter.ChangeBalloonByHp(HP / MaxHP * 100, hitpos);
 
         // 低於10%血量音效
         AudioController.GetInstacne().LowHPPlay(HP / MaxHP);
