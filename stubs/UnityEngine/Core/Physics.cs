@@ -98,9 +98,11 @@ namespace UnityEngine
             return b;
         }
 
+        /// <summary>As in Unity, a ray that starts inside the collider does not detect it.</summary>
         internal virtual bool Raycast(Ray ray, float maxDistance, out float distance)
         {
-            return bounds.IntersectRay(ray, out distance) && distance <= maxDistance;
+            Bounds b = bounds;
+            return b.IntersectRay(ray, out distance) && !b.Contains(ray.origin) && distance <= maxDistance;
         }
 
         public Vector3 ClosestPointOnBounds(Vector3 position)
@@ -154,7 +156,7 @@ namespace UnityEngine
             distance = 0f;
             if (q <= 0f)
             {
-                return true;
+                return false;
             }
             float disc = b * b - q;
             if (b > 0f || disc < 0f)
