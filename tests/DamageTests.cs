@@ -130,5 +130,82 @@ namespace Game.Tests
             Assert.False(near.activeSelf || shot.activeSelf || dropped.activeSelf);
             Assert.Empty(EngineLoop.Exceptions);
         }
+
+        static GameObject Find(string path)
+        {
+            return GameObject.Find("PlayerController").transform.Find(path).gameObject;
+        }
+
+        static void Hit(float damage, Vector3 from)
+        {
+            Player.EnemyAttack(damage, from);
+            Host.Frames(1);
+        }
+
+        [Fact]
+        public void G9_DefenceCutsDamageTheBalloonDeflatesLowHpWarnsAndHealStopsIt()
+        {
+            // The first balloon's row with 50 defence (the shipped row has none).
+            Host.Start("Game", () =>
+            {
+                string table = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "JSON", "Player.json"));
+                table = new System.Text.RegularExpressions.Regex("\"Defence\": 0").Replace(table, "\"Defence\": 50", 1);
+                EngineLoop.RegisterResource("JSON/Player", new TextAsset(table));
+            });
+            Host.Wait(1f);
+            Transform cam = Camera.main.transform;
+            Vector3 still = cam.localPosition;
+            Program.Run("press O");
+            Program.Run("release O");
+            Assert.Equal(85f, Player.HP);
+            Assert.True(Vector3.Distance(still, cam.localPosition) > 0.01f);
+            Assert.True(Find("PlayerCharacter/Camera/ShakeImage").activeSelf);
+            Material gauge = GameObject.Find("temperature_1").GetComponent<Renderer>().sharedMaterial;
+            Assert.Equal(0.85f, gauge.GetFloat("_op"), 3);
+            Assert.True(Find("PlayerCharacter/Balloon_Level_01/Balloon_base").activeSelf);
+
+            // A hit from the right shows the hurt mark turned 90 degrees; the balloon leaks at 75%.
+            Hit(20f, cam.position + cam.right * 5f);
+            Transform marks = Find("PlayerCharacter/Camera/HurtPlaneRoot").transform;
+            Transform mark = marks.GetChild(marks.childCount - 1);
+            Assert.True(mark.gameObject.activeSelf);
+            Assert.Equal(90f, mark.localEulerAngles.z, 1);
+            Assert.False(Find("PlayerCharacter/Balloon_Level_01/Balloon_base").activeSelf);
+            Assert.True(Find("PlayerCharacter/Balloon_Level_01/drop_75").activeSelf);
+            Assert.True(Find("PlayerCharacter/BalloonLeakRoot").transform.GetChild(0).gameObject.activeSelf);
+
+            Hit(20f, Vector3.zero);
+            Hit(20f, Vector3.zero);
+            Assert.Equal(40f, Player.HP);
+            Assert.False(Find("PlayerCharacter/Balloon_Level_01/drop_75").activeSelf);
+            Assert.True(Find("PlayerCharacter/Balloon_Level_01/drop_50").activeSelf);
+            AudioSource lowHp = GameObject.Find("AudioController").transform.Find("LowHPBGM").GetComponent<AudioSource>();
+            Assert.False(lowHp.isPlaying);
+
+            Hit(20f, Vector3.zero);
+            Assert.Equal(25f, Player.HP);
+            Assert.True(Find("PlayerCharacter/Balloon_Level_01/drop_25").activeSelf);
+            Assert.True(lowHp.isPlaying);
+            Assert.True(Find("PlayerCharacter/Camera/hurt_20").activeSelf);
+            Assert.True(Find("PlayerCharacter/Camera/FadePlane").GetComponent<Animator>().GetBool("hurt_20"));
+
+            // Damage under a tenth of the defence takes nothing.
+            Hit(4f, Vector3.zero);
+            Assert.Equal(25f, Player.HP);
+
+            // Key I heals 500: above 400 the heal passes MaxHP; over 25% the warning stops.
+            Program.Run("press I");
+            Program.Run("release I");
+            Assert.Equal(525f, Player.HP);
+            Assert.False(lowHp.isPlaying);
+            Assert.False(Find("PlayerCharacter/Camera/hurt_20").activeSelf);
+            Assert.True(Find("PlayerCharacter/Camera/HealEffect").activeSelf);
+
+            Hit(1000f, Vector3.zero);
+            Assert.Equal(0f, Player.HP);
+            Assert.True(Find("PlayerCharacter/Balloon_Level_01/Balloon_fall").activeSelf);
+            Assert.False(Find("PlayerCharacter/Balloon_Level_01/drop_25").activeSelf);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
     }
 }
