@@ -207,5 +207,74 @@ namespace Game.Tests
             Assert.False(Find("PlayerCharacter/Balloon_Level_01/drop_25").activeSelf);
             Assert.Empty(EngineLoop.Exceptions);
         }
+
+        static string Scene
+        {
+            get { return SceneManager.GetActiveScene().name; }
+        }
+
+        static string Board(string board, string text)
+        {
+            return GameObject.Find(board).transform.Find(text).GetComponent<Text>().text;
+        }
+
+        [Fact]
+        public void G10_GameOverShowsTheEndBoardEmptiesThePoolAndShootingPlayAgainLeadsToGame()
+        {
+            Host.Start("Game");
+            Host.Wait(1.5f);
+            GameController.GetInstacne().OnAIDie(37);
+            Spawn("heal01");
+            Assert.Contains(AIPool.GetInstacne().GetAcitveList(), g => g.activeSelf);
+            for (int i = 0; i < 5; i++)
+            {
+                Program.Run("press O");
+                Program.Run("release O");
+            }
+            Assert.Equal(0f, Player.HP);
+            Host.Frames(2);
+            Assert.DoesNotContain(AIPool.GetInstacne().GetAcitveList(), g => g.activeSelf);
+            Assert.True(Find("PlayerCharacter/Balloon_Level_01/Balloon_fall").activeSelf);
+            string time = Find("PlayerCharacter/Camera/BoradBox/GameBoard/TextTime").GetComponent<Text>().text;
+
+            Host.Wait(5f);
+            Assert.False(GameObject.Find("BoradBox"));
+            Assert.Equal("37.00", Board("GameOverBroad/EndBoard", "TextGold"));
+            Assert.Equal(time, Board("GameOverBroad/EndBoard", "TextTime"));
+            Assert.Matches(@"^1\.\d\d$", time);
+            Assert.Matches(@"^\d+\.\d\d$", Board("GameOverBroad/EndBoard", "TextDistance"));
+
+            // The bow is locked on the end board; an arrow (as the bow makes them) lands in the board.
+            GameObject arrow = Object.Instantiate(Find("PlayerCharacter/Arrow"));
+            arrow.transform.position = GameObject.Find("PLAYAGAIN").transform.position;
+            Host.Frames(2);
+            Assert.False(GameObject.Find("Back").GetComponent<BoxCollider>().enabled);
+            Host.Wait(2f);
+            Assert.Equal("LoadingScence", Scene);
+            Assert.Equal(0, PlayerPrefs.GetInt("LoadingStart"));
+            Host.Wait(2.5f);
+            Assert.Equal("Game", Scene);
+            Assert.Equal(100f, Player.HP);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void G10_GazingAtBackWithFire1ReturnsToStart()
+        {
+            Host.Start("Game");
+            Host.Wait(1f);
+            Hit(1000f, Vector3.zero);
+            Host.Wait(5f);
+            Transform cam = Camera.main.transform;
+            cam.rotation = Quaternion.LookRotation(GameObject.Find("Back").transform.position - cam.position);
+            Program.Run("press Mouse0");
+            Program.Run("release Mouse0");
+            Host.Wait(2f);
+            Assert.Equal(1, PlayerPrefs.GetInt("LoadingStart"));
+            Assert.Equal("LoadingScence", Scene);
+            Host.Wait(2.5f);
+            Assert.Equal("StartScene", Scene);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
     }
 }
