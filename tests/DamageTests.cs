@@ -16,9 +16,9 @@ namespace Game.Tests
         }
 
         /// <summary>The Game scene, past the loading screen (the bow unlocks at 3.8 s).</summary>
-        static void StartGame(System.Action beforeLoad = null)
+        static void StartGame()
         {
-            Host.Start("Game", beforeLoad);
+            Host.Start("Game");
             Host.Wait(4f);
         }
 
@@ -85,6 +85,7 @@ namespace Game.Tests
             Assert.False(Shown(chest, "Gold_Effect"));
             ShootAt(chest);
             Assert.Equal(100, PlayerPrefs.GetInt("Gold"));
+            Assert.Equal("100.00", Find("PlayerCharacter/Camera/BoradBox/GameBoard/TextGold").GetComponent<Text>().text);
             Assert.True(Shown(chest, "Gold_Effect"));
             chest.GetComponent<ChestBox>().Reset();
 
