@@ -57,6 +57,7 @@ namespace Example
             {
                 GameObject bow = Inactive(weaponGo, name);
                 bow.AddComponent<Animator>();
+                bow.AddComponent<BowAnimationCallBack>();
                 WithMat<SkinnedMeshRenderer>(bow);
             }
             Inactive(weaponGo, "Weapon_ice");

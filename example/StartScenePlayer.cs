@@ -65,6 +65,7 @@ namespace Example
             {
                 GameObject model = Wire.Child(bow, name);
                 model.AddComponent<Animator>();
+                model.AddComponent<BowAnimationCallBack>();
                 Model(model, name + "_Mesh");
             }
             Wire.Set(weapon, "weaponPos", hand);

@@ -88,6 +88,12 @@ namespace Game.Tests
             List<Arrow> shot = Shoot(10f);
             Arrow arrow = Assert.Single(shot);
             Assert.Equal(LayerMask.NameToLayer("Bullet"), arrow.gameObject.layer);
+            // The bow hides its arrow until its animation's ShootEnd event, then shows it 0.2 s later.
+            GameObject onBow = GameObject.Find("PlayerCharacter/Weapon").transform.Find("Arrow_level_1").gameObject;
+            Assert.False(onBow.activeSelf);
+            GameObject.Find("PlayerCharacter/Weapon/Bow_main").SendMessage("ShootEnd");
+            Host.Wait(0.25f);
+            Assert.True(onBow.activeSelf);
             List<Vector3> path = arrow.Path;
             Assert.True(path.Count > 10);
             while (arrow.isShoot)

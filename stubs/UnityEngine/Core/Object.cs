@@ -443,7 +443,7 @@ namespace UnityEngine
                 string[] parts = name.Trim('/').Split('/');
                 foreach (GameObject go in Live())
                 {
-                    if (go.transform.parent == null && go.name == parts[0] && go.activeInHierarchy)
+                    if ((go.transform.parent == null || !name.StartsWith("/")) && go.name == parts[0] && go.activeInHierarchy)
                     {
                         Transform t = go.transform.Find(string.Join("/", parts.Skip(1)));
                         if (parts.Length == 1)
