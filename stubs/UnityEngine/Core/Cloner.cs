@@ -111,7 +111,7 @@ namespace UnityEngine
                 bool engineType = t.Assembly == engine;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly)
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly)
                     {
                         continue;
                     }

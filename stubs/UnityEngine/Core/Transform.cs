@@ -23,7 +23,7 @@ namespace UnityEngine
         private Quaternion m_LocalRotation = Quaternion.identity;
         private Vector3 m_LocalScale = Vector3.one;
 
-        public Transform transform
+        public new Transform transform
         {
             get { return this; }
         }
