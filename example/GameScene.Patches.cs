@@ -7,8 +7,8 @@ namespace Example
     public static partial class GameScene
     {
         /// <summary>Waypoint spacing and count of every patch's path (the ride ends at point Count - 2).</summary>
-        public const float Step = 4f;
-        public const int Waypoints = 12;
+        public const float Step = 1f;
+        public const int Waypoints = 42;
 
         /// <summary>How far along a patch (local z) the next one is laid: the ride's last point.</summary>
         public const float PatchLength = Step * (Waypoints - 2);

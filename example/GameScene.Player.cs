@@ -13,7 +13,8 @@ namespace Example
             GameObject character = Go(player, "PlayerCharacter");
             character.tag = "Player";
             PlayerCharacter pc = character.AddComponent<PlayerCharacter>();
-            Box(character, new Vector3(2f, 3f, 2f), false);
+            // The basket and the balloon above it.
+            Box(character, new Vector3(4f, 8f, 4f), false).center = new Vector3(0f, 2.5f, 0f);
             character.AddComponent<Rigidbody>().isKinematic = true;
 
             GameObject camera = Go(character, "Camera", 0f, 1f, 0f);

@@ -91,7 +91,7 @@ namespace Game.Tests
             Tap(KeyCode.Alpha1);
             Tap(KeyCode.Alpha1);
             Tap(KeyCode.Alpha1);
-            Host.Wait(2f);
+            Host.Wait(9f);
             Assert.Equal(-1000f, first.transform.position.y);
             Assert.False(first.transform.Find("Scene").gameObject.activeSelf);
             Assert.Equal(new[] { "Patch_Canyon_02", "Patch_Canyon_03", "Patch_Canyon_Cave", "Patch_Cave_0" }, System.Array.ConvertAll(Maps, m => m.name));
@@ -103,7 +103,7 @@ namespace Game.Tests
             Assert.Equal(0f, sky.GetFloat("_dark"));
 
             // The cave's opening patch blends the sky and fog to stage 4.
-            Host.Wait(1f);
+            Host.Wait(4f);
             Assert.Equal(0f, sky.GetFloat("_change"));
             Assert.Equal(1f, sky.GetFloat("_dark"));
             Assert.Equal(0.2f, RenderSettings.fogColor.r, 4);

@@ -224,11 +224,13 @@ namespace Game.Tests
         {
             StartGame();
             Vector3 player = GameObject.Find("PlayerCharacter").transform.position;
-            GameObject enemy = Place("axe010", player + new Vector3(6f, -15f, 25f));
+            // Only this enemy is up, out of its attack range until the arrow arrives.
+            AIPool.GetInstacne().PutBackAll();
+            GameObject enemy = Place("axe010", player + new Vector3(6f, -15f, 36f));
             Key(KeyCode.F5);
             Arrow arrow = Assert.Single(Shoot(0f));
             int damage = arrow.Damage;
-            Host.Wait(2.5f);
+            Host.Wait(3f);
 
             Assert.Equal(120f - damage, Hp(enemy));
         }
