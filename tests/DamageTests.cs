@@ -25,9 +25,7 @@ namespace Game.Tests
         /// <summary>Draws fully, releases and returns the arrow that left the bow.</summary>
         static Arrow Shoot()
         {
-            EngineLoop.Press(KeyCode.Mouse0);
-            Host.Wait(0.7f);
-            EngineLoop.Release(KeyCode.Mouse0);
+            Host.Draw(0.7f);
             Host.Frames(2);
             return Object.FindObjectsOfType<Arrow>().Last(a => a.name == "Arrow(Clone)");
         }
@@ -68,10 +66,8 @@ namespace Game.Tests
         public void G8_ArrowsHealOpenChestsAndBreakKegs()
         {
             StartGame();
-            Program.Run("press O");
-            Program.Run("release O");
-            Program.Run("press O");
-            Program.Run("release O");
+            Host.Tap(KeyCode.O);
+            Host.Tap(KeyCode.O);
             Assert.Equal(60f, Player.HP);
 
             GameObject heal = Spawn("heal01");
@@ -156,8 +152,7 @@ namespace Game.Tests
             Host.Wait(1f);
             Transform cam = Camera.main.transform;
             Vector3 still = cam.localPosition;
-            Program.Run("press O");
-            Program.Run("release O");
+            Host.Tap(KeyCode.O);
             Assert.Equal(85f, Player.HP);
             Assert.True(Vector3.Distance(still, cam.localPosition) > 0.01f);
             Assert.True(Find("PlayerCharacter/Camera/ShakeImage").activeSelf);
@@ -195,8 +190,7 @@ namespace Game.Tests
             Assert.Equal(25f, Player.HP);
 
             // Key I heals 500: above 400 the heal passes MaxHP; over 25% the warning stops.
-            Program.Run("press I");
-            Program.Run("release I");
+            Host.Tap(KeyCode.I);
             Assert.Equal(525f, Player.HP);
             Assert.False(lowHp.isPlaying);
             Assert.False(Find("PlayerCharacter/Camera/hurt_20").activeSelf);
@@ -229,8 +223,7 @@ namespace Game.Tests
             Assert.Contains(AIPool.GetInstacne().GetAcitveList(), g => g.activeSelf);
             for (int i = 0; i < 5; i++)
             {
-                Program.Run("press O");
-                Program.Run("release O");
+                Host.Tap(KeyCode.O);
             }
             Assert.Equal(0f, Player.HP);
             Host.Frames(2);
@@ -268,8 +261,7 @@ namespace Game.Tests
             Host.Wait(5f);
             Transform cam = Camera.main.transform;
             cam.rotation = Quaternion.LookRotation(GameObject.Find("Back").transform.position - cam.position);
-            Program.Run("press Mouse0");
-            Program.Run("release Mouse0");
+            Host.Tap(KeyCode.Mouse0);
             Host.Wait(2f);
             Assert.Equal(1, PlayerPrefs.GetInt("LoadingStart"));
             Assert.Equal("LoadingScence", Scene);

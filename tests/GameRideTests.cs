@@ -30,12 +30,6 @@ namespace Game.Tests
             return GameObject.Find("AudioController").transform.Find(name).GetComponent<AudioSource>();
         }
 
-        static void Tap(KeyCode key)
-        {
-            Program.Run("press " + key);
-            Program.Run("release " + key);
-        }
-
         [Fact]
         public void G1_TheRideStartsAfterLoadingAndTheBoardCounts()
         {
@@ -88,9 +82,9 @@ namespace Game.Tests
             Assert.Equal(0f, sky.GetFloat("_dark"));
 
             // Faster time: the ride passes five MidCubes.
-            Tap(KeyCode.Alpha1);
-            Tap(KeyCode.Alpha1);
-            Tap(KeyCode.Alpha1);
+            Host.Tap(KeyCode.Alpha1);
+            Host.Tap(KeyCode.Alpha1);
+            Host.Tap(KeyCode.Alpha1);
             Host.Wait(9f);
             Assert.Equal(-1000f, first.transform.position.y);
             Assert.False(first.transform.Find("Scene").gameObject.activeSelf);
@@ -113,7 +107,7 @@ namespace Game.Tests
             float along = Game.GetCurrentPlayer().transform.position.z - Maps[1].transform.position.z;
             Assert.InRange(along, GameScene.PatchLength / 2f, GameScene.PatchLength);
 
-            Tap(KeyCode.Q);
+            Host.Tap(KeyCode.Q);
             Assert.Equal("2", GameObject.Find("Stage_num").GetComponent<Text>().text);
             Assert.Empty(EngineLoop.Exceptions);
         }
@@ -132,7 +126,7 @@ namespace Game.Tests
             Assert.Equal(time, GameObject.Find("TextTime").GetComponent<Text>().text);
             Assert.Equal(at, Game.GetCurrentPlayer().transform.position);
             Assert.False(Camera.main.GetComponent<AudioListener>().enabled);
-            Tap(KeyCode.O);
+            Host.Tap(KeyCode.O);
             Assert.Equal(100f, Game.GetCurrentPlayer().HP);
 
             Game.Resume();
@@ -140,10 +134,10 @@ namespace Game.Tests
             Assert.True(Number("TextTime") > float.Parse(time, CultureInfo.InvariantCulture));
             Assert.True(Camera.main.GetComponent<AudioListener>().enabled);
 
-            Tap(KeyCode.Alpha1);
+            Host.Tap(KeyCode.Alpha1);
             Assert.Equal(2f, Time.timeScale);
-            Tap(KeyCode.Alpha2);
-            Tap(KeyCode.Alpha2);
+            Host.Tap(KeyCode.Alpha2);
+            Host.Tap(KeyCode.Alpha2);
             Assert.Equal(0f, Time.timeScale);
             float stopped = Number("TextTime");
             Host.Wait(0.5f);
@@ -161,21 +155,21 @@ namespace Game.Tests
 
             for (int i = 0; i < 4; i++)
             {
-                Tap(KeyCode.O);
+                Host.Tap(KeyCode.O);
             }
             Assert.True(Sound("PlayerOnhitAudio").isPlaying);
             Assert.True(Sound("LowHPBGM").isPlaying);
             Assert.False(Sound("BGM").isPlaying);
             Assert.NotNull(GameObject.Find("hurt_20"));
 
-            Tap(KeyCode.I);
+            Host.Tap(KeyCode.I);
             Assert.True(Sound("HealAudio").isPlaying);
             Assert.False(Sound("LowHPBGM").isPlaying);
             Assert.True(Sound("BGM").isPlaying);
             Assert.Null(GameObject.Find("hurt_20"));
 
             Game.GetCurrentPlayer().HP = 10f;
-            Tap(KeyCode.O);
+            Host.Tap(KeyCode.O);
             Host.Frames(2);
             Assert.True(Sound("PlayerDownAudio").isPlaying);
             Assert.Empty(EngineLoop.Exceptions);

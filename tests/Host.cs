@@ -43,6 +43,21 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>As typed: press KEY, then release KEY (a frame each).</summary>
+        public static void Tap(KeyCode key)
+        {
+            Program.Run("press " + key);
+            Program.Run("release " + key);
+        }
+
+        /// <summary>Holds the left mouse button (draws the bow) for that long, then releases it.</summary>
+        public static void Draw(float seconds)
+        {
+            EngineLoop.Press(KeyCode.Mouse0);
+            Wait(seconds);
+            EngineLoop.Release(KeyCode.Mouse0);
+        }
+
         public static T Find<T>(string name) where T : Component
         {
             GameObject go = GameObject.Find(name);

@@ -13,9 +13,7 @@ namespace Game.Tests
         private static void Shoot(float yaw)
         {
             Program.Look(yaw, 0f);
-            EngineLoop.Press(KeyCode.Mouse0);
-            Host.Wait(0.7f);
-            EngineLoop.Release(KeyCode.Mouse0);
+            Host.Draw(0.7f);
             Host.Wait(0.6f);
         }
 
@@ -213,8 +211,7 @@ namespace Game.Tests
         {
             Host.Start("StartScene");
             VehicleMoveCrl crl = VehicleMoveCrl.GetInstance();
-            Program.Run("press Space");
-            Program.Run("release Space");
+            Host.Tap(KeyCode.Space);
             Assert.False(Shown("StartText"));
             Host.Wait(5f);
             Assert.Equal(crl.CarPos, Camera.main.transform.position);

@@ -26,23 +26,9 @@ namespace Game.Tests
         {
             List<Arrow> before = Arrows();
             Program.Look(0f, pitch);
-            EngineLoop.Press(KeyCode.Mouse0);
-            EngineLoop.Frame(Program.FrameTime);
-            if (hold > 0f)
-            {
-                Host.Wait(hold);
-            }
-            EngineLoop.Release(KeyCode.Mouse0);
+            Host.Draw(hold);
             Host.Frames(2);
             return Arrows().Except(before).ToList();
-        }
-
-        private static void Key(KeyCode key)
-        {
-            EngineLoop.Press(key);
-            Host.Frames(1);
-            EngineLoop.Release(key);
-            Host.Frames(1);
         }
 
         /// <summary>Takes an object from the pool and places it, as the spawn groups do.</summary>
@@ -138,7 +124,7 @@ namespace Game.Tests
             GameObject box = Place("bull01", middle.Path[12]);
             Host.Wait(0.5f);
             Assert.True(box.transform.Find("Smoke").gameObject.activeSelf);
-            Key(KeyCode.Q);
+            Host.Tap(KeyCode.Q);
             Assert.Equal("33.00%", Host.Find<UnityEngine.UI.Text>("Hit_num").text);
         }
 
@@ -173,7 +159,7 @@ namespace Game.Tests
             };
             foreach ((KeyCode key, string bow, string ammo) in keys)
             {
-                Key(key);
+                Host.Tap(key);
                 Assert.Equal(bow, Bow());
                 Assert.Equal(ammo, Ammo(Assert.Single(Shoot(-5f, 0.1f))));
             }
@@ -190,7 +176,7 @@ namespace Game.Tests
         public void BombBlastDamagesEnemiesInRangeAndBreaksBarrels()
         {
             StartGame();
-            Key(KeyCode.J);
+            Host.Tap(KeyCode.J);
             Arrow bomb = Assert.Single(Shoot(20f));
             Vector3 land = bomb.Path.First(p => p.y < 0f);
             GameObject near = Place("axe010", land + new Vector3(2f, 0f, 0f));
@@ -209,7 +195,7 @@ namespace Game.Tests
         public void ChainLightningHopsToFourEnemies()
         {
             StartGame();
-            Key(KeyCode.K);
+            Host.Tap(KeyCode.K);
             Vector3 land = Shoot(20f)[0].Path.First(p => p.y < 0f);
             List<GameObject> enemies = Enumerable.Range(0, 5).Select(i => Place("axe010", land + new Vector3(3f + 2f * i, 0f, i % 2 == 0 ? 2f : -2f))).ToList();
             Host.Wait(4.5f);
@@ -227,7 +213,7 @@ namespace Game.Tests
             // Only this enemy is up, out of its attack range until the arrow arrives.
             AIPool.GetInstacne().PutBackAll();
             GameObject enemy = Place("axe010", player + new Vector3(6f, -15f, 36f));
-            Key(KeyCode.F5);
+            Host.Tap(KeyCode.F5);
             Arrow arrow = Assert.Single(Shoot(0f));
             int damage = arrow.Damage;
             Host.Wait(3f);
@@ -239,11 +225,11 @@ namespace Game.Tests
         public void GameOverUnequipsSpecialAmmo()
         {
             StartGame();
-            Key(KeyCode.L);
+            Host.Tap(KeyCode.L);
             Assert.Equal("Weapon_ice", Bow());
             for (int i = 0; i < 5; i++)
             {
-                Key(KeyCode.O);
+                Host.Tap(KeyCode.O);
             }
             Host.Frames(2);
             Assert.Equal(0f, GameController.GetInstacne().GetCurrentPlayer().HP);
