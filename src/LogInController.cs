@@ -86,8 +86,6 @@ public class LogInController : MonoBehaviour {
     {
         if (Input.GetKey(KeyCode.Escape))
         {
-            // waitTime is not cleared when Escape is released, so separate presses add up toward
-            // 2.5s.
             waitTime += Time.deltaTime;
             if (waitTime >= 2.5f)
             {
@@ -97,6 +95,10 @@ public class LogInController : MonoBehaviour {
                 return;
             }
             
+        }
+        else
+        {
+            waitTime = 0;
         }
     }
     public UIUpdateBow GetUpdateBow()

@@ -110,8 +110,8 @@ public class Mile : MonoBehaviour {
     {
         if (curValue < AchievementController.GetInstacne().Totle_mile)
         {
-            // Advances 5 per frame until the total is reached. A gain of 1000 takes 200 frames.
-            curValue += 5;
+            // Advances 5 per frame until the total is reached, never past it. A gain of 1000 takes 200 frames.
+            curValue = Mathf.Min(curValue + 5, AchievementController.GetInstacne().Totle_mile);
             for (int i = 0; i < 13; i++)
             {
                 if(curValue >= MileInfoList[i].Mileage)
@@ -173,8 +173,7 @@ public class Mile : MonoBehaviour {
         }
         else
         {
-            // The 5-step may overshoot the total, so the value is clamped back and every slider is
-            // synced.
+            // Once the total is reached, every slider is synced to it.
             curValue = AchievementController.GetInstacne().Totle_mile;
             for (int i = 0; i < 13; i++)
             {

@@ -60,11 +60,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void L1_EscapeHeldTwoAndAHalfSecondsQuits()
+        public void L1_EscapeHeldTwoAndAHalfSecondsQuitsSeparatePressesDoNot()
         {
             Host.Start("StartScene");
             EngineLoop.Press(KeyCode.Escape);
-            Host.Wait(2.3f);
+            Host.Wait(1.5f);
+            EngineLoop.Release(KeyCode.Escape);
+            Host.Frames(1);
+            EngineLoop.Press(KeyCode.Escape);
+            Host.Wait(1.1f);
+            Assert.False(EngineLoop.QuitRequested);
+            Host.Wait(1.2f);
             Assert.False(EngineLoop.QuitRequested);
             Host.Wait(0.3f);
             Assert.True(EngineLoop.QuitRequested);
@@ -193,7 +199,7 @@ namespace Game.Tests
         [Fact]
         public void L5_MilestonesReachedShowAndPayOnceAcrossLoads()
         {
-            Host.Start("StartScene", () => PlayerPrefs.SetInt("Totle_mile", 70));
+            Host.Start("StartScene", () => PlayerPrefs.SetInt("Totle_mile", 99));
             Host.Wait(1f);
             Assert.True(Shown("MilePoint_1"));
             Assert.True(Shown("MilePoint_2"));
