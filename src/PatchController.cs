@@ -173,13 +173,14 @@ public class PatchController : MonoBehaviour
         transform.position = new Vector3(0, -1000, 0);
         if (CanReflashMonster)
         {
-            // MonBoxType and FloatBombType are not reset here.
+            MonBoxType.ResetBulletList();
             BulletType.ResetBulletList();
             GroundType.ResetBulletList();
             Tower.ResetBulletList();
             AirType.ResetBulletList();
 
             HealType.ResetBulletList();
+            FloatBombType.ResetBulletList();
         }
     }
 

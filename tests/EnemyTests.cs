@@ -112,7 +112,7 @@ namespace Game.Tests
             }
             Assert.All(cave.patchControllers, p => Assert.Equal(3, p.FacilityValue));
 
-            PatchController patch = cave.patchControllers[0];
+            PatchController patch = cave.patchControllers.First(p => p.FloatBombNum + p.monbox01Num > 0);
             int ground = patch.arc015Num + patch.axe012Num + patch.axe011Num;
             int towers = patch.bart012Num;
             int items = patch.mos010Num + patch.FloatBombNum + patch.monbox01Num + patch.heal01Num + patch.bull04Num;
@@ -130,10 +130,9 @@ namespace Game.Tests
             Assert.All(mine.Where(g => !g.CompareTag("BarrelBoom")), g => Assert.Contains(g.transform.position, points));
 
             patch.Reset();
-            List<GameObject> recycled = mine.Where(g => g.GetComponent<FloatBomb>() == null && g.GetComponent<ChestBox>() == null).ToList();
-            Assert.All(recycled, g => Assert.DoesNotContain(g, AIPool.GetInstacne().GetAcitveList()));
+            Assert.All(mine, g => Assert.DoesNotContain(g, AIPool.GetInstacne().GetAcitveList()));
             Host.Wait(2.5f);
-            Assert.All(recycled, g => Assert.False(g.activeSelf));
+            Assert.All(mine, g => Assert.False(g.activeSelf));
 
             Game.Resume();
             Player.EnemyAttack(1000, Player.transform.position);
