@@ -615,8 +615,6 @@ public class AIPool : MonoBehaviour
 	/// 回收所有物体
 	/// </summary>
 	public void PutBackAll () {
-		// Only deactivates; nothing moves back from usedAI, so GetAiByName still skips those
-		// objects until PutBack is called for each.
 		foreach (GameObject g in allAI) {
 			if (g.activeSelf == true) {
 				g.SetActive (false);
@@ -627,6 +625,8 @@ public class AIPool : MonoBehaviour
 				 g.SetActive (false);
 			}
 		}
+		allAI.AddRange (usedAI);
+		usedAI.Clear ();
 	}
 
 	public List<GameObject> GetAcitveList () {

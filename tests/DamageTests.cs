@@ -227,7 +227,7 @@ namespace Game.Tests
             }
             Assert.Equal(0f, Player.HP);
             Host.Frames(2);
-            Assert.DoesNotContain(AIPool.GetInstacne().GetAcitveList(), g => g.activeSelf);
+            Assert.Empty(AIPool.GetInstacne().GetAcitveList());
             Assert.True(Find("PlayerCharacter/Balloon_Level_01/Balloon_fall").activeSelf);
             string time = Find("PlayerCharacter/Camera/BoradBox/GameBoard/TextTime").GetComponent<Text>().text;
 
