@@ -14,14 +14,22 @@ namespace Example
             "bull01", "bull02", "bull03", "bull04", "bull05", "heal01"
         };
 
-        /// <summary>Builds the AIPool (tag AIPool) with its roots and inactive prefabs.</summary>
+        /// <summary>
+        /// Builds the AIPool (tag AIPool) with its roots and inactive prefabs, unless one lives on
+        /// from an earlier load (the pool keeps itself with DontDestroyOnLoad).
+        /// </summary>
         public static GameObject BuildPool()
         {
             GameObject hit = new GameObject("V_Hit_Sample");
             hit.SetActive(false);
             EngineLoop.RegisterResource("effect/V_Hit_Sample", hit);
 
-            GameObject pool = new GameObject("AIPool");
+            GameObject pool = GameObject.FindGameObjectWithTag("AIPool");
+            if (pool != null)
+            {
+                return pool;
+            }
+            pool = new GameObject("AIPool");
             pool.tag = "AIPool";
             AIPool ai = pool.AddComponent<AIPool>();
             foreach (string root in Roots)

@@ -249,6 +249,7 @@ namespace Game.Tests
             Host.Wait(2.5f);
             Assert.Equal("Game", Scene);
             Assert.Equal(100f, Player.HP);
+            Assert.Single(Object.FindObjectsOfType<AIPool>());
             Assert.Empty(EngineLoop.Exceptions);
         }
 
