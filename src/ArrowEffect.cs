@@ -376,6 +376,7 @@ public class ArrowEffect : MonoBehaviour {
                                 O.transform.parent = recyclebin.transform;
                                 Destroy(O, 2);
                             }
+                            ArrowHitAI(hit.transform);
                         }
                         else
                         {

@@ -243,11 +243,11 @@ namespace Game.Tests
             StartHeld();
             GameObject archer = Spawn("ballarc010", 16f, 0f, 0f, 2f);
             BalloonArcherAi ai = archer.GetComponent<BalloonArcherAi>();
-            Assert.True(Hit(archer, "BalloonShot", 10));
+            Shoot(archer.transform.Find("Collider/BalloonShot").position, 10);
             Assert.Equal(100f, ai.GetHp());
             Assert.True(archer.transform.Find("Balloon").gameObject.activeSelf);
 
-            Assert.False(Hit(archer, "BalloonShot", 10));
+            Shoot(archer.transform.Find("Collider/BalloonShot").position, 10);
             Assert.False(archer.transform.Find("Balloon").gameObject.activeSelf);
             Host.Frames(2);
             Rigidbody rb = archer.GetComponent<Rigidbody>();
