@@ -118,8 +118,10 @@ namespace Example
                 Wire.Set(effect, field, Go(prefabs, field));
             }
 
-            // Bomb blast: area damage (BoomDamage) and flying debris (BoomCollider).
-            GameObject blast = Go(prefabs, "Ammo_Boom_Blast");
+            // Bomb blast: area damage (BoomDamage) and flying debris (BoomCollider); TowerAI knows
+            // its clone by name and tag.
+            GameObject blast = Go(prefabs, "BulletBoomRoot");
+            blast.tag = "BulletRoot";
             blast.AddComponent<BoomDamage>();
             blast.AddComponent<SphereCollider>().radius = 5f;
             blast.GetComponent<SphereCollider>().isTrigger = true;

@@ -310,6 +310,15 @@ namespace Game.Tests
                 Shoot(keg.transform.position, 10);
                 Assert.True(keg.transform.Find("BrokenBucket").gameObject.activeSelf);
             }
+
+            // A keg blast beside another tower of the group wrecks it: TowerMode3.
+            GameObject other = AIPool.GetInstacne().GetAcitveList().First(g => g.GetComponent<TowerAI>() != null && g != tower);
+            GameObject barrel = AIPool.GetInstacne().GetAiByName("powderkeg");
+            barrel.SetActive(true);
+            barrel.transform.position = other.transform.position + new Vector3(0, 0, 4f);
+            Shoot(barrel.transform.position, 10);
+            Host.Wait(0.5f);
+            Assert.True(other.transform.Find("TowerMode3").gameObject.activeSelf);
             Assert.Empty(EngineLoop.Exceptions);
         }
 
