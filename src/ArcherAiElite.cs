@@ -441,11 +441,29 @@ public class ArcherAiElite : MonoBehaviour
     void MoveToA()
     {
         if (isJump) return;
+        Vector3 _targetPos = TargetA;
+        _targetPos.y = transform.position.y;
+        if (Vector3.Distance(transform.position, _targetPos) < 0.2f)
+        {
+            isMoveToA = false;
+            return;
+        }
+        transform.LookAt(_targetPos);
+        transform.position = Vector3.MoveTowards(transform.position, _targetPos, aiProperty.info.PatrolSpeed * Time.deltaTime);
     }
 
     void MoveToB()
     {
         if (isJump) return;
+        Vector3 _targetPos = TargetB;
+        _targetPos.y = transform.position.y;
+        if (Vector3.Distance(transform.position, _targetPos) < 0.2f)
+        {
+            isMoveToA = true;
+            return;
+        }
+        transform.LookAt(_targetPos);
+        transform.position = Vector3.MoveTowards(transform.position, _targetPos, aiProperty.info.PatrolSpeed * Time.deltaTime);
     }
 
     /// <summary>

@@ -323,7 +323,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EliteArcher_InitWithMovePoints_GearBlocks_KillPays()
+        public void EliteArcher_InitWithMovePoints_WalksToA_GearBlocks_KillPays()
         {
             StartHeld();
             GameObject move = new GameObject("Movepoints");
@@ -338,6 +338,8 @@ namespace Game.Tests
             Assert.Equal(move.transform.position + new Vector3(0, 2f, 0), elite.transform.position);
             Assert.Equal(move.transform.Find("A").position, ai.TargetA);
             Assert.Equal(move.transform.Find("B").position, ai.TargetB);
+            Host.Wait(10f);
+            Assert.False(ai.isMoveToA);
             Assert.Equal(50f, ai.GetHp());
             Assert.True(Hit(elite, "HandShot", 10));
             Assert.True(Hit(elite, "BodyShot", 10));
