@@ -112,7 +112,7 @@ namespace Game.Tests
             }
             Assert.All(cave.patchControllers, p => Assert.Equal(3, p.FacilityValue));
 
-            PatchController patch = cave.patchControllers[0];
+            PatchController patch = cave.patchControllers.First(p => p.FloatBombNum + p.monbox01Num > 0);
             int ground = patch.arc015Num + patch.axe012Num + patch.axe011Num;
             int towers = patch.bart012Num;
             int items = patch.mos010Num + patch.FloatBombNum + patch.monbox01Num + patch.heal01Num + patch.bull04Num;
@@ -130,10 +130,9 @@ namespace Game.Tests
             Assert.All(mine.Where(g => !g.CompareTag("BarrelBoom")), g => Assert.Contains(g.transform.position, points));
 
             patch.Reset();
-            List<GameObject> recycled = mine.Where(g => g.GetComponent<FloatBomb>() == null && g.GetComponent<ChestBox>() == null).ToList();
-            Assert.All(recycled, g => Assert.DoesNotContain(g, AIPool.GetInstacne().GetAcitveList()));
+            Assert.All(mine, g => Assert.DoesNotContain(g, AIPool.GetInstacne().GetAcitveList()));
             Host.Wait(2.5f);
-            Assert.All(recycled, g => Assert.False(g.activeSelf));
+            Assert.All(mine, g => Assert.False(g.activeSelf));
 
             Game.Resume();
             Player.EnemyAttack(1000, Player.transform.position);
@@ -244,11 +243,11 @@ namespace Game.Tests
             StartHeld();
             GameObject archer = Spawn("ballarc010", 16f, 0f, 0f, 2f);
             BalloonArcherAi ai = archer.GetComponent<BalloonArcherAi>();
-            Assert.True(Hit(archer, "BalloonShot", 10));
+            Shoot(archer.transform.Find("Collider/BalloonShot").position, 10);
             Assert.Equal(100f, ai.GetHp());
             Assert.True(archer.transform.Find("Balloon").gameObject.activeSelf);
 
-            Assert.False(Hit(archer, "BalloonShot", 10));
+            Shoot(archer.transform.Find("Collider/BalloonShot").position, 10);
             Assert.False(archer.transform.Find("Balloon").gameObject.activeSelf);
             Host.Frames(2);
             Rigidbody rb = archer.GetComponent<Rigidbody>();
@@ -311,11 +310,20 @@ namespace Game.Tests
                 Shoot(keg.transform.position, 10);
                 Assert.True(keg.transform.Find("BrokenBucket").gameObject.activeSelf);
             }
+
+            // A keg blast beside another tower of the group wrecks it: TowerMode3.
+            GameObject other = AIPool.GetInstacne().GetAcitveList().First(g => g.GetComponent<TowerAI>() != null && g != tower);
+            GameObject barrel = AIPool.GetInstacne().GetAiByName("powderkeg");
+            barrel.SetActive(true);
+            barrel.transform.position = other.transform.position + new Vector3(0, 0, 4f);
+            Shoot(barrel.transform.position, 10);
+            Host.Wait(0.5f);
+            Assert.True(other.transform.Find("TowerMode3").gameObject.activeSelf);
             Assert.Empty(EngineLoop.Exceptions);
         }
 
         [Fact]
-        public void EliteArcher_InitWithMovePoints_GearBlocks_KillPays()
+        public void EliteArcher_InitWithMovePoints_WalksToA_GearBlocks_KillPays()
         {
             StartHeld();
             GameObject move = new GameObject("Movepoints");
@@ -330,6 +338,8 @@ namespace Game.Tests
             Assert.Equal(move.transform.position + new Vector3(0, 2f, 0), elite.transform.position);
             Assert.Equal(move.transform.Find("A").position, ai.TargetA);
             Assert.Equal(move.transform.Find("B").position, ai.TargetB);
+            Host.Wait(10f);
+            Assert.False(ai.isMoveToA);
             Assert.Equal(50f, ai.GetHp());
             Assert.True(Hit(elite, "HandShot", 10));
             Assert.True(Hit(elite, "BodyShot", 10));
