@@ -338,12 +338,12 @@ public class GameController : MonoBehaviour
 
     void Update()
     {
-        // Keys 1 and 2 step Time.timeScale. Stepping below zero makes Unity throw.
+        // Keys 1 and 2 step Time.timeScale.
         if(Input.GetKeyDown(KeyCode.Alpha1))
         {
             Time.timeScale++;
         }
-        if (Input.GetKeyDown(KeyCode.Alpha2))
+        if (Input.GetKeyDown(KeyCode.Alpha2) && Time.timeScale >= 1)
         {
             Time.timeScale--;
             Debug.Log(Time.timeScale);

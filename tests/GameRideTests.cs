@@ -139,6 +139,10 @@ namespace Game.Tests
             Host.Tap(KeyCode.Alpha2);
             Host.Tap(KeyCode.Alpha2);
             Assert.Equal(0f, Time.timeScale);
+            // Key 2 at time scale 0 does nothing.
+            Host.Tap(KeyCode.Alpha2);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Empty(EngineLoop.Exceptions);
             float stopped = Number("TextTime");
             Host.Wait(0.5f);
             Assert.Equal(stopped, Number("TextTime"));
