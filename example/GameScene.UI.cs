@@ -21,6 +21,8 @@ namespace Example
             {
                 Wire.Set(audio, field, Source(root, field));
             }
+            // The loading music plays on awake, from the scene's load.
+            root.transform.Find("LoadingAudio").GetComponent<AudioSource>().Play();
             Wire.Set(audio, "CamerFade", Wire.Add<Animator>(camera, "CameraFade"));
             Wire.Set(audio, "m_shakeCamera", camera.GetComponent<ShakeCamera>());
             Wire.Set(audio, "shakeImage", Inactive(camera, "ShakeImage"));

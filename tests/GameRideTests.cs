@@ -152,10 +152,13 @@ namespace Game.Tests
         public void G12_MusicFollowsStartLowHpHealAndGameOver()
         {
             Host.Start("Game");
+            Assert.True(Sound("LoadingAudio").isPlaying);
             Host.Wait(3f);
             Assert.False(Sound("BGM").isPlaying);
+            Assert.True(Sound("LoadingAudio").volume < 1f);
             Host.Wait(1f);
             Assert.True(Sound("BGM").isPlaying);
+            Assert.False(Sound("LoadingAudio").isPlaying);
 
             for (int i = 0; i < 4; i++)
             {
