@@ -317,6 +317,11 @@ public class ArrowEffect : MonoBehaviour {
                 }
                 else
                 {
+                    StopMove = true;
+                    if (m_arrow != null)
+                    {
+                        m_arrow.isShoot = false;
+                    }
                     Destroy(gameObject, 3);
                 }
                 break;

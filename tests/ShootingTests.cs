@@ -126,6 +126,11 @@ namespace Game.Tests
             Assert.True(box.transform.Find("Smoke").gameObject.activeSelf);
             Host.Tap(KeyCode.Q);
             Assert.Equal("33.00%", Host.Find<UnityEngine.UI.Text>("Hit_num").text);
+            // The next (bomb) arrow sticks in the opened crate: one more hit of four, not one a frame.
+            box.transform.position = Assert.Single(Shoot(0f)).Path[12];
+            Host.Wait(0.5f);
+            Host.Tap(KeyCode.Q);
+            Assert.Equal("50.00%", Host.Find<UnityEngine.UI.Text>("Hit_num").text);
         }
 
         [Theory]
