@@ -99,9 +99,8 @@ public class ArrowEffect : MonoBehaviour {
                 }
                 else if (bulletId == 1)
                 {
-                    // The bomb effect is not parented or given a lifetime here, so it must remove
-                    // itself.
                     GameObject O = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
+                    Destroy(O, 1.8f);
                 }
                 else
                 {
@@ -143,6 +142,7 @@ public class ArrowEffect : MonoBehaviour {
                 else if (bulletId == 1)
                 {
                     GameObject O = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
+                    Destroy(O, 1.8f);
                 }
                 else
                 {
@@ -190,6 +190,7 @@ public class ArrowEffect : MonoBehaviour {
                 else if (bulletId == 1)
                 {
                     GameObject O = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
+                    Destroy(O, 1.8f);
                     Destroy(gameObject);
                 }
                 else
@@ -237,6 +238,7 @@ public class ArrowEffect : MonoBehaviour {
                 else if (bulletId == 1)
                 {
                     GameObject O = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
+                    Destroy(O, 1.8f);
                     Destroy(gameObject);
                 }
                 else

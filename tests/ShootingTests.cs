@@ -193,7 +193,11 @@ namespace Game.Tests
             Assert.Equal(120f - blast, Hp(near));
             Assert.Equal(120f, Hp(far));
             Assert.True(keg.transform.Find("BrokenBucket").gameObject.activeSelf);
-            Host.Wait(1f);
+            // The blast lasts 1.8 s: an enemy walking into the crater later takes no damage.
+            Host.Wait(2f);
+            far.transform.position = land;
+            Host.Wait(0.5f);
+            Assert.Equal(120f, Hp(far));
         }
 
         [Fact]
