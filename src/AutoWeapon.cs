@@ -117,7 +117,7 @@ public class AutoWeapon : MonoBehaviour
             return;
         for(int i = 0; i < activeAIMax; i++)
         {
-            if(Vector3.Distance(activeAI[i].transform.position, gameObject.transform.position) < 15)
+            if(activeAI[i].activeSelf && Vector3.Distance(activeAI[i].transform.position, gameObject.transform.position) < 15)
             {
                 AimTarget.Add(activeAI[i]);
             }

@@ -255,6 +255,8 @@ namespace Game.Tests
             Host.Wait(0.5f);
             Assert.Equal(Vector3.forward, turret.transform.forward);
 
+            // A killed (inactive) enemy stays in the pool's list until its patch is recycled: skipped.
+            Place("axe010", new Vector3(105f, 19f, 5f)).SetActive(false);
             GameObject enemy = Place("axe010", new Vector3(107f, 19f, 7f));
             List<int> shots = new List<int>();
             int count = 0;
