@@ -35,6 +35,8 @@ namespace Example
             GameObject parabola = Go(character, "Parabola");
             parabola.layer = LayerMask.NameToLayer("Parabola");
             Parabola arc = parabola.AddComponent<Parabola>();
+            // As the prefab carries it: the Player table's Gravity, which ChangeBullet sets back.
+            arc.gravity = 9.8f;
             parabola.AddComponent<LineRenderer>();
             Wire.Set(arc, "cube", Inactive(parabola, "cube"));
 

@@ -156,6 +156,7 @@ namespace Game.Tests
         public void DebugKeysEquipAmmoThatLastsEightShots()
         {
             StartGame();
+            Arrow normal = Assert.Single(Shoot(-5f, 0.1f));
             var keys = new[]
             {
                 (KeyCode.J, "Weapon_boom", "Modle,Ammo_Boom"), (KeyCode.L, "Weapon_ice", "Ammo_Ice"),
@@ -174,7 +175,10 @@ namespace Game.Tests
                 Assert.Equal("Ammo_Lighting", Ammo(Assert.Single(Shoot(-5f, 0.1f))));
             }
             Assert.Equal("Bow_main", Bow());
-            Assert.Equal("Modle", Ammo(Assert.Single(Shoot(-5f, 0.1f))));
+            Arrow after = Assert.Single(Shoot(-5f, 0.1f));
+            Assert.Equal("Modle", Ammo(after));
+            // The normal arrow's arc is the same as before any special ammo.
+            Assert.Equal(normal.Path.Count, after.Path.Count);
         }
 
         [Fact]
