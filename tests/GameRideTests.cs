@@ -139,6 +139,10 @@ namespace Game.Tests
             Host.Tap(KeyCode.Alpha2);
             Host.Tap(KeyCode.Alpha2);
             Assert.Equal(0f, Time.timeScale);
+            // Key 2 at time scale 0 does nothing.
+            Host.Tap(KeyCode.Alpha2);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Empty(EngineLoop.Exceptions);
             float stopped = Number("TextTime");
             Host.Wait(0.5f);
             Assert.Equal(stopped, Number("TextTime"));
@@ -148,10 +152,13 @@ namespace Game.Tests
         public void G12_MusicFollowsStartLowHpHealAndGameOver()
         {
             Host.Start("Game");
+            Assert.True(Sound("LoadingAudio").isPlaying);
             Host.Wait(3f);
             Assert.False(Sound("BGM").isPlaying);
+            Assert.True(Sound("LoadingAudio").volume < 1f);
             Host.Wait(1f);
             Assert.True(Sound("BGM").isPlaying);
+            Assert.False(Sound("LoadingAudio").isPlaying);
 
             for (int i = 0; i < 4; i++)
             {

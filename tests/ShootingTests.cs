@@ -126,6 +126,11 @@ namespace Game.Tests
             Assert.True(box.transform.Find("Smoke").gameObject.activeSelf);
             Host.Tap(KeyCode.Q);
             Assert.Equal("33.00%", Host.Find<UnityEngine.UI.Text>("Hit_num").text);
+            // The next (bomb) arrow sticks in the opened crate: one more hit of four, not one a frame.
+            box.transform.position = Assert.Single(Shoot(0f)).Path[12];
+            Host.Wait(0.5f);
+            Host.Tap(KeyCode.Q);
+            Assert.Equal("50.00%", Host.Find<UnityEngine.UI.Text>("Hit_num").text);
         }
 
         [Theory]
@@ -151,6 +156,7 @@ namespace Game.Tests
         public void DebugKeysEquipAmmoThatLastsEightShots()
         {
             StartGame();
+            Arrow normal = Assert.Single(Shoot(-5f, 0.1f));
             var keys = new[]
             {
                 (KeyCode.J, "Weapon_boom", "Modle,Ammo_Boom"), (KeyCode.L, "Weapon_ice", "Ammo_Ice"),
@@ -169,7 +175,10 @@ namespace Game.Tests
                 Assert.Equal("Ammo_Lighting", Ammo(Assert.Single(Shoot(-5f, 0.1f))));
             }
             Assert.Equal("Bow_main", Bow());
-            Assert.Equal("Modle", Ammo(Assert.Single(Shoot(-5f, 0.1f))));
+            Arrow after = Assert.Single(Shoot(-5f, 0.1f));
+            Assert.Equal("Modle", Ammo(after));
+            // The normal arrow's arc is the same as before any special ammo.
+            Assert.Equal(normal.Path.Count, after.Path.Count);
         }
 
         [Fact]
@@ -188,7 +197,11 @@ namespace Game.Tests
             Assert.Equal(120f - blast, Hp(near));
             Assert.Equal(120f, Hp(far));
             Assert.True(keg.transform.Find("BrokenBucket").gameObject.activeSelf);
-            Host.Wait(1f);
+            // The blast lasts 1.8 s: an enemy walking into the crater later takes no damage.
+            Host.Wait(2f);
+            far.transform.position = land;
+            Host.Wait(0.5f);
+            Assert.Equal(120f, Hp(far));
         }
 
         [Fact]
@@ -246,6 +259,8 @@ namespace Game.Tests
             Host.Wait(0.5f);
             Assert.Equal(Vector3.forward, turret.transform.forward);
 
+            // A killed (inactive) enemy stays in the pool's list until its patch is recycled: skipped.
+            Place("axe010", new Vector3(105f, 19f, 5f)).SetActive(false);
             GameObject enemy = Place("axe010", new Vector3(107f, 19f, 7f));
             List<int> shots = new List<int>();
             int count = 0;
