@@ -110,7 +110,8 @@ public class Mile : MonoBehaviour {
     {
         if (curValue < AchievementController.GetInstacne().Totle_mile)
         {
-            // Advances 5 per frame until the total is reached, never past it. A gain of 1000 takes 200 frames.
+            // Advances 5 per frame until the total is reached, never past it. A gain of 1000 takes
+            // 200 frames.
             curValue = Mathf.Min(curValue + 5, AchievementController.GetInstacne().Totle_mile);
             for (int i = 0; i < 13; i++)
             {
