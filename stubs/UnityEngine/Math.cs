@@ -226,15 +226,6 @@ namespace UnityEngine
             return current + diff / dist * maxDistanceDelta;
         }
 
-        public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-        {
-            if (vector.sqrMagnitude > maxLength * maxLength)
-            {
-                return vector.normalized * maxLength;
-            }
-            return vector;
-        }
-
         public static Vector3 operator +(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -680,17 +671,6 @@ namespace UnityEngine
             return r.normalizedInternal;
         }
 
-        /// <summary>Turns from towards to by at most maxDegreesDelta degrees, never overshooting.</summary>
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f)
-            {
-                return to;
-            }
-            return SlerpCore(from, to, Math.Min(1f, maxDegreesDelta / angle));
-        }
-
         /// <summary>Combined rotation: rhs is applied first, then lhs.</summary>
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
         {
@@ -754,7 +734,6 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;
         public const float Deg2Rad = (float)(Math.PI / 180.0);
-        public const float Rad2Deg = (float)(180.0 / Math.PI);
         /// <summary>The smallest positive float.</summary>
         public static readonly float Epsilon = float.Epsilon;
 
@@ -881,43 +860,19 @@ namespace UnityEngine
             return a + (b - a) * Clamp01(t);
         }
 
-        /// <summary>Lerp for angles in degrees, taking the shorter way around 360.</summary>
-        public static float LerpAngle(float a, float b, float t)
-        {
-            float delta = Repeat(b - a, 360f);
-            if (delta > 180f)
-            {
-                delta -= 360f;
-            }
-            return a + delta * Clamp01(t);
-        }
-
-        /// <summary>Where value lies between a and b, as 0 to 1 (clamped); 0 when a == b.</summary>
-        public static float InverseLerp(float a, float b, float value)
-        {
-            if (a != b)
-            {
-                return Clamp01((value - a) / (b - a));
-            }
-            return 0f;
-        }
-
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-        public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 
         /// <summary>1 when f is positive or zero, -1 when negative.</summary>
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
         public static float Floor(float f) { return (float)Math.Floor(f); }
-        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
         /// <summary>Nearest integer; halves go to the even neighbour.</summary>
         public static float Round(float f) { return (float)Math.Round(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-        public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
         /// <summary>Nearest integer; halves go to the even neighbour.</summary>
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
@@ -942,12 +897,6 @@ namespace UnityEngine
                 return target;
             }
             return current + Sign(target - current) * maxDelta;
-        }
-
-        /// <summary>True when a and b are equal up to float rounding.</summary>
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(0.000001f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
         }
     }
 
@@ -976,13 +925,10 @@ namespace UnityEngine
         }
 
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-        public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         /// <summary>Unity's yellow, RGBA (1, 0.92, 0.016, 1).</summary>
         public static Color yellow { get { return new Color(1f, 235f / 255f, 4f / 255f, 1f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
         public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
         /// <summary>Componentwise linear interpolation; t clamped to [0, 1].</summary>
@@ -1338,23 +1284,6 @@ namespace UnityEngine
         {
             Encapsulate(bounds.m_Center - bounds.m_Extents);
             Encapsulate(bounds.m_Center + bounds.m_Extents);
-        }
-
-        /// <summary>The point of the box nearest to point (point itself when inside).</summary>
-        public Vector3 ClosestPoint(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return new Vector3(
-                Mathf.Clamp(point.x, lo.x, hi.x),
-                Mathf.Clamp(point.y, lo.y, hi.y),
-                Mathf.Clamp(point.z, lo.z, hi.z));
-        }
-
-        /// <summary>Squared distance from point to the box; 0 when inside.</summary>
-        public float SqrDistance(Vector3 point)
-        {
-            return (point - ClosestPoint(point)).sqrMagnitude;
         }
 
         public static bool operator ==(Bounds lhs, Bounds rhs)
