@@ -44,25 +44,6 @@ namespace UnityEngine
             int index = Array.IndexOf(names, layerName);
             return string.IsNullOrEmpty(layerName) ? -1 : index;
         }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < names.Length ? names[layer] : "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0)
-                {
-                    mask |= 1 << layer;
-                }
-            }
-            return mask;
-        }
     }
 
     public class Collider : Component
@@ -104,12 +85,6 @@ namespace UnityEngine
             Bounds b = bounds;
             distance = 0f;
             return !b.Contains(ray.origin) && b.IntersectRay(ray, out distance) && distance <= maxDistance;
-        }
-
-        public Vector3 ClosestPointOnBounds(Vector3 position)
-        {
-            Bounds b = bounds;
-            return Vector3.Max(b.min, Vector3.Min(b.max, position));
         }
     }
 
@@ -213,14 +188,10 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity = Vector3.zero;
-        public Vector3 angularVelocity = Vector3.zero;
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public bool useGravity = true;
         public bool isKinematic;
-        public bool detectCollisions = true;
-        public bool freezeRotation;
 
         public Vector3 position
         {
@@ -282,23 +253,9 @@ namespace UnityEngine
             AddForce((d > 0f ? dir / d : Vector3.up) * explosionForce * falloff, mode);
         }
 
-        public void MovePosition(Vector3 p)
-        {
-            transform.position = p;
-        }
-
-        public void MoveRotation(Quaternion r)
-        {
-            transform.rotation = r;
-        }
-
         public void Sleep()
         {
             velocity = Vector3.zero;
-        }
-
-        public void WakeUp()
-        {
         }
 
         internal void Integrate(float dt)
@@ -378,8 +335,6 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers = true;
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
-        public const int IgnoreRaycastLayer = 1 << 2;
 
         private static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
