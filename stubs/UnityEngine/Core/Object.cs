@@ -90,15 +90,6 @@ namespace UnityEngine
             EngineLoop.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj))
-            {
-                return;
-            }
-            EngineLoop.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject;
@@ -630,8 +621,6 @@ namespace UnityEngine
         [NonSerialized]
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        public bool useGUILayout = true;
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null)
@@ -681,19 +670,9 @@ namespace UnityEngine
             Coroutines.Stop(this, c => c.methodName == methodName);
         }
 
-        public void StopAllCoroutines()
-        {
-            Coroutines.Stop(this, c => true);
-        }
-
         public void Invoke(string methodName, float time)
         {
-            Invokes.Add(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Invokes.Add(this, methodName, time, repeatRate);
+            Invokes.Add(this, methodName, time);
         }
 
         public void CancelInvoke()
@@ -714,11 +693,6 @@ namespace UnityEngine
         public bool IsInvoking()
         {
             return Invokes.IsInvoking(this, null);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 

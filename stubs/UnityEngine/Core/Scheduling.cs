@@ -270,7 +270,6 @@ namespace UnityEngine
             internal MonoBehaviour target;
             internal string method;
             internal float due;
-            internal float repeat;
         }
 
         private static readonly List<Entry> entries = new List<Entry>();
@@ -280,9 +279,9 @@ namespace UnityEngine
             entries.Clear();
         }
 
-        internal static void Add(MonoBehaviour target, string method, float time, float repeat)
+        internal static void Add(MonoBehaviour target, string method, float time)
         {
-            entries.Add(new Entry { target = target, method = method, due = Time.time + time, repeat = repeat });
+            entries.Add(new Entry { target = target, method = method, due = Time.time + time });
         }
 
         internal static void Cancel(MonoBehaviour target, string method)
@@ -308,14 +307,7 @@ namespace UnityEngine
                     entries.Remove(e);
                     continue;
                 }
-                if (e.repeat > 0f)
-                {
-                    e.due += e.repeat;
-                }
-                else
-                {
-                    entries.Remove(e);
-                }
+                entries.Remove(e);
                 Messages.Call(e.target, e.method, null, true);
             }
         }
