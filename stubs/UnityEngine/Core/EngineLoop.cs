@@ -60,11 +60,6 @@ namespace UnityEngine
             Input.Release(key);
         }
 
-        public static void SetMousePosition(Vector3 position)
-        {
-            Input.mousePos = position;
-        }
-
         public static void PointerClick(GameObject target)
         {
             SendPointer<IPointerClickHandler>(target, (h, e) => h.OnPointerClick(e));
@@ -87,7 +82,7 @@ namespace UnityEngine
                 T[] handlers = t.gameObject.GetComponents<T>();
                 if (handlers.Length > 0)
                 {
-                    PointerEventData data = new PointerEventData(null) { pointerEnter = target, position = Input.mousePos };
+                    PointerEventData data = new PointerEventData(null) { pointerEnter = target };
                     foreach (T h in handlers)
                     {
                         Guard(() => send(h, data));

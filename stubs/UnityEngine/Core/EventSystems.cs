@@ -39,6 +39,5 @@ namespace UnityEngine.EventSystems
         }
 
         public GameObject pointerEnter { get; set; }
-        public Vector2 position { get; set; }
     }
 }

@@ -50,7 +50,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
 
         public static float timeScale
@@ -90,7 +89,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
-        internal static Vector3 mousePos = Vector3.zero;
 
         internal static void Press(KeyCode key)
         {
@@ -118,12 +116,12 @@ namespace UnityEngine
         {
             held.Clear();
             EndFrame();
-            mousePos = Vector3.zero;
         }
 
+        /// <summary>The host moves no mouse pointer, so it stays at the origin.</summary>
         public static Vector3 mousePosition
         {
-            get { return mousePos; }
+            get { return Vector3.zero; }
         }
 
         public static bool anyKey
@@ -174,21 +172,6 @@ namespace UnityEngine
                 return GetMouseButton(0) ? 1f : 0f;
             }
             return 0f;
-        }
-
-        public static bool GetButton(string buttonName)
-        {
-            return GetAxis(buttonName) != 0f;
-        }
-
-        public static bool GetButtonDown(string buttonName)
-        {
-            return buttonName == "Fire1" && GetMouseButtonDown(0);
-        }
-
-        public static bool GetButtonUp(string buttonName)
-        {
-            return buttonName == "Fire1" && GetMouseButtonUp(0);
         }
     }
 
@@ -261,16 +244,6 @@ namespace UnityEngine
             Write("Error: ", message);
         }
 
-        public static void LogException(Exception exception)
-        {
-            Write("Exception: ", exception);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Write("", string.Format(format, args));
-        }
-
         public static void DrawLine(Vector3 start, Vector3 end)
         {
         }
@@ -332,18 +305,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
 
         public static void SetInt(string key, int value)
