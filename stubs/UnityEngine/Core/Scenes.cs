@@ -35,11 +35,6 @@ namespace UnityEngine.SceneManagement
         {
             get { return m_Name; }
         }
-
-        public bool IsValid()
-        {
-            return m_Name != null;
-        }
     }
 
     public enum LoadSceneMode
