@@ -1,6 +1,5 @@
 // A stand-in for the Unity engine: an animator that keeps its parameters,
-// layer weights, speed and the state last played, and answers them back.
-// No animation ever runs.
+// layer weights and speed, and answers them back. No animation ever runs.
 
 using System;
 using System.Collections.Generic;
@@ -8,43 +7,11 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     /// <summary>
-    /// What an Animator says of the state a layer is in: here the state last
-    /// played on that layer and the time it was played at.
-    /// </summary>
-    public struct AnimatorStateInfo
-    {
-        private readonly string stateName;
-        private readonly float time;
-
-        internal AnimatorStateInfo(string stateName, float normalizedTime)
-        {
-            this.stateName = stateName;
-            time = normalizedTime;
-        }
-
-        /// <summary>Where the state is, in whole loops: 0 at its start, 1 at its end.</summary>
-        public float normalizedTime
-        {
-            get
-            {
-                return time;
-            }
-        }
-
-        /// <summary>Whether this is the state of that name.</summary>
-        public bool IsName(string name)
-        {
-            return stateName != null && name == stateName;
-        }
-    }
-
-    /// <summary>
     /// Drives a model's animation. The stand-in has no controller: any
     /// parameter name is accepted, each kind (float, bool, trigger) keeps what
     /// was set on it, and one not set answers false or 0. A trigger, once set,
     /// stays set, since no transition consumes it; GetBool answers it.
-    /// Play takes effect at once. Parameters, states and speed are run-time
-    /// state: Instantiate does not copy them.
+    /// Parameters and speed are run-time state: Instantiate does not copy them.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -54,8 +21,6 @@ namespace UnityEngine
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         [NonSerialized]
         private readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
-        [NonSerialized]
-        private readonly Dictionary<int, AnimatorStateInfo> states = new Dictionary<int, AnimatorStateInfo>();
 
         /// <summary>The playback speed; 1 is normal, 0 holds the pose. Not copied by Instantiate.</summary>
         [field: NonSerialized]
@@ -107,10 +72,9 @@ namespace UnityEngine
             return layerIndex == 0 ? 1f : 0f;
         }
 
-        /// <summary>Puts the base layer (0) into the named state, from its start.</summary>
+        /// <summary>Would play the named state; no animation runs here.</summary>
         public void Play(string stateName)
         {
-            states[0] = new AnimatorStateInfo(stateName, 0f);
         }
 
         /// <summary>
@@ -121,14 +85,6 @@ namespace UnityEngine
         public void Stop()
         {
             enabled = false;
-        }
-
-        /// <summary>The state last played on the layer; before any Play, one whose IsName answers false.</summary>
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            AnimatorStateInfo info;
-            states.TryGetValue(layerIndex, out info);
-            return info;
         }
     }
 }

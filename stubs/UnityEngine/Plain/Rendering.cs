@@ -267,12 +267,6 @@ namespace UnityEngine
             positionCount = count;
         }
 
-        /// <summary>The point at index; an index outside the line throws.</summary>
-        public Vector3 GetPosition(int index)
-        {
-            return positions[index];
-        }
-
         /// <summary>
         /// Sets the points from the start of the array, as many as fit in
         /// positionCount; set positionCount first.
