@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
-using UnityEngine.AndroidStandIn;
 using Xunit;
 
 namespace Game.Tests
@@ -32,9 +31,9 @@ namespace Game.Tests
             });
         }
 
-        private static MediaPlayerPeer Player()
+        private static AndroidJavaObject Player()
         {
-            return AndroidJavaObject.standInCreated.Select(o => o.standInPeer).OfType<MediaPlayerPeer>().Single();
+            return AndroidJavaObject.standInCreated.Single();
         }
 
         [Fact]
@@ -45,14 +44,14 @@ namespace Game.Tests
 
             string copy = Path.Combine(Application.persistentDataPath, "Intro.mp4");
             Assert.Equal("movie bytes", File.ReadAllText(copy));
-            MediaPlayerPeer player = Player();
+            AndroidJavaObject player = Player();
             Assert.Equal(copy, player.dataSource);
             Assert.NotEqual(System.IntPtr.Zero, player.surface);
             Assert.True(player.isPlaying);
             Assert.True(player.looping);
 
             movie.gameObject.SendMessage("OnApplicationPause", true);
-            Assert.Equal(MediaPlayerState.Paused, player.state);
+            Assert.False(player.isPlaying);
             movie.gameObject.SendMessage("OnApplicationPause", false);
             Assert.True(player.isPlaying);
             Assert.Empty(EngineLoop.Exceptions);
