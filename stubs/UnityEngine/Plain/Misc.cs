@@ -1,10 +1,7 @@
-// A stand-in for the Unity engine: WWW (local files only), VR input tracking,
+// A stand-in for the Unity engine: WWW (plain file paths only), VR input tracking,
 // the UnityEngine.AI namespace, and the reset of the plain types' static state.
 
-using System;
 using System.IO;
-using System.IO.Compression;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -25,43 +22,26 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Fetches a URL. The stand-in reads local files only, at once, in the
-    /// constructor, so it is done before anyone waits for it. It takes
-    /// "file://" + path, a plain path, or "jar:file://" + archive + "!/" +
-    /// entry (a file inside a zip archive such as an APK). On failure, error
-    /// says why, bytes is empty and text is "".
+    /// Fetches a URL. Here it is a plain path (Application.streamingAssetsPath
+    /// is a plain folder), read at once in the constructor, so it is done
+    /// before anyone waits for it. When there is no such file, error says so
+    /// and bytes is empty.
     /// </summary>
     public class WWW : CustomYieldInstruction
     {
-        private const string JarPrefix = "jar:";
-        private const string FilePrefix = "file://";
-
         private readonly byte[] data = new byte[0];
         private readonly string failure;
 
-        /// <summary>Reads the file url names.</summary>
+        /// <summary>Reads the file at path url.</summary>
         public WWW(string url)
         {
-            if (url == null)
+            if (File.Exists(url))
             {
-                throw new ArgumentNullException("url");
+                data = File.ReadAllBytes(url);
             }
-            try
+            else
             {
-                data = Read(url);
-            }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is InvalidDataException || e is NotSupportedException || e is ArgumentException)
-            {
-                failure = e.Message;
-            }
-        }
-
-        /// <summary>Always true: the file was read in the constructor.</summary>
-        public bool isDone
-        {
-            get
-            {
-                return true;
+                failure = "Couldn't open file " + url;
             }
         }
 
@@ -83,79 +63,12 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The file's contents as UTF-8 text (a byte order mark is dropped); "" on error.</summary>
-        public string text
-        {
-            get
-            {
-                using (StreamReader reader = new StreamReader(new MemoryStream(data), Encoding.UTF8, true))
-                {
-                    return reader.ReadToEnd();
-                }
-            }
-        }
-
-        /// <summary>A coroutine waits on this while it is not done, so never.</summary>
+        /// <summary>The file was read in the constructor, so a coroutine need not wait.</summary>
         public override bool keepWaiting
         {
             get
             {
-                return !isDone;
-            }
-        }
-
-        private static byte[] Read(string url)
-        {
-            if (url.StartsWith(JarPrefix, StringComparison.OrdinalIgnoreCase))
-            {
-                string inner = StripFile(url.Substring(JarPrefix.Length));
-                int bang = inner.IndexOf("!/", StringComparison.Ordinal);
-                if (bang < 0)
-                {
-                    throw new ArgumentException("A jar URL needs \"!/\" between the archive and the entry: " + url);
-                }
-                return ReadEntry(inner.Substring(0, bang), inner.Substring(bang + 2));
-            }
-            string path = StripFile(url);
-            if (path.Contains("://"))
-            {
-                throw new NotSupportedException("The stand-in reads local files only, not " + url);
-            }
-            if (!File.Exists(path))
-            {
-                throw new FileNotFoundException("Couldn't open file " + path, path);
-            }
-            return File.ReadAllBytes(path);
-        }
-
-        private static string StripFile(string url)
-        {
-            if (url.StartsWith(FilePrefix, StringComparison.OrdinalIgnoreCase))
-            {
-                return url.Substring(FilePrefix.Length);
-            }
-            return url;
-        }
-
-        private static byte[] ReadEntry(string archivePath, string entryName)
-        {
-            if (!File.Exists(archivePath))
-            {
-                throw new FileNotFoundException("Couldn't open file " + archivePath, archivePath);
-            }
-            using (ZipArchive archive = ZipFile.OpenRead(archivePath))
-            {
-                ZipArchiveEntry entry = archive.GetEntry(entryName);
-                if (entry == null)
-                {
-                    throw new FileNotFoundException("Couldn't open file " + entryName + " in " + archivePath, entryName);
-                }
-                using (Stream stream = entry.Open())
-                using (MemoryStream copy = new MemoryStream())
-                {
-                    stream.CopyTo(copy);
-                    return copy.ToArray();
-                }
+                return false;
             }
         }
     }
