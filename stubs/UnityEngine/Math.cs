@@ -866,9 +866,6 @@ namespace UnityEngine
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 
-        /// <summary>1 when f is positive or zero, -1 when negative.</summary>
-        public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-
         public static float Floor(float f) { return (float)Math.Floor(f); }
         /// <summary>Nearest integer; halves go to the even neighbour.</summary>
         public static float Round(float f) { return (float)Math.Round(f); }
@@ -887,16 +884,6 @@ namespace UnityEngine
         {
             t = Repeat(t, length * 2f);
             return length - Math.Abs(t - length);
-        }
-
-        /// <summary>Moves current towards target by at most maxDelta, never overshooting.</summary>
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            if (Math.Abs(target - current) <= maxDelta)
-            {
-                return target;
-            }
-            return current + Sign(target - current) * maxDelta;
         }
     }
 
@@ -1057,41 +1044,6 @@ namespace UnityEngine
                 {
                     Vector3 p = new Vector3(
                         (float)(generator.NextDouble() * 2.0 - 1.0),
-                        (float)(generator.NextDouble() * 2.0 - 1.0),
-                        (float)(generator.NextDouble() * 2.0 - 1.0));
-                    if (p.sqrMagnitude <= 1f)
-                    {
-                        return p;
-                    }
-                }
-            }
-        }
-
-        /// <summary>A uniformly distributed point on the sphere of radius 1.</summary>
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 p = insideUnitSphere;
-                    float sqr = p.sqrMagnitude;
-                    if (sqr > 1e-4f)
-                    {
-                        return p / (float)Math.Sqrt(sqr);
-                    }
-                }
-            }
-        }
-
-        /// <summary>A uniformly distributed point inside the circle of radius 1.</summary>
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector2 p = new Vector2(
                         (float)(generator.NextDouble() * 2.0 - 1.0),
                         (float)(generator.NextDouble() * 2.0 - 1.0));
                     if (p.sqrMagnitude <= 1f)

@@ -29,11 +29,6 @@ namespace UnityEngine
             sceneBuilders[name] = builder;
         }
 
-        internal static bool HasScene(string name)
-        {
-            return sceneBuilders.ContainsKey(name);
-        }
-
         /// <summary>Registers an object that Resources.Load answers for the path (a prefab).</summary>
         public static void RegisterResource(string path, Object obj)
         {
@@ -82,7 +77,7 @@ namespace UnityEngine
                 T[] handlers = t.gameObject.GetComponents<T>();
                 if (handlers.Length > 0)
                 {
-                    PointerEventData data = new PointerEventData(null) { pointerEnter = target };
+                    PointerEventData data = new PointerEventData(null);
                     foreach (T h in handlers)
                     {
                         Guard(() => send(h, data));

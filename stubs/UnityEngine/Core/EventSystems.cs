@@ -37,7 +37,5 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
-
-        public GameObject pointerEnter { get; set; }
     }
 }

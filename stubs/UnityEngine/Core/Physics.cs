@@ -15,13 +15,6 @@ namespace UnityEngine
         Acceleration = 5
     }
 
-    public enum QueryTriggerInteraction
-    {
-        UseGlobal = 0,
-        Ignore = 1,
-        Collide = 2
-    }
-
     public struct LayerMask
     {
         private static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
@@ -302,7 +295,6 @@ namespace UnityEngine
     public class Collision
     {
         internal Collider other;
-        internal Vector3 relative;
 
         public Collider collider
         {
@@ -322,11 +314,6 @@ namespace UnityEngine
         public Rigidbody rigidbody
         {
             get { return other.attachedRigidbody; }
-        }
-
-        public Vector3 relativeVelocity
-        {
-            get { return relative; }
         }
     }
 
@@ -548,13 +535,7 @@ namespace UnityEngine
             }
             else
             {
-                Rigidbody ra = self.attachedRigidbody;
-                Rigidbody rb = other.attachedRigidbody;
-                arg = new Collision
-                {
-                    other = other,
-                    relative = (rb == null ? Vector3.zero : rb.velocity) - (ra == null ? Vector3.zero : ra.velocity)
-                };
+                arg = new Collision { other = other };
             }
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
             List<GameObject> targets = new List<GameObject> { self.gameObject };

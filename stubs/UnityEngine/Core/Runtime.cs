@@ -124,11 +124,6 @@ namespace UnityEngine
             get { return Vector3.zero; }
         }
 
-        public static bool anyKey
-        {
-            get { return held.Count > 0; }
-        }
-
         public static bool anyKeyDown
         {
             get { return down.Count > 0; }
@@ -175,12 +170,6 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform
-    {
-        LinuxPlayer = 13,
-        Android = 11
-    }
-
     public static class Application
     {
         internal static string persistent = Path.Combine(Path.GetTempPath(), "game-data");
@@ -196,19 +185,9 @@ namespace UnityEngine
             get { return streaming; }
         }
 
-        public static string dataPath
-        {
-            get { return AppContext.BaseDirectory; }
-        }
-
         public static bool isPlaying
         {
             get { return true; }
-        }
-
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.LinuxPlayer; }
         }
 
         public static void Quit()
@@ -242,22 +221,6 @@ namespace UnityEngine
         public static void LogError(object message)
         {
             Write("Error: ", message);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
         }
     }
 
