@@ -367,12 +367,16 @@ public class GameController : MonoBehaviour
                     CurrentGameState = GameState.GameOver;
                 }
                 break;
-            // GameOver runs for one frame only. It unequips special bullets, returns all AI to the
-            // pool, and then drops to Idle.
+            // GameOver runs for one frame only. It unequips special bullets, has every spawn group
+            // reset what it placed, returns all AI to the pool, and then drops to Idle.
             case GameState.GameOver:
 
                 Player.EquipBullet(0);
 
+                foreach (RefrashMonster group in FindObjectsOfType<RefrashMonster>())
+                {
+                    group.ResetBulletList();
+                }
                 AIPool.GetInstacne().PutBackAll();
 
                 CurrentGameState = GameState.Idle;

@@ -216,8 +216,17 @@ namespace Game.Tests
         [Fact]
         public void G10_GameOverShowsTheEndBoardEmptiesThePoolAndShootingPlayAgainLeadsToGame()
         {
-            Host.Start("Game");
-            Host.Wait(1.5f);
+            StartGame();
+            // A keg and a chest placed by a patch's groups, broken and opened before game over.
+            GameObject.Find("PownPointsTower").GetComponent<RefrashMonster>().RefrashTower("bart012", 3, 2f);
+            GameObject keg = AIPool.GetInstacne().GetAcitveList().Last(g => g.CompareTag("BarrelBoom"));
+            ShootAt(keg);
+            Assert.True(Shown(keg, "BrokenBucket"));
+            GameObject.Find("PownPointsChestBox").GetComponent<RefrashMonster>().ReBullet("monbox01", 1, 2f);
+            GameObject chest = AIPool.GetInstacne().GetAcitveList().Last(g => g.GetComponent<ChestBox>() != null);
+            ShootAt(chest);
+            ShootAt(chest);
+            Assert.True(Shown(chest, "Gold_Effect"));
             GameController.GetInstacne().OnAIDie(37);
             Spawn("heal01");
             Assert.Contains(AIPool.GetInstacne().GetAcitveList(), g => g.activeSelf);
@@ -233,9 +242,9 @@ namespace Game.Tests
 
             Host.Wait(5f);
             Assert.False(GameObject.Find("BoradBox"));
-            Assert.Equal("37.00", Board("GameOverBroad/EndBoard", "TextGold"));
+            Assert.Equal("137.00", Board("GameOverBroad/EndBoard", "TextGold"));
             Assert.Equal(time, Board("GameOverBroad/EndBoard", "TextTime"));
-            Assert.Matches(@"^1\.\d\d$", time);
+            Assert.Matches(@"^8\.\d\d$", time);
             Assert.Matches(@"^\d+\.\d\d$", Board("GameOverBroad/EndBoard", "TextDistance"));
 
             // The bow is locked on the end board; an arrow (as the bow makes them) lands in the board.
@@ -250,6 +259,15 @@ namespace Game.Tests
             Assert.Equal("Game", Scene);
             Assert.Equal(100f, Player.HP);
             Assert.Single(Object.FindObjectsOfType<AIPool>());
+            // After play again the pooled keg is whole and the chest closed.
+            Host.Wait(4f);
+            Assert.False(Shown(keg, "BrokenBucket"));
+            Assert.True(Shown(keg, "CompleteBucket"));
+            chest.SetActive(true);
+            int gold = PlayerPrefs.GetInt("Gold");
+            ShootAt(chest);
+            ShootAt(chest);
+            Assert.Equal(gold + 100, PlayerPrefs.GetInt("Gold"));
             Assert.Empty(EngineLoop.Exceptions);
         }
 
