@@ -441,25 +441,25 @@ public class ArcherAiElite : MonoBehaviour
     void MoveToA()
     {
         if (isJump) return;
-        Vector3 _targetPos = TargetA;
-        _targetPos.y = transform.position.y;
-        if (Vector3.Distance(transform.position, _targetPos) < 0.2f)
-        {
-            isMoveToA = false;
-            return;
-        }
-        transform.LookAt(_targetPos);
-        transform.position = Vector3.MoveTowards(transform.position, _targetPos, aiProperty.info.PatrolSpeed * Time.deltaTime);
+        MoveTo(TargetA, false);
     }
 
     void MoveToB()
     {
         if (isJump) return;
-        Vector3 _targetPos = TargetB;
+        MoveTo(TargetB, true);
+    }
+
+    /// <summary>
+    /// Levels the target to this height; within 0.2 units of it sets isMoveToA to next, else turns
+    /// to it and steps toward it at PatrolSpeed.
+    /// </summary>
+    void MoveTo(Vector3 _targetPos, bool next)
+    {
         _targetPos.y = transform.position.y;
         if (Vector3.Distance(transform.position, _targetPos) < 0.2f)
         {
-            isMoveToA = true;
+            isMoveToA = next;
             return;
         }
         transform.LookAt(_targetPos);
