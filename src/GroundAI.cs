@@ -156,7 +156,7 @@ public class GroundAI : MonoBehaviour
 		if (body[2])
 			body[2].SetActive(true);
 		if (body[3])
-			body[3].SetActive(true);
+			body[3].SetActive(false);
 		if (body[4])
 			body[4].SetActive(true);
 		frozenTime = 0;
@@ -422,7 +422,8 @@ public class GroundAI : MonoBehaviour
 	}
 	public void Resume()
 	{
-		GetComponent<Animator>().speed = 1;
+		// A freeze still in its first 2 seconds keeps the animator stopped.
+		GetComponent<Animator>().speed = stateBeforePause == AIState.FrozenHit && frozenTime < 2.0f ? 0 : 1;
 		CurrentState = stateBeforePause;
 	}
 
@@ -470,6 +471,12 @@ public class GroundAI : MonoBehaviour
     private void NormalDamage(int damage)
     {
         aiProperty.HP -= damage;
+        // While the shock hides the model or the freeze holds, that handler restores the enemy and
+        // checks for death itself.
+        if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+        {
+            return;
+        }
         if (aiProperty.HP <= 0)
         {
         CurrentState = AIState.Dead;
@@ -488,6 +495,10 @@ public class GroundAI : MonoBehaviour
     private void BoomDamage(int damage)
     {
         aiProperty.HP -= damage;
+        if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+        {
+            return;
+        }
 
         if (aiProperty.HP <= 0)
         {
@@ -709,7 +720,10 @@ public class GroundAI : MonoBehaviour
 		// check waits until then.
 		IselectricOver = false;
 		electricTime = 0;
-		preState = CurrentState;
+		if (CurrentState != AIState.ElectricShock)
+		{
+			preState = CurrentState;
+		}
 		CurrentState = AIState.ElectricShock;
 		aiProperty.HP -= damage;
 		// Damage can drop HP to zero here without an immediate death.
@@ -760,7 +774,11 @@ public class GroundAI : MonoBehaviour
 	{
 		// Frozen for 2 seconds with the animation stopped, then slowed to 0.4 until 4 seconds,
 		// when the tint is removed.
-		preState = CurrentState;
+		if (CurrentState != AIState.FrozenHit)
+		{
+			preState = CurrentState;
+		}
+		frozenTime = 0;
 		CurrentState = AIState.FrozenHit;
 		body[0].GetComponent<MeshRenderer>().material = weapon_equipment[1];
 		body[1].GetComponent<SkinnedMeshRenderer>().material = Axeman[1];

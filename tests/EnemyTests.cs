@@ -171,6 +171,7 @@ namespace Game.Tests
             AssertPaid(18);
             Host.Wait(3.1f);
             Assert.False(axe.activeSelf);
+            Assert.False(axe.transform.Find("Model/ShieldBroken").gameObject.activeSelf);
             Assert.Equal("axe012", axe.transform.parent.name);
             Assert.Empty(EngineLoop.Exceptions);
         }
@@ -233,6 +234,41 @@ namespace Game.Tests
             Assert.Equal(0, PlayerPrefs.GetInt("Gold"));
             Host.Wait(2.4f);
             Assert.True(archer.transform.Find("Model").gameObject.activeSelf);
+            AssertPaid(10);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
+
+        [Fact]
+        public void AxeMan_ShockAndFreeze_RepeatedOrCutByAHit_StillEndAndRestore()
+        {
+            StartHeld();
+            GameObject axe = Spawn("axe010", 16f, -30f);
+            GroundAI ai = axe.GetComponent<GroundAI>();
+            Renderer body = axe.transform.Find("Model/Body").GetComponent<Renderer>();
+            Hit(axe, "BodyShot", 1, 2);
+            Host.Wait(1f);
+            Hit(axe, "BodyShot", 1, 2);
+            Hit(axe, "BodyShot", 1);
+            Host.Wait(2.4f);
+            Assert.True(axe.transform.Find("Model").gameObject.activeSelf);
+            Host.Wait(1f);
+            Assert.NotEqual(GroundAI.AIState.ElectricShock, ai.CurrentState);
+
+            Hit(axe, "BodyShot", 1, 3);
+            Host.Wait(3f);
+            Hit(axe, "BodyShot", 1, 3);
+            Hit(axe, "BodyShot", 1);
+            Host.Wait(3.5f);
+            Assert.Equal("Axeman_Frozen", body.sharedMaterial.name);
+            Host.Wait(0.6f);
+            Assert.Equal("Axeman", body.sharedMaterial.name);
+            Assert.Equal(1f, axe.GetComponent<Animator>().speed);
+            Assert.NotEqual(GroundAI.AIState.FrozenHit, ai.CurrentState);
+
+            Hit(axe, "BodyShot", 1, 3);
+            Hit(axe, "BodyShot", 100);
+            Assert.Equal(0, PlayerPrefs.GetInt("Gold"));
+            Host.Wait(2.1f);
             AssertPaid(10);
             Assert.Empty(EngineLoop.Exceptions);
         }
