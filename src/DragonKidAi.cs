@@ -332,7 +332,8 @@ public class DragonKidAi : MonoBehaviour
     }
 
     public void Resume() {
-        GetComponent<Animator>().speed = 1;
+        // A freeze still in its first 2 seconds keeps the animator stopped.
+        GetComponent<Animator>().speed = stateBeforePause == AIState.FrozenHit && frozenTime < 2 ? 0 : 1;
         CurrentState = stateBeforePause;
     }
     /// <summary>
@@ -420,6 +421,12 @@ public class DragonKidAi : MonoBehaviour
     /// </summary>
     void NormalDamage(int damage) {
         aiProperty.HP -= damage;
+        // While the shock or the freeze holds, that handler restores the enemy and checks for
+        // death itself.
+        if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+        {
+            return;
+        }
 
         if (aiProperty.HP <= 0)
         {
@@ -445,6 +452,10 @@ public class DragonKidAi : MonoBehaviour
     IEnumerator BoomDamage(int damage)
     {
         aiProperty.HP -= damage;
+        if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+        {
+            yield break;
+        }
         if (aiProperty.HP <= 0)
         {
             CurrentState = AIState.Dead;
@@ -680,6 +691,7 @@ public class DragonKidAi : MonoBehaviour
     /// </summary>
     void Dead() {
         CurrentState = AIState.Inactive;
+        game.OnAIDie((int)(aiProperty.info.Money * aiProperty.AICurValue));
         StartCoroutine(AirAiDie());
     }
 
@@ -750,7 +762,10 @@ public class DragonKidAi : MonoBehaviour
     {
         IselectricOver = false;
         electricTime = 0;
-             preState = CurrentState;
+             if (CurrentState != AIState.ElectricShock)
+             {
+                 preState = CurrentState;
+             }
              CurrentState = AIState.ElectricShock;
              aiProperty.HP -= damage;
              if (!effects[3].isPlaying)
@@ -807,7 +822,11 @@ public class DragonKidAi : MonoBehaviour
     /// </summary>
     void FrozenDamage(int damage)
     {
-        preState = CurrentState;
+        if (CurrentState != AIState.FrozenHit)
+        {
+            preState = CurrentState;
+        }
+        frozenTime = 0;
         CurrentState = AIState.FrozenHit;
         body.GetComponent<SkinnedMeshRenderer>().material = bodyMaterial[1];
         StartCoroutine(PlayFronzeSound());

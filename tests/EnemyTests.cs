@@ -296,7 +296,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Dragons_TakeHitsChaseAndDieForNothing()
+        public void Dragons_TakeHitsChaseDieAndPay()
         {
             StartHeld();
             GameObject kid = Spawn("mos010", 0f, 8f, 40f);
@@ -311,10 +311,24 @@ namespace Game.Tests
             Assert.False(Hit(kid, "BodyShot", 30));
             Assert.Equal(50f, ai.GetHp());
             Assert.Equal(DragonKidAi.AIState.UnderAttack, ai.CurrentState);
+
+            Hit(kid, "BodyShot", 1, 3);
+            Host.Wait(3f);
+            Hit(kid, "BodyShot", 1, 3);
+            Hit(kid, "BodyShot", 1);
+            Host.Wait(4.1f);
+            Assert.Equal(1f, kid.GetComponent<Animator>().speed);
+            Assert.NotEqual(DragonKidAi.AIState.FrozenHit, ai.CurrentState);
+            Hit(kid, "BodyShot", 1, 2);
+            Host.Wait(1f);
+            Hit(kid, "BodyShot", 1, 2);
+            Host.Wait(3.3f);
+            Assert.NotEqual(DragonKidAi.AIState.ElectricShock, ai.CurrentState);
+
             Hit(kid, "BodyShot", 60);
             Host.Wait(6.5f);
             Assert.False(kid.activeSelf);
-            Assert.Equal(0, PlayerPrefs.GetInt("Gold"));
+            AssertPaid(20);
             Assert.Empty(EngineLoop.Exceptions);
         }
 
