@@ -131,9 +131,12 @@ public class DragonAIStart : MonoBehaviour {
 
     public void Reset()
     {
-        // Restores HP to a fixed 1000 instead of the value set during initialisation, then hides
-        // the object.
+        // Restores HP to a fixed 1000 instead of the value set during initialisation, clears a
+        // freeze that a kill cut short, then hides the object.
         aiProperty.HP = 1000;
+        this.frozenTime = 0f;
+        this.GetComponent<Animator>().speed = 1f;
+        this.body.GetComponent<SkinnedMeshRenderer>().material = this.bodyMaterial[0];
         if (gameObject.activeSelf)
             gameObject.SetActive(false);
     }
@@ -213,12 +216,14 @@ public class DragonAIStart : MonoBehaviour {
     public bool TakeDamage(int damage,int bulletIndex, Vector3 forward,ShootType Foo)
     {
         // 0 normal, 1 explosive, 2 electric, 3 freezing; other values are ignored. The result is
-        // always false whatever happened.
+        // always false whatever happened. Hits once dead are ignored, so death runs only once.
+        if (this.aiProperty.HP <= 0)
+        {
+            return false;
+        }
         switch (bulletIndex)
         {
             case 0:
-                // NormalDamage does not subtract damage, so a normal hit can never bring HP to
-                // zero or below by itself.
                 StartCoroutine(NormalDamage(damage));
                 break;
             case 1:
@@ -342,6 +347,13 @@ public class DragonAIStart : MonoBehaviour {
     /// </summary>
     private IEnumerator NormalDamage(int damage)
     {
+        this.aiProperty.HP -= damage;
+        // While the shock or the freeze holds, that handler restores the dragon and checks for
+        // death itself.
+        if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !this.IselectricOver))
+        {
+            yield break;
+        }
         if (this.aiProperty.HP <= 0)         //打死的时候
         {
             CurrentState = AIState.Dead;
@@ -374,6 +386,10 @@ public class DragonAIStart : MonoBehaviour {
         // Explosive damage is subtracted at once, but the extra effects come later, so a second
         // hit can overlap them.
         this.aiProperty.HP -= damage;
+        if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !this.IselectricOver))
+        {
+            yield break;
+        }
 
         if (this.aiProperty.HP <= 0)         //打死的时候
         {
@@ -668,9 +684,11 @@ public class DragonAIStart : MonoBehaviour {
         this.IselectricOver = false;
 
         this.electricTime = 0f;
-        // A second shock during a shock stores ElectricShock as preState, so the dragon returns to
-        // ElectricShock and repeats it.
-        this.preState = this.CurrentState;
+        // A second shock during a shock keeps the state saved by the first.
+        if (CurrentState != AIState.ElectricShock)
+        {
+            this.preState = this.CurrentState;
+        }
         CurrentState = AIState.ElectricShock;
 
         this.aiProperty.HP -= damage;
@@ -724,8 +742,13 @@ public class DragonAIStart : MonoBehaviour {
     //冰冻伤害
     private void FrozenDamage(int damage)
     {
-        this.preState = this.CurrentState;
-        // Stores the state first so FrozenHit can restore it after 2.5 seconds.
+        if (CurrentState != AIState.FrozenHit)
+        {
+            this.preState = this.CurrentState;
+        }
+        // Stores the state first so FrozenHit can restore it after 2.5 seconds; a second freeze
+        // restarts the timer.
+        this.frozenTime = 0f;
         CurrentState = AIState.FrozenHit;
         this.body.GetComponent<SkinnedMeshRenderer>().material = this.bodyMaterial[1];
         StartCoroutine(PlayFronzeSound());
@@ -758,8 +781,7 @@ public class DragonAIStart : MonoBehaviour {
             //如果此时怪物处于死亡
             if (this.aiProperty.HP <= 0)
             {
-                // On death frozenTime is not reset and the frozen material stays, so the next
-                // freeze starts already partway through.
+                // Reset clears frozenTime and the frozen material once the death is over.
                 CurrentState = AIState.Dead;
             }
         }

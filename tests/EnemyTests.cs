@@ -419,20 +419,74 @@ namespace Game.Tests
             Hit(proto, "BodyShot", 10);
             Host.Frames(1);
             Assert.Equal(DragonAIStart.AIState.UnderAttack, dragon.CurrentState);
+            object property = Wire.Get(dragon, "aiProperty");
+            Assert.Equal(9979f, (float)Wire.Get(property, "HP"));
+
+            Hit(proto, "BodyShot", 1, 3);
+            Host.Wait(1f);
+            Hit(proto, "BodyShot", 1, 3);
+            Hit(proto, "BodyShot", 1);
+            Host.Wait(2.6f);
+            Assert.Equal(1f, proto.GetComponent<Animator>().speed);
+            Assert.Equal(DragonAIStart.AIState.UnderAttack, dragon.CurrentState);
+            Hit(proto, "BodyShot", 1, 2);
+            Host.Wait(1f);
+            Hit(proto, "BodyShot", 1, 2);
+            Host.Wait(3.3f);
+            Assert.NotEqual(DragonAIStart.AIState.ElectricShock, dragon.CurrentState);
+
+            // Killed by a freeze, then hit again: it dies once and comes back unfrozen.
+            Wire.Set(property, "HP", 5f);
+            Hit(proto, "BodyShot", 10, 3);
+            Host.Wait(0.6f);
+            float y = proto.transform.position.y;
+            Hit(proto, "BodyShot", 10);
+            Host.Wait(5f);
+            Assert.InRange(y - proto.transform.position.y, 3f, 3.3f);
+            Host.Wait(1f);
+            Assert.False(proto.activeSelf);
+            Assert.Equal(1f, proto.GetComponent<Animator>().speed);
+            Assert.Equal("Dragon", proto.transform.Find("Model/Body").GetComponent<Renderer>().sharedMaterial.name);
 
             GameObject old = GamePool.BuildLoose("AIController");
             old.transform.position = Player.transform.position + new Vector3(16f, -12f, 0);
             old.SetActive(true);
             AIController ai = old.GetComponent<AIController>();
-            ai.Init("axe010", AIController.AIType.Ground, 1f);
+            ai.Init("axe010", AIController.AIType.Ground, 1.5f);
             Host.Wait(0.2f);
-            Assert.Equal(60f, ai.GetHp());
+            Vector3 scale = old.transform.localScale;
+            Assert.Equal(90f, ai.GetHp());
             Assert.False(Hit(old, "BodyShot", 10));
-            Assert.Equal(50f, ai.GetHp());
-            Hit(old, "HandShot", 50);
-            Host.Frames(2);
+            Assert.Equal(80f, ai.GetHp());
+            Hit(old, "BodyShot", 1, 2);
+            Host.Wait(1f);
+            Hit(old, "BodyShot", 1, 2);
+            Host.Wait(3.3f);
+            Assert.NotEqual(AIController.AIState.ElectricShock, ai.CurrentState);
+            Hit(old, "BodyShot", 1, 3);
+            Host.Wait(1f);
+            Hit(old, "BodyShot", 1, 3);
+            Host.Wait(2.6f);
+            Assert.NotEqual(AIController.AIState.FrozenHit, ai.CurrentState);
+
+            Hit(old, "BodyShot", 1, 3);
+            Hit(old, "HandShot", 100);
+            Host.Wait(0.6f);
             Assert.Equal(AIController.AIState.Inactive, ai.CurrentState);
             AssertPaid(10);
+            Host.Wait(3f);
+            Assert.Equal(1f, old.GetComponent<Animator>().speed);
+            Assert.Equal("Axeman", old.transform.Find("Model/Body").GetComponent<Renderer>().sharedMaterial.name);
+
+            // Used again: the same size, and as a flyer its death pays too.
+            old.SetActive(true);
+            ai.Init("axe010", AIController.AIType.Ground, 1.5f);
+            Host.Wait(0.2f);
+            Assert.Equal(scale, old.transform.localScale);
+            ai._AIType = AIController.AIType.Air;
+            Hit(old, "HandShot", 100);
+            Host.Frames(2);
+            AssertPaid(20);
             Assert.Empty(EngineLoop.Exceptions);
         }
 
