@@ -190,12 +190,26 @@ public class AIController : MonoBehaviour
     public void Reset()
     {
         aiProperty.HP = 1000;
+        // Undoes Init's scale, so the next Init scales from the original size.
+        transform.localScale /= aiProperty.AICurValue;
         if (_AIType == AIType.Ground || _AIType == AIType.GroundElite)
         {
             GetComponent<Animator>().SetLayerWeight(1, 0);
             if (body[2]) body[2].SetActive(true);
             if (body[3]) body[3].SetActive(false);
             if (body[4]) body[4].SetActive(false);
+            // A kill during FrozenHit leaves the frozen look and speed on.
+            frozenTime = 0;
+            GetComponent<Animator>().speed = 1f;
+            body[0].GetComponent<MeshRenderer>().material = weapon_equipment[0];
+            body[1].GetComponent<SkinnedMeshRenderer>().material = Axeman[0];
+            if (body[2]) body[2].GetComponent<MeshRenderer>().material = weapon_equipment[0];
+            if (body[3])
+            {
+                foreach (MeshRenderer s in body[3].GetComponentsInChildren<MeshRenderer>())
+                    s.material = weapon_equipment[0];
+            }
+            if (body[4]) body[4].GetComponent<MeshRenderer>().material = weapon_equipment[0];
             if(gameObject.activeSelf) gameObject.SetActive(false);
         }
         if (_AIType == AIType.Air || _AIType == AIType.AirElite) {
@@ -265,7 +279,7 @@ public class AIController : MonoBehaviour
     /// <summary>
     /// Waits two frames so game.monsterInfoList and the start pose are ready. If several entries
     /// share the ID, the last one wins. If none match, info keeps its default values. The scale
-    /// multiplies the current localScale, so each call grows the enemy again. For example, value
+    /// multiplies the current localScale, which Reset divides back. For example, value
     /// 1.5 with info.HP 200 gives HP 300.
     /// </summary>
     IEnumerator LaterInit(string name, AIType type, float value)
@@ -458,6 +472,12 @@ public class AIController : MonoBehaviour
     IEnumerator NormalDamage(int damage) // receive damage
     {
         aiProperty.HP -= damage;
+        // While the shock hides the model or the freeze holds, that handler restores the enemy and
+        // checks for death itself.
+        if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+        {
+            yield break;
+        }
         if (aiProperty.HP <= 0)
         {
             CurrentState = AIState.Dead;
@@ -481,6 +501,11 @@ public class AIController : MonoBehaviour
                 {
                     effects[1].Play();
                     yield return new WaitForSeconds(0.75f);
+                    // A kill, shock or freeze during the wait stands.
+                    if (aiProperty.HP <= 0 || CurrentState == AIState.FrozenHit || CurrentState == AIState.ElectricShock)
+                    {
+                        yield break;
+                    }
                     GetComponent<Animator>().Play("angry");
                 }
                 CurrentState = AIState.UnderAttack;
@@ -508,6 +533,10 @@ public class AIController : MonoBehaviour
     private void BoomDamage(int damage)
     {
         aiProperty.HP -= damage;
+        if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+        {
+            return;
+        }
         if (aiProperty.HP <= 0)
         {
             CurrentState = AIState.Dead;
@@ -699,7 +728,7 @@ public class AIController : MonoBehaviour
     #endregion
     /// <summary>
     /// Runs once, because it switches to Inactive at once. Ground types sink for 3 seconds, show
-    /// gold after 0.5 seconds and Reset after 3 seconds. Air types handle their death in AirAiDie.
+    /// gold after 0.5 seconds and Reset after 3 seconds. Air types pay too, then fall in AirAiDie.
     /// </summary>
     void Dead()
     {
@@ -725,6 +754,7 @@ public class AIController : MonoBehaviour
         if (_AIType == AIType.Air || _AIType == AIType.AirElite)
         {
             CurrentState = AIState.Inactive;
+            game.OnAIDie(aiProperty.info.Money);
             StartCoroutine(AirAiDie());
         }
     }
@@ -781,7 +811,10 @@ public class AIController : MonoBehaviour
     {
         IselectricOver = false;
         electricTime = 0;
-        preState = CurrentState;
+        if (CurrentState != AIState.ElectricShock)
+        {
+            preState = CurrentState;
+        }
         CurrentState = AIState.ElectricShock;
         aiProperty.HP -= damage;
         model.SetActive(false);
@@ -838,7 +871,11 @@ public class AIController : MonoBehaviour
     /// </summary>
     void FrozenDamage(int damage)//FrozenHit
     {
-        preState = CurrentState;
+        if (CurrentState != AIState.FrozenHit)
+        {
+            preState = CurrentState;
+        }
+        frozenTime = 0;
         CurrentState = AIState.FrozenHit;
         body[0].GetComponent<MeshRenderer>().material = weapon_equipment[1];
         body[1].GetComponent<SkinnedMeshRenderer>().material = Axeman[1];
@@ -865,8 +902,7 @@ public class AIController : MonoBehaviour
     }
     /// <summary>
     /// After 0.5 seconds the animation runs slowly and a killing hit resolves to Dead. frozenTime
-    /// is only cleared at 2.5 seconds, so a death before then leaves it partway for the next
-    /// freeze.
+    /// is cleared at 2.5 seconds and by each frozen hit.
     /// </summary>
     void FrozenHit()
     {
