@@ -361,13 +361,17 @@ public class ArrowEffect : MonoBehaviour {
                     GameObject bole = Instantiate(BoleEffect, hit.point, Quaternion.identity) as GameObject;
                     bole.transform.parent = recyclebin.transform;
                     Destroy(bole, 2f);
+                    // A standing tower stops the arrow itself (TowerAI); a wrecked one does not.
+                    if (hit.transform.GetComponent<TowerAI>().HP <= 0)
+                        ArrowHitAI(hit.transform);
                 }
                 else if (aiType == "TowerBaseInPool_Level_3(Clone)")
                 {
                     GameObject stone = Instantiate(StoneEffect, hit.point, Quaternion.identity) as GameObject;
                     stone.transform.parent = recyclebin.transform;
                     Destroy(stone, 2f);
-
+                    if (hit.transform.GetComponent<TowerAI>().HP <= 0)
+                        ArrowHitAI(hit.transform);
 
                 }
                 else

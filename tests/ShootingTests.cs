@@ -133,6 +133,27 @@ namespace Game.Tests
             Assert.Equal("50.00%", Host.Find<UnityEngine.UI.Text>("Hit_num").text);
         }
 
+        [Fact]
+        public void AnArrowInAWreckedTowerStopsThereCountingOneHit()
+        {
+            StartGame();
+            // A keg's blast wrecks the tower beside it; the wreck stands 15 s before it goes back.
+            Vector3 at = Assert.Single(Shoot(0f)).Path[12];
+            GameObject tower = Place("bart010", at + new Vector3(4f, -4f, 0f));
+            tower.GetComponent<TowerAI>().Init("bart010", 1f);
+            Place("powderkeg", at);
+            Host.Wait(2f);
+            Assert.True(tower.GetComponent<TowerAI>().HP <= 0);
+
+            // A weak shot into the wreck 3 units ahead: one more hit of two shots, not one a frame.
+            Arrow arrow = Assert.Single(Shoot(0f, 0.15f));
+            tower.transform.position = arrow.transform.position + new Vector3(0f, -4f, 3f);
+            Host.Wait(0.5f);
+            Assert.True(arrow == null);
+            Host.Tap(KeyCode.Q);
+            Assert.Equal("100.00%", Host.Find<UnityEngine.UI.Text>("Hit_num").text);
+        }
+
         [Theory]
         [InlineData("bull01", "Weapon_boom", "Modle,Ammo_Boom")]
         [InlineData("bull02", "Weapon_ice", "Ammo_Lighting")]
