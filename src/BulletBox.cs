@@ -36,6 +36,7 @@ public class BulletBox : MonoBehaviour
         if (!isBeHit)
         {
             GoodBox.SetActive(false);
+            BreakBox.SetActive(true);
             smoke.SetActive(true);
             isBeHit = true;
             Invoke("Reset", 2f);

@@ -124,6 +124,7 @@ namespace Game.Tests
             GameObject box = Place("bull01", middle.Path[12]);
             Host.Wait(0.5f);
             Assert.True(box.transform.Find("Smoke").gameObject.activeSelf);
+            Assert.True(box.transform.Find("BreakBox").gameObject.activeSelf);
             Host.Tap(KeyCode.Q);
             Assert.Equal("33.00%", Host.Find<UnityEngine.UI.Text>("Hit_num").text);
             // The next (bomb) arrow sticks in the opened crate: one more hit of four, not one a frame.
