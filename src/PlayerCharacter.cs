@@ -110,9 +110,11 @@ public class PlayerCharacter : MonoBehaviour {
             }
 
 
-            // Whatever the switch picked, Balloon_Level_01 is what gets activated and supplies the
-            // deflation stages; the switch only matters for case 3's temperature anchor.
-            BallonsLevel = transform.Find("Balloon_Level_01").gameObject;
+            // The balloon the switch picked is activated and supplies the deflation stages;
+            // Balloon_Level_01 stands in for an ID the switch does not know.
+            if (BallonsLevel == null) {
+                BallonsLevel = transform.Find("Balloon_Level_01").gameObject;
+            }
             BallonsLevel.SetActive(true);
             // Ballons holds the stages in order: full, 75%, 50%, 25%, fallen. ChangeBalloonByHp
             // depends on this order.
