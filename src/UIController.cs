@@ -346,8 +346,8 @@ public class UIController : MonoBehaviour {
     }
     /// <summary>
     /// The player argument is replaced by the main camera. The angle runs 0 to 180 between view
-    /// direction and hit direction on the ground plane; angles above 90 get 180 added, e.g. 120
-    /// becomes 300. The indicator is removed after 2 s.
+    /// direction and hit direction on the ground plane, to the right; a hit from the left is
+    /// turned the other way, e.g. 90 becomes 270. The indicator is removed after 2 s.
     /// </summary>
     public void HurtPosition(Transform player, Vector3 attackBulletPos)
     {
@@ -357,9 +357,9 @@ public class UIController : MonoBehaviour {
         Vector3 toEnemyXZ = Vector3.ProjectOnPlane(toEnemy, Vector3.up);
         float angle = Vector3.Angle(forward, toEnemyXZ);
 
-        if (angle > 90.0f)
+        if (Vector3.Cross(forward, toEnemyXZ).y < 0.0f)
         {
-            angle += 180.0f;
+            angle = 360.0f - angle;
         }
 
         GameObject obj = Instantiate(HurtPlaneUI, HurtPlaneUI.transform.position, Quaternion.identity) as GameObject;

@@ -170,8 +170,11 @@ namespace Game.Tests
             Assert.True(Find("PlayerCharacter/Balloon_Level_01/drop_75").activeSelf);
             Assert.True(Find("PlayerCharacter/BalloonLeakRoot").transform.GetChild(0).gameObject.activeSelf);
 
-            Hit(20f, Vector3.zero);
-            Hit(20f, Vector3.zero);
+            // From the left the mark turns the other way (270); from behind it points back (180).
+            Hit(20f, cam.position - cam.right * 5f);
+            Assert.Equal(270f, marks.GetChild(marks.childCount - 1).localEulerAngles.z, 1);
+            Hit(20f, cam.position - cam.forward * 5f);
+            Assert.InRange(marks.GetChild(marks.childCount - 1).localEulerAngles.z, 175f, 185f);
             Assert.Equal(40f, Player.HP);
             Assert.False(Find("PlayerCharacter/Balloon_Level_01/drop_75").activeSelf);
             Assert.True(Find("PlayerCharacter/Balloon_Level_01/drop_50").activeSelf);
