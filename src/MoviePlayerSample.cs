@@ -135,6 +135,11 @@ public class MoviePlayerSample : MonoBehaviour
 		// Defers one frame so the Initialize render event has been processed before the surface is
 		// requested.
 		yield return null;
+		// The copy out of StreamingAssets may take several frames; the player needs its path.
+		while (mediaFullPath == string.Empty)
+		{
+			yield return null;
+		}
 
 		if (startedVideo == false)
 		{
