@@ -261,9 +261,9 @@ public class UIUpdateBow : MonoBehaviour
         {
             temp = VehicleMode.transform.transform.GetChild(CurrentBalloonID).gameObject;
         }
-        // First child of the bow model at the current level index, the renderer the bow glow
-        // animates.
-        Bowtemp = BowsOnHands.transform.transform.GetChild(CurrentBowID).GetChild(0).gameObject;
+        // First child of the bow model shown above (model 1 for every level above 0), the
+        // renderer the bow glow animates.
+        Bowtemp = BowsOnHands.transform.transform.GetChild(CurrentBowID > 0 ? 1 : 0).GetChild(0).gameObject;
     }
 
     private void Update()
