@@ -126,6 +126,12 @@ public class VehicleMoveCrl : MonoBehaviour
 
 		//陣列長度與交通工具數量相同
 		NextPos = new Vector3[AllVehicles.Length];
+		// Until a move sets them, the targets are where the vehicles stand, so a quick move that
+		// applies them first keeps the line-up.
+		for (int i = 0; i < AllVehicles.Length; i++)
+		{
+			NextPos[i] = AllVehicles[i].transform.position;
+		}
 
         // This copy is a local value and is never written back, so the camera does not move here.
         Vector3 temp2 = Camera.main.transform.position;

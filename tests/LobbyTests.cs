@@ -238,6 +238,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void L6_AQuickMoveBeforeAnyOtherKeepsTheLineUp()
+        {
+            Host.Start("StartScene");
+            VehicleMoveCrl.GetInstance().AllMoveLeftQuick();
+            Host.Frames(1);
+            Assert.Equal(new Vector3(0f, 0f, 16f), GameObject.Find("Vehicle_2").transform.position);
+        }
+
+        [Fact]
         public void L7_LoadingShowsTipTwoFiveTimesThenRandomAndLoadsByLoadingStart()
         {
             Host.Start("LoadingScence", () =>
