@@ -70,9 +70,9 @@ public class TestMove : MonoBehaviour {
         Vector3 _targetPos = TargetA.transform.position;
         _targetPos.y = transform.position.y;
 
-        // Distance is measured to the target's full position, height included; within 0.2 units
+        // Distance is measured to the target levelled to this object's height; within 0.2 units
         // the direction flips to B.
-        if ( Vector3.Distance(transform.position, TargetA.transform.position) < 0.2f)
+        if ( Vector3.Distance(transform.position, _targetPos) < 0.2f)
         {
             isMoveToA = false;
             return;
@@ -88,7 +88,7 @@ public class TestMove : MonoBehaviour {
 
         // Within 0.2 units of B, the direction flips back to A, so the Jump zone becomes active
         // again.
-        if (Vector3.Distance(transform.position, TargetB.transform.position) < 0.2f)
+        if (Vector3.Distance(transform.position, _targetPos) < 0.2f)
         {
             isMoveToA = true;
             return;

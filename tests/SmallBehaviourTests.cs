@@ -137,6 +137,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TestMoveTurnsUnderATargetSetHigherSoAFallZoneJumps()
+        {
+            Rigidbody body = null;
+            GameObject fall = null;
+            StartScene(() =>
+            {
+                GameObject move = new GameObject("Move");
+                Wire.Child(move, "A", new Vector3(0, 3, 0));
+                Wire.Child(move, "B", new Vector3(0, 0, -50));
+                fall = Wire.Child(null, "Fall", new Vector3(0, 0, 20));
+                fall.AddComponent<BoxCollider>().isTrigger = true;
+                JumpInfo info = fall.AddComponent<JumpInfo>();
+                info.jumpTo = Wire.Child(null, "Landing", new Vector3(0, 0, -5));
+                info.jumpTime = 1f;
+
+                GameObject runner = new GameObject("Runner");
+                runner.AddComponent<BoxCollider>();
+                body = runner.AddComponent<Rigidbody>();
+                body.isKinematic = true;
+                runner.AddComponent<JumpComponent>();
+                TestMove test = runner.AddComponent<TestMove>();
+                Wire.Set(test, "Move", move);
+                Wire.Set(test, "anim", Wire.Add<Animator>(runner, "Model"));
+            });
+            // Under A it heads for B, so the Fall zone it then meets starts a jump.
+            fall.transform.position = Vector3.zero;
+            Host.Frames(2);
+            Assert.False(body.useGravity);
+        }
+
+        [Fact]
         public void EventDispatcherRelaysASceneLoad()
         {
             StartScene(() => new GameObject("Events") { tag = "EventDispatcher" }.AddComponent<EventDispatcher>());
