@@ -242,14 +242,14 @@ public class AudioController : MonoBehaviour
     }
 
     /// <summary>
-    /// Every hit re-enables the shake overlay and schedules another close after 2 seconds. Earlier
-    /// Invokes are not cancelled, so the overlay can close 2 seconds after the first of several
-    /// quick hits.
+    /// Every hit re-enables the shake overlay and moves its close to 2 seconds after this hit, so
+    /// it closes 2 seconds after the last of several quick hits.
     /// </summary>
     public void RunPlayerOnHit()
     {
         m_shakeCamera.StartShake();
         shakeImage.SetActive(true);
+        CancelInvoke("LaterClose");
         Invoke("LaterClose", 2.0f);
         if (!PlayerOnhitAudio.isPlaying)
             PlayerOnhitAudio.Play();
