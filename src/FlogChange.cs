@@ -35,6 +35,7 @@ public class FlogChange : MonoBehaviour {
     {
         changeIndex = stage - 1;
         isChange = true;
+        changeTime = 0;
         currentColor = RenderSettings.fogColor;
     }
 	
@@ -49,8 +50,8 @@ public class FlogChange : MonoBehaviour {
             RenderSettings.fogColor = Color.Lerp(currentColor, colors[changeIndex], interpolation);
 
 
-            // changeTime is reset only when a blend completes, so the next StartChange begins from
-            // zero elapsed time.
+            // changeTime is reset when a blend completes, and by StartChange, so each blend begins
+            // from zero elapsed time.
             if(interpolation >= 1)
             {
                 isChange = false;
