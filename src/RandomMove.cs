@@ -28,7 +28,7 @@ public class RandomMove : MonoBehaviour
         else
         {
             // Position is left still on the frame a new target is picked.
-            transform.position = Vector3.Slerp(transform.position, zeroPoint + dir, Time.deltaTime * 0.5f);
+            transform.position = Vector3.Lerp(transform.position, zeroPoint + dir, Time.deltaTime * 0.5f);
         }
     }
 }

@@ -39,7 +39,6 @@ namespace Game.Tests
             {
                 Host.Frames(1);
                 Vector3 p = hover.transform.position;
-                // Vector3.Slerp swings along an arc around the origin, so it may bow out a little.
                 Assert.InRange(p.x, 0.95f, 3.05f);
                 Assert.InRange(p.y, 1.95f, 4.05f);
                 Assert.InRange(p.z, 3.95f, 4.05f);
