@@ -283,8 +283,8 @@ public class Weapon : MonoBehaviour {
             }  
         }
 
-        // Charged shot: child 0 is shown, child 1 is hidden, and isInvoke is cleared so the next
-        // draw can charge again.
+        // Charged shot: child 0 is shown, child 1 is hidden, a pending LaterChangeEffect is
+        // cancelled, and isInvoke is cleared so the next draw can charge again.
         if (currentArrowIndex == 5)
         {
             if( bowID == 0)
@@ -305,6 +305,7 @@ public class Weapon : MonoBehaviour {
                 ArrowLeve3_2.transform.GetChild(1).gameObject.SetActive(false);
             }
             
+            CancelInvoke("LaterChangeEffect");
             isInvoke = false;
         }
     }
