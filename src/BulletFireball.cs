@@ -44,9 +44,9 @@ public class BulletFireball : MonoBehaviour {
         // Attack hit the player
         if ( other.gameObject.CompareTag("Player") )
         {
-            // The float overload of Random.Range includes the maximum, so adding 1 lets damage
-            // reach attack_max + 1, e.g. 10 to 20 yields 10.0 to 21.0.
-            this.game.GetCurrentPlayer().EnemyAttack(Random.Range(this.attack_min, this.attack_max+1), transform.position);
+            // The float overload of Random.Range includes the maximum, e.g. 10 to 20 yields 10.0
+            // to 20.0.
+            this.game.GetCurrentPlayer().EnemyAttack(Random.Range(this.attack_min, this.attack_max), transform.position);
             if(!isArrow) AudioController.GetInstacne().RunVenomOnScreen();
             // Destroy is delayed by 1 second, so the object can still trigger again if it touches
             // the player within that time.
