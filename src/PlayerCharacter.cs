@@ -213,9 +213,9 @@ public class PlayerCharacter : MonoBehaviour {
         // Types 0, 4 and 5 use the bow's rolled damage passed in; the others index
         // specialBulletList at typeId - 1, so type 1 reads entry 0.
         if (typeId != 0 && typeId != 4 && typeId != 5) {
-            // Only Damage[1] is read, so Random.Range(x, x + 1) on ints always yields x; special
-            // ammo damage is fixed at that value.
-            newonArrow.Damage = Random.Range(GameController.GetInstacne().specialBulletList[typeId - 1].Damage[1], GameController.GetInstacne().specialBulletList[typeId - 1].Damage[1] + 1);
+            // Rolled from Damage[0] to Damage[1]; the int Random.Range excludes its maximum,
+            // hence the + 1.
+            newonArrow.Damage = Random.Range(GameController.GetInstacne().specialBulletList[typeId - 1].Damage[0], GameController.GetInstacne().specialBulletList[typeId - 1].Damage[1] + 1);
 
             UIController.GetInstacne().AddShotTimes(1);
 
