@@ -566,6 +566,8 @@ public class UIUpdateBow : MonoBehaviour
 
         CurrentGold = cellGold;
         PlayerPrefs.SetInt("Gold", cellGold);
+        // Stored as pending until UpdateOver saves the level, so a quit meanwhile keeps it.
+        PlayerPrefs.SetInt("Updateing", 1);
 
         PlayerGold.text = CurrentGold.ToString();
         CurrentBalloonID++;
@@ -662,6 +664,7 @@ public class UIUpdateBow : MonoBehaviour
         AudioController.GetInstacne().StopBallUp();
         // The level is saved here, after UpdateBalloon already saved the gold.
         PlayerPrefs.SetInt("BalloonID", CurrentBalloonID);
+        PlayerPrefs.SetInt("Updateing", 0);
         // 玩家升级之后更换外观并为之添加相应悬挂与光效
         if (CurrentBalloonID >= 2)
         {
