@@ -75,6 +75,7 @@ public class MoviePlayerSample : MonoBehaviour
 		if(mediaRenderer.material == null || mediaRenderer.material.mainTexture == null)
 		{
 			Debug.LogError("Can't GetNativeTexturePtr() for movie surface");
+			return;
 		}
 		
 		if(movieName != string.Empty)
@@ -119,6 +120,7 @@ public class MoviePlayerSample : MonoBehaviour
             if (wwwReader.error != null)
             {
                 Debug.LogError ("wwwReader error: " + wwwReader.error);
+                yield break;
             }
 
 			File.WriteAllBytes(persistentPath, wwwReader.bytes); // save the file
