@@ -110,9 +110,11 @@ public class PlayerCharacter : MonoBehaviour {
             }
 
 
-            // Whatever the switch picked, Balloon_Level_01 is what gets activated and supplies the
-            // deflation stages; the switch only matters for case 3's temperature anchor.
-            BallonsLevel = transform.Find("Balloon_Level_01").gameObject;
+            // The balloon the switch picked is activated and supplies the deflation stages;
+            // Balloon_Level_01 stands in for an ID the switch does not know.
+            if (BallonsLevel == null) {
+                BallonsLevel = transform.Find("Balloon_Level_01").gameObject;
+            }
             BallonsLevel.SetActive(true);
             // Ballons holds the stages in order: full, 75%, 50%, 25%, fallen. ChangeBalloonByHp
             // depends on this order.
@@ -211,9 +213,9 @@ public class PlayerCharacter : MonoBehaviour {
         // Types 0, 4 and 5 use the bow's rolled damage passed in; the others index
         // specialBulletList at typeId - 1, so type 1 reads entry 0.
         if (typeId != 0 && typeId != 4 && typeId != 5) {
-            // Only Damage[1] is read, so Random.Range(x, x + 1) on ints always yields x; special
-            // ammo damage is fixed at that value.
-            newonArrow.Damage = Random.Range(GameController.GetInstacne().specialBulletList[typeId - 1].Damage[1], GameController.GetInstacne().specialBulletList[typeId - 1].Damage[1] + 1);
+            // Rolled from Damage[0] to Damage[1]; the int Random.Range excludes its maximum,
+            // hence the + 1.
+            newonArrow.Damage = Random.Range(GameController.GetInstacne().specialBulletList[typeId - 1].Damage[0], GameController.GetInstacne().specialBulletList[typeId - 1].Damage[1] + 1);
 
             UIController.GetInstacne().AddShotTimes(1);
 

@@ -261,9 +261,9 @@ public class UIUpdateBow : MonoBehaviour
         {
             temp = VehicleMode.transform.transform.GetChild(CurrentBalloonID).gameObject;
         }
-        // First child of the bow model at the current level index, the renderer the bow glow
-        // animates.
-        Bowtemp = BowsOnHands.transform.transform.GetChild(CurrentBowID).GetChild(0).gameObject;
+        // First child of the bow model shown above (model 1 for every level above 0), the
+        // renderer the bow glow animates.
+        Bowtemp = BowsOnHands.transform.transform.GetChild(CurrentBowID > 0 ? 1 : 0).GetChild(0).gameObject;
     }
 
     private void Update()
@@ -566,6 +566,8 @@ public class UIUpdateBow : MonoBehaviour
 
         CurrentGold = cellGold;
         PlayerPrefs.SetInt("Gold", cellGold);
+        // Stored as pending until UpdateOver saves the level, so a quit meanwhile keeps it.
+        PlayerPrefs.SetInt("Updateing", 1);
 
         PlayerGold.text = CurrentGold.ToString();
         CurrentBalloonID++;
@@ -662,6 +664,7 @@ public class UIUpdateBow : MonoBehaviour
         AudioController.GetInstacne().StopBallUp();
         // The level is saved here, after UpdateBalloon already saved the gold.
         PlayerPrefs.SetInt("BalloonID", CurrentBalloonID);
+        PlayerPrefs.SetInt("Updateing", 0);
         // 玩家升级之后更换外观并为之添加相应悬挂与光效
         if (CurrentBalloonID >= 2)
         {

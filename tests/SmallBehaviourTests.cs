@@ -39,7 +39,6 @@ namespace Game.Tests
             {
                 Host.Frames(1);
                 Vector3 p = hover.transform.position;
-                // Vector3.Slerp swings along an arc around the origin, so it may bow out a little.
                 Assert.InRange(p.x, 0.95f, 3.05f);
                 Assert.InRange(p.y, 1.95f, 4.05f);
                 Assert.InRange(p.z, 3.95f, 4.05f);
@@ -134,6 +133,37 @@ namespace Game.Tests
             Assert.True(body.useGravity);
             // The callback comes a frame or two after the time and those frames still move.
             Assert.True(Vector3.Distance(target, body.transform.position) < 0.5f, body.transform.position.ToString());
+        }
+
+        [Fact]
+        public void TestMoveTurnsUnderATargetSetHigherSoAFallZoneJumps()
+        {
+            Rigidbody body = null;
+            GameObject fall = null;
+            StartScene(() =>
+            {
+                GameObject move = new GameObject("Move");
+                Wire.Child(move, "A", new Vector3(0, 3, 0));
+                Wire.Child(move, "B", new Vector3(0, 0, -50));
+                fall = Wire.Child(null, "Fall", new Vector3(0, 0, 20));
+                fall.AddComponent<BoxCollider>().isTrigger = true;
+                JumpInfo info = fall.AddComponent<JumpInfo>();
+                info.jumpTo = Wire.Child(null, "Landing", new Vector3(0, 0, -5));
+                info.jumpTime = 1f;
+
+                GameObject runner = new GameObject("Runner");
+                runner.AddComponent<BoxCollider>();
+                body = runner.AddComponent<Rigidbody>();
+                body.isKinematic = true;
+                runner.AddComponent<JumpComponent>();
+                TestMove test = runner.AddComponent<TestMove>();
+                Wire.Set(test, "Move", move);
+                Wire.Set(test, "anim", Wire.Add<Animator>(runner, "Model"));
+            });
+            // Under A it heads for B, so the Fall zone it then meets starts a jump.
+            fall.transform.position = Vector3.zero;
+            Host.Frames(2);
+            Assert.False(body.useGravity);
         }
 
         [Fact]
