@@ -170,7 +170,7 @@ namespace Example
                 Go(balloon, "qiqiu1");
                 Go(balloon, "Left");
                 Go(balloon, "Right");
-                balloon.SetActive(level == 1);
+                balloon.SetActive(false);
             }
         }
     }

@@ -41,6 +41,7 @@ namespace Game.Tests
             PlayerController player = Game.GetCurrentPlayer();
             Assert.Equal(200f, player.MaxHP);
             Assert.True(player.transform.Find("PlayerCharacter/Balloon_Level_03").gameObject.activeSelf);
+            Assert.False(player.transform.Find("PlayerCharacter/Balloon_Level_01").gameObject.activeSelf);
             Assert.Equal(55f, player.transform.Find("PlayerCharacter").GetComponent<PlayerCharacter>().MaxPower);
             Assert.True(player.IsLockDraw);
 
