@@ -119,6 +119,7 @@ public class ArcherAi : MonoBehaviour
 		body [4].SetActive (true);
 		frozenTime = 0;
 		Archer_LOD1_Ani.speed=1;
+		model.SetActive (true);
 		// body[0..3] are dereferenced without a check, so they must be assigned; only body[4] may
 		// be missing.
 		body[0].GetComponent<SkinnedMeshRenderer>().material=weapon_equipment[0];
@@ -270,7 +271,9 @@ public class ArcherAi : MonoBehaviour
 		{
 			if(EquipmentBlock(body,foo))
 			{		
-				CurrentState = AIState.UnderAttack;
+				// A shock or freeze keeps its state, as in NormalDamage.
+				if (CurrentState != AIState.FrozenHit && (CurrentState != AIState.ElectricShock || IselectricOver))
+					CurrentState = AIState.UnderAttack;
 				Archer_LOD1_Ani.SetFloat ("move", 0);
 				Archer_LOD1_Ani.SetBool ("attack", true);
 				return true;
@@ -417,6 +420,10 @@ public class ArcherAi : MonoBehaviour
 	void NormalDamage (int damage)
 	{
 		aiProperty.HP -= damage;
+		// While the shock hides the model or the freeze holds, that handler restores the archer and
+		// checks for death itself.
+		if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+			return;
 		if (aiProperty.HP <= 0) {
 			CurrentState = AIState.Dead;
 			sounds [4].Play ();
@@ -433,6 +440,9 @@ public class ArcherAi : MonoBehaviour
 	void BoomDamage (int damage)
 	{
 		aiProperty.HP -= damage;
+		// As in NormalDamage, the shock or freeze handler takes over.
+		if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+			return;
 		if (aiProperty.HP <= 0) {
 			CurrentState = AIState.Dead;
 		} else {
@@ -653,7 +663,8 @@ public class ArcherAi : MonoBehaviour
 	{
 		IselectricOver = false;
 		electricTime = 0;
-		preState = CurrentState;
+		if (CurrentState != AIState.ElectricShock)
+			preState = CurrentState;
 		CurrentState = AIState.ElectricShock;
 		aiProperty.HP -= damage;
 		// Hides model while the shock effect plays; it is shown again at 2.2 s.
@@ -697,9 +708,10 @@ public class ArcherAi : MonoBehaviour
 
 	void FrozenDamage (int damage)
 	{
-		// A hit while already frozen stores FrozenHit as preState, and frozenTime is not reset
-		// here.
-		preState = CurrentState;
+		// A hit while already frozen keeps the earlier preState and starts the freeze over.
+		if (CurrentState != AIState.FrozenHit)
+			preState = CurrentState;
+		frozenTime = 0;
 		CurrentState = AIState.FrozenHit;
 		body[0].GetComponent<SkinnedMeshRenderer>().material=weapon_equipment[1];
 		body[1].GetComponent<SkinnedMeshRenderer>().material=Axeman[1];
@@ -723,15 +735,15 @@ public class ArcherAi : MonoBehaviour
 	void FrozenHit ()
 	{
 		frozenTime += Time.deltaTime;
-		// From 2 s the animation slows to 0.4 and a dead archer goes to Dead; at 4 s materials and
-		// speed are restored.
+		// From 2 s the animation slows to 0.4 and a dead archer goes to Dead; at 4 s a living
+		// archer's materials and speed are restored.
 		if (frozenTime >= 2f) {
 			Archer_LOD1_Ani.speed = 0.4f;
 			if (aiProperty.HP <= 0) {
 				CurrentState = AIState.Dead;
 			}
 		}
-		if (frozenTime >= 4f) {
+		if (frozenTime >= 4f && aiProperty.HP > 0) {
 			frozenTime = 0;
 			Archer_LOD1_Ani.speed = 1;
 			body[0].GetComponent<SkinnedMeshRenderer>().material=weapon_equipment[0];

@@ -301,7 +301,9 @@ public class ArcherAiElite : MonoBehaviour
                 {
                     StartCoroutine(PlayEffect(1, 2));
                 }
-                CurrentState = AIState.UnderAttack;
+                // A shock or freeze keeps its state, as in NormalDamage.
+                if (CurrentState != AIState.FrozenHit && (CurrentState != AIState.ElectricShock || IselectricOver))
+                    CurrentState = AIState.UnderAttack;
                 GetComponent<Animator>().SetFloat("move", 0);
                 GetComponent<Animator>().SetBool("attack", true);
 
@@ -473,6 +475,12 @@ public class ArcherAiElite : MonoBehaviour
     IEnumerator NormalDamage(int damage)
     {
         aiProperty.HP -= damage;
+        // While the shock hides the model or the freeze holds, that handler restores the archer and
+        // checks for death itself.
+        if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+        {
+            yield break;
+        }
         // Below zero goes to Dead; Update runs the death sequence on the next frame.
         if (aiProperty.HP <= 0)
         {
@@ -504,6 +512,11 @@ public class ArcherAiElite : MonoBehaviour
     void BoomDamage(int damage)
     {
         aiProperty.HP -= damage;
+        // As in NormalDamage, the shock or freeze handler takes over.
+        if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+        {
+            return;
+        }
         if (aiProperty.HP <= 0)
         {
             CurrentState = AIState.Dead;
@@ -788,7 +801,10 @@ public class ArcherAiElite : MonoBehaviour
     {
         IselectricOver = false;
         electricTime = 0;
-        preState = CurrentState;
+        if (CurrentState != AIState.ElectricShock)
+        {
+            preState = CurrentState;
+        }
 
         CurrentState = AIState.ElectricShock;
         aiProperty.HP -= damage;
@@ -846,7 +862,11 @@ public class ArcherAiElite : MonoBehaviour
     /// </summary>
     void FrozenDamage(int damage)
     {
-        preState = CurrentState;
+        if (CurrentState != AIState.FrozenHit)
+        {
+            preState = CurrentState;
+        }
+        frozenTime = 0;
         CurrentState = AIState.FrozenHit;
 
         // Indexes 0 to 3 of body must be filled; only body[4] is checked for null.
@@ -882,7 +902,7 @@ public class ArcherAiElite : MonoBehaviour
                 CurrentState = AIState.Dead;
         }
 
-        if (frozenTime >= 4f)
+        if (frozenTime >= 4f && aiProperty.HP > 0)
         {
             frozenTime = 0;
 

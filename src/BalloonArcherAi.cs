@@ -360,12 +360,16 @@ public class BalloonArcherAi : MonoBehaviour
                     //player is too close to the patrol monster
                     StartCoroutine(PlayEffect(1, 2));
                 }
-                CurrentState = AIState.UnderAttack;
+                // A shock or freeze keeps its state, as in NormalDamage.
+                if (CurrentState != AIState.FrozenHit && (CurrentState != AIState.ElectricShock || IselectricOver))
+                {
+                    CurrentState = AIState.UnderAttack;
+                }
                 GetComponent<Animator>().SetFloat("move", 0.0f);
 
                 GetComponent<Animator>().SetBool("attack", true);
                 // A blocked hit returns true and deals no HP damage, but it still puts the archer
-                // into UnderAttack.
+                // into UnderAttack unless it is shocked or frozen.
                 return true;
             }
             if (body == ShootType.HEAD || body==ShootType.Balloon)
@@ -564,6 +568,12 @@ public class BalloonArcherAi : MonoBehaviour
     private void NormalDamage(int damage) //takeDamage 的 Normal類型
     {
         aiProperty.HP -= damage;
+        // While the shock hides the model or the freeze holds, that handler restores the archer and
+        // checks for death itself.
+        if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+        {
+            return;
+        }
         if (aiProperty.HP <= 0)
         {
             CurrentState = AIState.Dead;
@@ -589,6 +599,11 @@ public class BalloonArcherAi : MonoBehaviour
     private void BoomDamage(int damage)
     {
         aiProperty.HP -= damage;
+        // As in NormalDamage, the shock or freeze handler takes over.
+        if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+        {
+            return;
+        }
 
         if (aiProperty.HP <= 0)
         {
@@ -836,7 +851,10 @@ public class BalloonArcherAi : MonoBehaviour
     {
         IselectricOver = false;
         electricTime = 0;
-        preState = CurrentState;
+        if (CurrentState != AIState.ElectricShock)
+        {
+            preState = CurrentState;
+        }
         CurrentState = AIState.ElectricShock;
         aiProperty.HP -= damage;
         // The model is hidden during the shock, while the electric effect plays in its place.
@@ -892,7 +910,11 @@ public class BalloonArcherAi : MonoBehaviour
 
     private void FrozenDamage(int damage)
     {
-        preState = CurrentState;
+        if (CurrentState != AIState.FrozenHit)
+        {
+            preState = CurrentState;
+        }
+        frozenTime = 0;
         CurrentState = AIState.FrozenHit;
 
         body[0].GetComponent<SkinnedMeshRenderer>().material = weapon_equipment[1];
@@ -927,14 +949,14 @@ public class BalloonArcherAi : MonoBehaviour
         if (frozenTime >= 2.0f)
         {
             GetComponent<Animator>().speed = 0.4f;
-            // A frozen archer with no HP dies at the 2-second mark, not when hit.
+            // A frozen archer with no HP dies from the 2-second mark on, not when hit.
             if (aiProperty.HP <= 0)
             {
                 CurrentState = AIState.Dead;
             }
         }
 
-        if (frozenTime >= 4)
+        if (frozenTime >= 4 && aiProperty.HP > 0)
         {
             frozenTime = 0;
             GetComponent<Animator>().speed = 1;

@@ -432,5 +432,66 @@ namespace Game.Tests
             Assert.Equal(0, HeadShotCombo.GetInstacne().GetComboInt());
             Assert.Empty(EngineLoop.Exceptions);
         }
+
+        /// <summary>
+        /// Two ice or two lightning hits a second apart on each archer, then a normal and a bomb hit:
+        /// once the one cycle is over each has left the freeze or shock and looks whole again.
+        /// </summary>
+        static void FreezeOrShockTwiceThenHit(Component[] archers, int bullet)
+        {
+            foreach (Component ai in archers)
+            {
+                Hit(ai.gameObject, "BodyShot", 1, bullet);
+            }
+            Host.Wait(1f);
+            foreach (Component ai in archers)
+            {
+                Hit(ai.gameObject, "BodyShot", 1, bullet);
+                Hit(ai.gameObject, "BodyShot", 1);
+                Hit(ai.gameObject, "BodyShot", 1, 1);
+            }
+            Host.Wait(bullet == 3 ? 4.2f : 3.4f);
+            foreach (Component ai in archers)
+            {
+                Assert.DoesNotContain(Wire.Get(ai, "CurrentState").ToString(), new[] { "FrozenHit", "ElectricShock" });
+                Assert.True(ai.transform.Find("Model").gameObject.activeSelf);
+                Assert.Equal(1f, ai.GetComponent<Animator>().speed);
+                Assert.Equal("Archer", ai.transform.Find("Model/Body").GetComponent<Renderer>().sharedMaterial.name);
+            }
+        }
+
+        [Fact]
+        public void Archers_SecondFreezeOrShock_AndHitsDuringThem_EndWithTheOneCycle()
+        {
+            StartHeld();
+            GameObject move = new GameObject("Movepoints");
+            move.transform.position = Player.transform.position + new Vector3(-100f, -14f, 0);
+            GameObject elite = GamePool.BuildLoose("ArcherAiElite");
+            elite.SetActive(true);
+            elite.GetComponent<ArcherAiElite>().Init("arc011", 1f, false, move);
+            Host.Wait(0.2f);
+            Hit(elite, "BodyShot", 1);
+            Hit(elite, "BodyShot", 1);
+            // arc015's shield takes the normal hits; the others take them on the body.
+            Component[] archers =
+            {
+                Spawn("arc010", 100f).GetComponent<ArcherAi>(), Spawn("arc015", 100f, -12f, 20f).GetComponent<ArcherAi>(),
+                Spawn("ballarc010", 100f, 0f, -20f).GetComponent<BalloonArcherAi>(), elite.GetComponent<ArcherAiElite>()
+            };
+            FreezeOrShockTwiceThenHit(archers, 3);
+            FreezeOrShockTwiceThenHit(archers, 2);
+
+            // A game over during a shock: the spawn group's reset shows the pooled archer's model.
+            GameObject.Find("PownPointsGround").GetComponent<RefrashMonster>().Refrash("arc010", 1, 1f);
+            Host.Wait(0.7f);
+            GameObject shocked = AIPool.GetInstacne().GetAcitveList().Last();
+            Hit(shocked, "BodyShot", 1, 2);
+            Game.CurrentGameState = GameController.GameState.Gaming;
+            Player.EnemyAttack(1000, Player.transform.position);
+            Host.Frames(3);
+            Assert.False(shocked.activeSelf);
+            Assert.True(shocked.transform.Find("Model").gameObject.activeSelf);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
     }
 }
