@@ -125,8 +125,8 @@ public class ArcherAiElite : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the archer to its pooled state: full HP, armour layer off, shield shown, broken
-    /// shield and helmet hidden, then deactivated.
+    /// Returns the archer to its pooled state: full HP, armour layer off, shield and helmet shown,
+    /// broken shield hidden, model shown and freeze undone, then deactivated.
     /// </summary>
     public void Reset()
     {
@@ -141,7 +141,16 @@ public class ArcherAiElite : MonoBehaviour
         if (body[3])
             body[3].SetActive(false);
         if (body[4])
-            body[4].SetActive(false);
+            body[4].SetActive(true);
+        frozenTime = 0;
+        GetComponent<Animator>().speed = 1;
+        model.SetActive(true);
+        body[0].GetComponent<SkinnedMeshRenderer>().material = weapon_equipment[0];
+        body[1].GetComponent<SkinnedMeshRenderer>().material = Axeman[0];
+        body[2].GetComponent<SkinnedMeshRenderer>().material = weapon_equipment[0];
+        body[3].GetComponent<MeshRenderer>().material = weapon_equipment[0];
+        if (body[4])
+            body[4].GetComponent<MeshRenderer>().material = weapon_equipment[0];
         
         if (gameObject.activeSelf) gameObject.SetActive(false);
     }
@@ -470,7 +479,8 @@ public class ArcherAiElite : MonoBehaviour
 
     /// <summary>
     /// Coroutine because a first hit while Idle waits 0.75 seconds before the angry animation; the
-    /// state becomes UnderAttack only after that wait.
+    /// state becomes UnderAttack only after that wait, unless the archer died, was shocked or was
+    /// frozen meanwhile.
     /// </summary>
     IEnumerator NormalDamage(int damage)
     {
@@ -498,6 +508,10 @@ public class ArcherAiElite : MonoBehaviour
                 {
                     StartCoroutine(PlayEffect(1, 2));
                     yield return new WaitForSeconds(0.75f);
+                    if (aiProperty.HP <= 0 || CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+                    {
+                        yield break;
+                    }
 
                     GetComponent<Animator>().Play("angry");
                     sounds[10].Play();

@@ -493,5 +493,50 @@ namespace Game.Tests
             Assert.True(shocked.transform.Find("Model").gameObject.activeSelf);
             Assert.Empty(EngineLoop.Exceptions);
         }
+
+        [Fact]
+        public void EliteArcher_FrozenDeathAndResetGiveItBackWhole_KillInItsHitWaitStaysDead()
+        {
+            StartHeld();
+            GameObject move = new GameObject("Movepoints");
+            move.transform.position = Player.transform.position + new Vector3(100f, -14f, 0);
+            GameObject elite = GamePool.BuildLoose("ArcherAiElite");
+            elite.SetActive(true);
+            ArcherAiElite ai = elite.GetComponent<ArcherAiElite>();
+            ai.Init("arc011", 1f, false, move);
+            Host.Wait(0.2f);
+            Hit(elite, "BodyShot", 100, 3);
+            Host.Wait(5.3f);
+            AssertPaid(12);
+            Assert.False(elite.activeSelf);
+            Assert.Equal(1f, elite.GetComponent<Animator>().speed);
+            Assert.Equal("Archer", elite.transform.Find("Model/Body").GetComponent<Renderer>().sharedMaterial.name);
+            Assert.True(elite.transform.Find("Model/Helmet").gameObject.activeSelf);
+
+            elite.SetActive(true);
+            ai.Init("arc011", 1f, false, move);
+            Host.Wait(0.2f);
+            Assert.True(Hit(elite, "HandShot", 10));
+            Assert.Contains(GameObject.FindWithTag("RecycleBin").transform.Cast<Transform>(), t => t.name.StartsWith("Helmet") && t.gameObject.activeSelf);
+            Hit(elite, "BodyShot", 1);
+            Hit(elite, "BodyShot", 1);
+            Host.Wait(6.2f);
+            Assert.Equal(ArcherAiElite.AIState.Idle, ai.CurrentState);
+
+            // A freeze, then a kill, within the 0.75 s that a hit on an idle archer waits.
+            Hit(elite, "BodyShot", 10);
+            Hit(elite, "BodyShot", 1, 3);
+            Host.Wait(4.3f);
+            Assert.Equal(1f, elite.GetComponent<Animator>().speed);
+            Assert.Equal("Archer", elite.transform.Find("Model/Body").GetComponent<Renderer>().sharedMaterial.name);
+            Host.Wait(5.2f);
+            Assert.Equal(ArcherAiElite.AIState.Idle, ai.CurrentState);
+            Hit(elite, "BodyShot", 10);
+            Hit(elite, "BodyShot", 30);
+            Host.Wait(1f);
+            Assert.Equal(ArcherAiElite.AIState.Inactive, ai.CurrentState);
+            AssertPaid(24);
+            Assert.Empty(EngineLoop.Exceptions);
+        }
     }
 }
