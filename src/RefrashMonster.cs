@@ -161,10 +161,14 @@ public class RefrashMonster : MonoBehaviour
                 if (rand >= 1)
                 {
                     GameObject TowerBoom = AIPool.GetInstacne().GetAiByName("powderkeg");
-                    TowerBoom.SetActive(true);
-                    TowerBoom.transform.position = towerBoomVec3List[index];
-                    TowerBoom.transform.rotation = Quaternion.identity;
-                    AIActive.Add(TowerBoom);
+                    // With every barrel in use the tower stands without one.
+                    if (TowerBoom != null)
+                    {
+                        TowerBoom.SetActive(true);
+                        TowerBoom.transform.position = towerBoomVec3List[index];
+                        TowerBoom.transform.rotation = Quaternion.identity;
+                        AIActive.Add(TowerBoom);
+                    }
                 }
 
                 temp.GetComponent<TowerAI>().Init(idname, FacilityValue);

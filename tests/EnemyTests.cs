@@ -538,5 +538,19 @@ namespace Game.Tests
             AssertPaid(24);
             Assert.Empty(EngineLoop.Exceptions);
         }
+
+        [Fact]
+        public void TowerGroup_WithEveryKegInUse_StillPlacesItsTowers()
+        {
+            StartHeld();
+            while (AIPool.GetInstacne().GetAiByName("powderkeg") != null)
+            {
+            }
+            RefrashMonster group = GameObject.Find("PownPointsTower").GetComponent<RefrashMonster>();
+            group.RefrashTower("bart010", 3, 2f);
+            Vector3[] points = group.transform.Cast<Transform>().Select(t => t.position).ToArray();
+            Assert.Equal(3, AIPool.GetInstacne().GetAcitveList().Count(g => g.GetComponent<TowerAI>() != null && points.Contains(g.transform.position)));
+            Assert.Empty(EngineLoop.Exceptions);
+        }
     }
 }
