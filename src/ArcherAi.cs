@@ -371,6 +371,8 @@ public class ArcherAi : MonoBehaviour
 	public void Resume ()
 	{
 		Archer_LOD1_Ani.speed = 1;
+		if (stateBeforePause == AIState.FrozenHit && frozenTime < 2f)
+			Archer_LOD1_Ani.speed = 0;
 		CurrentState = stateBeforePause;
 	}
 
@@ -566,6 +568,8 @@ public class ArcherAi : MonoBehaviour
 		sounds [12].Play ();
 		// The arrow spawns 0.5 s after the fire trigger, in step with the animation.
 		yield return new WaitForSeconds (0.5f);
+		if (aiProperty.HP <= 0)
+			yield break;
 		GameObject temp = Instantiate (Bullet_Pre, Weapon_Pos.position, Quaternion.identity) as GameObject;
 		temp.transform.parent = GameObject.FindGameObjectWithTag ("RecycleBin").transform; //加入書包
 		

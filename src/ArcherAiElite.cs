@@ -416,6 +416,8 @@ public class ArcherAiElite : MonoBehaviour
     public void Resume()
     {
         GetComponent<Animator>().speed = 1;
+        if (stateBeforePause == AIState.FrozenHit && frozenTime < 2f)
+            GetComponent<Animator>().speed = 0;
         CurrentState = stateBeforePause;
     }
 
@@ -699,6 +701,10 @@ public class ArcherAiElite : MonoBehaviour
         PlayAttackAnim();
         sounds[12].Play();
         yield return new WaitForSeconds(0.5f);
+        if (aiProperty.HP <= 0)
+        {
+            yield break;
+        }
 
         GameObject temp = (GameObject)Instantiate(Bullet_Pre, Weapon_Pos.position, Quaternion.identity);
         temp.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;

@@ -512,6 +512,10 @@ public class BalloonArcherAi : MonoBehaviour
     public void Resume()
     {
         GetComponent<Animator>().speed = 1.0f;
+        if (stateBeforePause == AIState.FrozenHit && frozenTime < 2.0f)
+        {
+            GetComponent<Animator>().speed = 0.0f;
+        }
         CurrentState = stateBeforePause;
     }
     private void Idle()
@@ -741,6 +745,10 @@ public class BalloonArcherAi : MonoBehaviour
 
         // The arrow spawns 0.8 seconds after the fire trigger to line up with the draw animation.
         yield return new WaitForSeconds(0.8f);
+        if (aiProperty.HP <= 0)
+        {
+            yield break;
+        }
         GameObject temp = Instantiate(Bullet_Pre, Weapon_Pos.position, Quaternion.identity) as GameObject;
         temp.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
         // Miss is compared with a roll of 1 to 100. A roll at or under Miss aims at the player's
