@@ -125,8 +125,8 @@ public class ArcherAiElite : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the archer to its pooled state: full HP, armour layer off, shield shown, broken
-    /// shield and helmet hidden, then deactivated.
+    /// Returns the archer to its pooled state: full HP, armour layer off, shield and helmet shown,
+    /// broken shield hidden, model shown and freeze undone, then deactivated.
     /// </summary>
     public void Reset()
     {
@@ -141,7 +141,16 @@ public class ArcherAiElite : MonoBehaviour
         if (body[3])
             body[3].SetActive(false);
         if (body[4])
-            body[4].SetActive(false);
+            body[4].SetActive(true);
+        frozenTime = 0;
+        GetComponent<Animator>().speed = 1;
+        model.SetActive(true);
+        body[0].GetComponent<SkinnedMeshRenderer>().material = weapon_equipment[0];
+        body[1].GetComponent<SkinnedMeshRenderer>().material = Axeman[0];
+        body[2].GetComponent<SkinnedMeshRenderer>().material = weapon_equipment[0];
+        body[3].GetComponent<MeshRenderer>().material = weapon_equipment[0];
+        if (body[4])
+            body[4].GetComponent<MeshRenderer>().material = weapon_equipment[0];
         
         if (gameObject.activeSelf) gameObject.SetActive(false);
     }
@@ -301,7 +310,9 @@ public class ArcherAiElite : MonoBehaviour
                 {
                     StartCoroutine(PlayEffect(1, 2));
                 }
-                CurrentState = AIState.UnderAttack;
+                // A shock or freeze keeps its state, as in NormalDamage.
+                if (CurrentState != AIState.FrozenHit && (CurrentState != AIState.ElectricShock || IselectricOver))
+                    CurrentState = AIState.UnderAttack;
                 GetComponent<Animator>().SetFloat("move", 0);
                 GetComponent<Animator>().SetBool("attack", true);
 
@@ -405,6 +416,8 @@ public class ArcherAiElite : MonoBehaviour
     public void Resume()
     {
         GetComponent<Animator>().speed = 1;
+        if (stateBeforePause == AIState.FrozenHit && frozenTime < 2f)
+            GetComponent<Animator>().speed = 0;
         CurrentState = stateBeforePause;
     }
 
@@ -468,11 +481,18 @@ public class ArcherAiElite : MonoBehaviour
 
     /// <summary>
     /// Coroutine because a first hit while Idle waits 0.75 seconds before the angry animation; the
-    /// state becomes UnderAttack only after that wait.
+    /// state becomes UnderAttack only after that wait, unless the archer died, was shocked or was
+    /// frozen meanwhile.
     /// </summary>
     IEnumerator NormalDamage(int damage)
     {
         aiProperty.HP -= damage;
+        // While the shock hides the model or the freeze holds, that handler restores the archer and
+        // checks for death itself.
+        if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+        {
+            yield break;
+        }
         // Below zero goes to Dead; Update runs the death sequence on the next frame.
         if (aiProperty.HP <= 0)
         {
@@ -490,6 +510,10 @@ public class ArcherAiElite : MonoBehaviour
                 {
                     StartCoroutine(PlayEffect(1, 2));
                     yield return new WaitForSeconds(0.75f);
+                    if (aiProperty.HP <= 0 || CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+                    {
+                        yield break;
+                    }
 
                     GetComponent<Animator>().Play("angry");
                     sounds[10].Play();
@@ -504,6 +528,11 @@ public class ArcherAiElite : MonoBehaviour
     void BoomDamage(int damage)
     {
         aiProperty.HP -= damage;
+        // As in NormalDamage, the shock or freeze handler takes over.
+        if (CurrentState == AIState.FrozenHit || (CurrentState == AIState.ElectricShock && !IselectricOver))
+        {
+            return;
+        }
         if (aiProperty.HP <= 0)
         {
             CurrentState = AIState.Dead;
@@ -672,6 +701,10 @@ public class ArcherAiElite : MonoBehaviour
         PlayAttackAnim();
         sounds[12].Play();
         yield return new WaitForSeconds(0.5f);
+        if (aiProperty.HP <= 0)
+        {
+            yield break;
+        }
 
         GameObject temp = (GameObject)Instantiate(Bullet_Pre, Weapon_Pos.position, Quaternion.identity);
         temp.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
@@ -788,7 +821,10 @@ public class ArcherAiElite : MonoBehaviour
     {
         IselectricOver = false;
         electricTime = 0;
-        preState = CurrentState;
+        if (CurrentState != AIState.ElectricShock)
+        {
+            preState = CurrentState;
+        }
 
         CurrentState = AIState.ElectricShock;
         aiProperty.HP -= damage;
@@ -846,7 +882,11 @@ public class ArcherAiElite : MonoBehaviour
     /// </summary>
     void FrozenDamage(int damage)
     {
-        preState = CurrentState;
+        if (CurrentState != AIState.FrozenHit)
+        {
+            preState = CurrentState;
+        }
+        frozenTime = 0;
         CurrentState = AIState.FrozenHit;
 
         // Indexes 0 to 3 of body must be filled; only body[4] is checked for null.
@@ -882,7 +922,7 @@ public class ArcherAiElite : MonoBehaviour
                 CurrentState = AIState.Dead;
         }
 
-        if (frozenTime >= 4f)
+        if (frozenTime >= 4f && aiProperty.HP > 0)
         {
             frozenTime = 0;
 
