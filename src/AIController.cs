@@ -668,6 +668,10 @@ public class AIController : MonoBehaviour
             sounds[1].Play();
             yield return new WaitForSeconds(1.0f);
         }
+        if (aiProperty.HP <= 0)
+        {
+            yield break;
+        }
         // info.Miss works as the chance, out of 100, of aiming true. A roll of 1 to 100 at or
         // under Miss aims at the player raised by 5.5. Otherwise the shot aims 3 units to either
         // side. The force is proportional to the distance, multiplied by 35 to 44.
@@ -915,7 +919,7 @@ public class AIController : MonoBehaviour
                 CurrentState = AIState.Dead;
             }
         }
-        if (frozenTime >= 2.5f)
+        if (frozenTime >= 2.5f && aiProperty.HP > 0)
         {            
             frozenTime = 0;
             GetComponent<Animator>().speed = 1f;

@@ -786,7 +786,7 @@ public class DragonAIStart : MonoBehaviour {
             }
         }
 
-        if (this.frozenTime >= 2.5)
+        if (this.frozenTime >= 2.5 && this.aiProperty.HP > 0)
         {
             this.frozenTime = 0f;
             this.GetComponent<Animator>().speed = 1f;

@@ -646,6 +646,10 @@ public class DragonKidAi : MonoBehaviour
             GetComponent<Animator>().SetTrigger("fire");
             sounds[1].Play();
             yield return new WaitForSeconds(1.0f);
+            if (aiProperty.HP <= 0)
+            {
+                yield break;
+            }
             // Spawns slightly ahead of, above and right of the body. It is parented under the
             // "RecycleBin" object and destroyed after 3 seconds.
             GameObject temp = Instantiate(Bullet_Pre, transform.position + transform.forward + transform.up + transform.right * 0.3f, Quaternion.identity) as GameObject;
@@ -859,7 +863,7 @@ public class DragonKidAi : MonoBehaviour
                 CurrentState = AIState.Dead;
             }
         }
-        if (frozenTime >= 4)
+        if (frozenTime >= 4 && aiProperty.HP > 0)
         {
             frozenTime = 0;
             GetComponent<Animator>().speed = 1.0f;

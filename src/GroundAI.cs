@@ -161,6 +161,7 @@ public class GroundAI : MonoBehaviour
 			body[4].SetActive(true);
 		frozenTime = 0;
 		GetComponent<Animator>().speed = 1;
+		model.SetActive(true);
 		body[0].GetComponent<MeshRenderer>().material = weapon_equipment[0];
 		body[1].GetComponent<SkinnedMeshRenderer>().material = Axeman[0];
 		if (body[2])
@@ -631,6 +632,10 @@ public class GroundAI : MonoBehaviour
         PlayAttackAnim();
         // Delay lets the throw animation reach release before the axe spawns.
         yield return new WaitForSeconds(0.7f);
+        if (aiProperty.HP <= 0)
+        {
+            yield break;
+        }
         sounds[3].Play();
         GameObject temp = Instantiate(Bullet_Pre, Weapon_Pos.position, Quaternion.identity) as GameObject;
         temp.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
@@ -817,7 +822,7 @@ public class GroundAI : MonoBehaviour
 				CurrentState = AIState.Dead;
 			}
 		}
-		if (frozenTime >= 4.0f)//衔接
+		if (frozenTime >= 4.0f && aiProperty.HP > 0)//衔接
 		{
 			frozenTime = 0;
 			GetComponent<Animator>().speed = 1;
