@@ -355,13 +355,14 @@ public class RefrashMonster : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears this group: raises all three rebuild flags, resets every spawned object that is still
-    /// active, then returns all of them to the pool. The group's name picks the Reset: archers are
+    /// Clears this group: stops its pending delayed spawns, raises all three rebuild flags, resets
+    /// every spawned object that is still active, then returns all of them to the pool. The group's name picks the Reset: archers are
     /// told apart by their clone names, tower barrels by the BarrelBoom tag, and heal pickups are
     /// only deactivated.
     /// </summary>
     public void ResetBulletList()
     {
+        StopAllCoroutines();
         isReset = true;
         isResrtTower = true;
         isResrtGround = true;

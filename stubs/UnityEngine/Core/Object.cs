@@ -670,6 +670,11 @@ namespace UnityEngine
             Coroutines.Stop(this, c => c.methodName == methodName);
         }
 
+        public void StopAllCoroutines()
+        {
+            Coroutines.Stop(this, c => true);
+        }
+
         public void Invoke(string methodName, float time)
         {
             Invokes.Add(this, methodName, time);
