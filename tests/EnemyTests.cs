@@ -312,18 +312,8 @@ namespace Game.Tests
             Assert.Equal(50f, ai.GetHp());
             Assert.Equal(DragonKidAi.AIState.UnderAttack, ai.CurrentState);
 
-            Hit(kid, "BodyShot", 1, 3);
-            Host.Wait(3f);
-            Hit(kid, "BodyShot", 1, 3);
-            Hit(kid, "BodyShot", 1);
-            Host.Wait(4.1f);
-            Assert.Equal(1f, kid.GetComponent<Animator>().speed);
-            Assert.NotEqual(DragonKidAi.AIState.FrozenHit, ai.CurrentState);
-            Hit(kid, "BodyShot", 1, 2);
-            Host.Wait(1f);
-            Hit(kid, "BodyShot", 1, 2);
-            Host.Wait(3.3f);
-            Assert.NotEqual(DragonKidAi.AIState.ElectricShock, ai.CurrentState);
+            FreezeOrShockTwiceThenHit(new Component[] { ai }, 3, "Dragon");
+            FreezeOrShockTwiceThenHit(new Component[] { ai }, 2, "Dragon");
 
             Hit(kid, "BodyShot", 60);
             Host.Wait(6.5f);
@@ -422,18 +412,8 @@ namespace Game.Tests
             object property = Wire.Get(dragon, "aiProperty");
             Assert.Equal(9979f, (float)Wire.Get(property, "HP"));
 
-            Hit(proto, "BodyShot", 1, 3);
-            Host.Wait(1f);
-            Hit(proto, "BodyShot", 1, 3);
-            Hit(proto, "BodyShot", 1);
-            Host.Wait(2.6f);
-            Assert.Equal(1f, proto.GetComponent<Animator>().speed);
-            Assert.Equal(DragonAIStart.AIState.UnderAttack, dragon.CurrentState);
-            Hit(proto, "BodyShot", 1, 2);
-            Host.Wait(1f);
-            Hit(proto, "BodyShot", 1, 2);
-            Host.Wait(3.3f);
-            Assert.NotEqual(DragonAIStart.AIState.ElectricShock, dragon.CurrentState);
+            FreezeOrShockTwiceThenHit(new Component[] { dragon }, 3, "Dragon");
+            FreezeOrShockTwiceThenHit(new Component[] { dragon }, 2, "Dragon");
 
             // Killed by a freeze, then hit again: it dies once and comes back unfrozen.
             Wire.Set(property, "HP", 5f);
@@ -458,16 +438,8 @@ namespace Game.Tests
             Assert.Equal(90f, ai.GetHp());
             Assert.False(Hit(old, "BodyShot", 10));
             Assert.Equal(80f, ai.GetHp());
-            Hit(old, "BodyShot", 1, 2);
-            Host.Wait(1f);
-            Hit(old, "BodyShot", 1, 2);
-            Host.Wait(3.3f);
-            Assert.NotEqual(AIController.AIState.ElectricShock, ai.CurrentState);
-            Hit(old, "BodyShot", 1, 3);
-            Host.Wait(1f);
-            Hit(old, "BodyShot", 1, 3);
-            Host.Wait(2.6f);
-            Assert.NotEqual(AIController.AIState.FrozenHit, ai.CurrentState);
+            FreezeOrShockTwiceThenHit(new Component[] { ai }, 3, "Axeman");
+            FreezeOrShockTwiceThenHit(new Component[] { ai }, 2, "Axeman");
 
             Hit(old, "BodyShot", 1, 3);
             Hit(old, "HandShot", 100);
@@ -538,29 +510,29 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Two ice or two lightning hits a second apart on each archer, then a normal and a bomb hit:
+        /// Two ice or two lightning hits a second apart on each enemy, then a normal and a bomb hit:
         /// once the one cycle is over each has left the freeze or shock and looks whole again.
         /// </summary>
-        static void FreezeOrShockTwiceThenHit(Component[] archers, int bullet)
+        static void FreezeOrShockTwiceThenHit(Component[] enemies, int bullet, string material = "Archer")
         {
-            foreach (Component ai in archers)
+            foreach (Component ai in enemies)
             {
                 Hit(ai.gameObject, "BodyShot", 1, bullet);
             }
             Host.Wait(1f);
-            foreach (Component ai in archers)
+            foreach (Component ai in enemies)
             {
                 Hit(ai.gameObject, "BodyShot", 1, bullet);
                 Hit(ai.gameObject, "BodyShot", 1);
                 Hit(ai.gameObject, "BodyShot", 1, 1);
             }
             Host.Wait(bullet == 3 ? 4.2f : 3.4f);
-            foreach (Component ai in archers)
+            foreach (Component ai in enemies)
             {
                 Assert.DoesNotContain(Wire.Get(ai, "CurrentState").ToString(), new[] { "FrozenHit", "ElectricShock" });
                 Assert.True(ai.transform.Find("Model").gameObject.activeSelf);
                 Assert.Equal(1f, ai.GetComponent<Animator>().speed);
-                Assert.Equal("Archer", ai.transform.Find("Model/Body").GetComponent<Renderer>().sharedMaterial.name);
+                Assert.Equal(material, ai.transform.Find("Model/Body").GetComponent<Renderer>().sharedMaterial.name);
             }
         }
 

@@ -100,31 +100,35 @@ namespace Game.Tests
             yield return new object[] { new Vector3(5, 2, 0) };
         }
 
+        /// <summary>A TestMove runner between A and B (0, 0, -50), and a "Jump" or "Fall" zone landing on target.</summary>
+        private static Rigidbody Runner(Vector3 a, string zone, Vector3 zoneAt, Vector3 target)
+        {
+            GameObject move = new GameObject("Move");
+            Wire.Child(move, "A", a);
+            Wire.Child(move, "B", new Vector3(0, 0, -50));
+            GameObject trigger = Wire.Child(null, zone, zoneAt);
+            trigger.AddComponent<BoxCollider>().isTrigger = true;
+            JumpInfo info = trigger.AddComponent<JumpInfo>();
+            info.jumpTo = Wire.Child(null, "Landing", target);
+            info.jumpTime = 1f;
+
+            GameObject runner = new GameObject("Runner");
+            runner.AddComponent<BoxCollider>();
+            Rigidbody body = runner.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            runner.AddComponent<JumpComponent>();
+            TestMove test = runner.AddComponent<TestMove>();
+            Wire.Set(test, "Move", move);
+            Wire.Set(test, "anim", Wire.Add<Animator>(runner, "Model"));
+            return body;
+        }
+
         [Theory]
         [MemberData(nameof(JumpTargets))]
         public void JumpZoneLandsOnItsTargetAfterItsTimeThenCallsBack(Vector3 target)
         {
             Rigidbody body = null;
-            StartScene(() =>
-            {
-                GameObject move = new GameObject("Move");
-                Wire.Child(move, "A", new Vector3(0, 0, 50));
-                Wire.Child(move, "B", new Vector3(0, 0, -50));
-                GameObject zone = new GameObject("Jump");
-                zone.AddComponent<BoxCollider>().isTrigger = true;
-                JumpInfo info = zone.AddComponent<JumpInfo>();
-                info.jumpTo = Wire.Child(null, "Landing", target);
-                info.jumpTime = 1f;
-
-                GameObject runner = new GameObject("Runner");
-                runner.AddComponent<BoxCollider>();
-                body = runner.AddComponent<Rigidbody>();
-                body.isKinematic = true;
-                runner.AddComponent<JumpComponent>();
-                TestMove test = runner.AddComponent<TestMove>();
-                Wire.Set(test, "Move", move);
-                Wire.Set(test, "anim", Wire.Add<Animator>(runner, "Model"));
-            });
+            StartScene(() => body = Runner(new Vector3(0, 0, 50), "Jump", Vector3.zero, target));
             Assert.False(body.useGravity);
             Host.Wait(0.9f);
             Assert.False(body.useGravity);
@@ -139,29 +143,9 @@ namespace Game.Tests
         public void TestMoveTurnsUnderATargetSetHigherSoAFallZoneJumps()
         {
             Rigidbody body = null;
-            GameObject fall = null;
-            StartScene(() =>
-            {
-                GameObject move = new GameObject("Move");
-                Wire.Child(move, "A", new Vector3(0, 3, 0));
-                Wire.Child(move, "B", new Vector3(0, 0, -50));
-                fall = Wire.Child(null, "Fall", new Vector3(0, 0, 20));
-                fall.AddComponent<BoxCollider>().isTrigger = true;
-                JumpInfo info = fall.AddComponent<JumpInfo>();
-                info.jumpTo = Wire.Child(null, "Landing", new Vector3(0, 0, -5));
-                info.jumpTime = 1f;
-
-                GameObject runner = new GameObject("Runner");
-                runner.AddComponent<BoxCollider>();
-                body = runner.AddComponent<Rigidbody>();
-                body.isKinematic = true;
-                runner.AddComponent<JumpComponent>();
-                TestMove test = runner.AddComponent<TestMove>();
-                Wire.Set(test, "Move", move);
-                Wire.Set(test, "anim", Wire.Add<Animator>(runner, "Model"));
-            });
+            StartScene(() => body = Runner(new Vector3(0, 3, 0), "Fall", new Vector3(0, 0, 20), new Vector3(0, 0, -5)));
             // Under A it heads for B, so the Fall zone it then meets starts a jump.
-            fall.transform.position = Vector3.zero;
+            GameObject.Find("Fall").transform.position = Vector3.zero;
             Host.Frames(2);
             Assert.False(body.useGravity);
         }
