@@ -370,9 +370,8 @@ public class ArcherAi : MonoBehaviour
 
 	public void Resume ()
 	{
-		Archer_LOD1_Ani.speed = 1;
-		if (stateBeforePause == AIState.FrozenHit && frozenTime < 2f)
-			Archer_LOD1_Ani.speed = 0;
+		// A freeze still in its first 2 seconds keeps the animator stopped.
+		Archer_LOD1_Ani.speed = stateBeforePause == AIState.FrozenHit && frozenTime < 2f ? 0 : 1;
 		CurrentState = stateBeforePause;
 	}
 

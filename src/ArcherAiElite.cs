@@ -415,9 +415,8 @@ public class ArcherAiElite : MonoBehaviour
 
     public void Resume()
     {
-        GetComponent<Animator>().speed = 1;
-        if (stateBeforePause == AIState.FrozenHit && frozenTime < 2f)
-            GetComponent<Animator>().speed = 0;
+        // A freeze still in its first 2 seconds keeps the animator stopped.
+        GetComponent<Animator>().speed = stateBeforePause == AIState.FrozenHit && frozenTime < 2f ? 0 : 1;
         CurrentState = stateBeforePause;
     }
 

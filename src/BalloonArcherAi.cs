@@ -511,11 +511,8 @@ public class BalloonArcherAi : MonoBehaviour
 
     public void Resume()
     {
-        GetComponent<Animator>().speed = 1.0f;
-        if (stateBeforePause == AIState.FrozenHit && frozenTime < 2.0f)
-        {
-            GetComponent<Animator>().speed = 0.0f;
-        }
+        // A freeze still in its first 2 seconds keeps the animator stopped.
+        GetComponent<Animator>().speed = stateBeforePause == AIState.FrozenHit && frozenTime < 2.0f ? 0.0f : 1.0f;
         CurrentState = stateBeforePause;
     }
     private void Idle()
