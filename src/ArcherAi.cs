@@ -229,9 +229,9 @@ public class ArcherAi : MonoBehaviour
 	/// Returns true when equipment absorbed the hit. Shield: first hit blocks (2→1), second breaks
 	/// it (1→0). Helmet breaks on its one hit.
 	/// </summary>
-	bool EquipmentBlock(ShootType Foo, Vector3 forward)
+	bool EquipmentBlock(ShootType zone, Vector3 forward)
 	{
-		switch(Foo) 
+		switch(zone) 
 		{
 		case ShootType.HEAD:
 			if(hitTimesHead>0)
@@ -260,7 +260,7 @@ public class ArcherAi : MonoBehaviour
 		return false;
 	}
 	
-	public bool TakeDamage(int damage,int bulletIndex,Vector3 foo,ShootType body)
+	public bool TakeDamage(int damage,int bulletIndex,Vector3 forward,ShootType zone)
 	{
 
 		// Dead or paused archers ignore hits; returning false means not absorbed.
@@ -269,7 +269,7 @@ public class ArcherAi : MonoBehaviour
 		// Only normal ammo can be blocked by equipment or count as a head shot.
 		if(bulletIndex==0)
 		{
-			if(EquipmentBlock(body,foo))
+			if(EquipmentBlock(zone,forward))
 			{		
 				// A shock or freeze keeps its state, as in NormalDamage.
 				if (CurrentState != AIState.FrozenHit && (CurrentState != AIState.ElectricShock || IselectricOver))
@@ -278,7 +278,7 @@ public class ArcherAi : MonoBehaviour
 				Archer_LOD1_Ani.SetBool ("attack", true);
 				return true;
 			}
-			else if(body==ShootType.HEAD)
+			else if(zone==ShootType.HEAD)
 			{
 				StartCoroutine(PlayEffect(0,2));
 				HeadShotCombo.GetInstacne().UpdateComboTime();

@@ -257,9 +257,9 @@ public class ArcherAiElite : MonoBehaviour
     /// Returns true when armour absorbed the hit. Helmet: one absorb. Shield: hitTimesBody goes 2
     /// to 1 (block) then 1 to 0 (break).
     /// </summary>
-    bool EquipmentBlock(ShootType Foo, Vector3 forward)
+    bool EquipmentBlock(ShootType zone, Vector3 forward)
     {
-        switch (Foo)
+        switch (zone)
         {
             case ShootType.HEAD:
                 if (hitTimesHead > 0)
@@ -297,14 +297,14 @@ public class ArcherAiElite : MonoBehaviour
     /// Returns true only when armour absorbed the shot; real damage returns false. Ignored when
     /// already dead or paused.
     /// </summary>
-    public bool TakeDamage(int damage, int bulletIndex , Vector3 foo, ShootType body)
+    public bool TakeDamage(int damage, int bulletIndex , Vector3 forward, ShootType zone)
     {
         if (aiProperty.HP <= 0 || CurrentState == AIState.Pause)
             return false;
         // Armour and headshots apply only to bullet type 0; special ammunition skips both.
         if (bulletIndex == 0)
         {
-            if (EquipmentBlock(body, foo))
+            if (EquipmentBlock(zone, forward))
             {
                 if (CurrentState == AIState.Idle)
                 {
@@ -318,7 +318,7 @@ public class ArcherAiElite : MonoBehaviour
 
                 return true;
             }
-            else if (body == ShootType.HEAD)
+            else if (zone == ShootType.HEAD)
             {
                 StartCoroutine(PlayEffect(0, 2));
                 // An unarmoured headshot does 100 times the damage, e.g. 5 becomes 500.

@@ -304,9 +304,9 @@ public class BalloonArcherAi : MonoBehaviour
         aiProperty.AttackTime = aiProperty.info.AttackTime;
     }
 
-    private bool EquipmentBlock(ShootType Foo, Vector3 forward)
+    private bool EquipmentBlock(ShootType zone, Vector3 forward)
     {
-        switch (Foo)
+        switch (zone)
         {
             case ShootType.HEAD:
                 // The helmet absorbs exactly one head hit. After that, head shots go through to
@@ -344,7 +344,7 @@ public class BalloonArcherAi : MonoBehaviour
         return false;
     }
 
-    public bool TakeDamage(int damage, int bulletIndex, Vector3 foo, ShootType body) //要給Player定義攻擊屬性"index"判斷造成傷害的類型
+    public bool TakeDamage(int damage, int bulletIndex, Vector3 forwardOrHitPoint, ShootType zone) //要給Player定義攻擊屬性"index"判斷造成傷害的類型
     {
         // Hits on a dead or paused archer are ignored and report false, like an unblocked hit.
         if (aiProperty.HP <= 0) return false;
@@ -353,7 +353,7 @@ public class BalloonArcherAi : MonoBehaviour
         // electric and freezing shots skip straight to their damage handlers.
         if (bulletIndex == 0)
         {
-            if (EquipmentBlock(body, foo))
+            if (EquipmentBlock(zone, forwardOrHitPoint))
             {
                 if (CurrentState == AIState.Idle)
                 {
@@ -372,9 +372,9 @@ public class BalloonArcherAi : MonoBehaviour
                 // into UnderAttack unless it is shocked or frozen.
                 return true;
             }
-            if (body == ShootType.HEAD || body==ShootType.Balloon)
+            if (zone == ShootType.HEAD || zone==ShootType.Balloon)
             {
-                if (body == ShootType.Balloon)
+                if (zone == ShootType.Balloon)
                 {
                     // The balloon takes two hits. The first only plays a puff and returns with no
                     // HP damage. The second multiplies damage by 100 and marks Balloondead, so
@@ -397,13 +397,13 @@ public class BalloonArcherAi : MonoBehaviour
                     else
                     {
                         
-                        effects[13].transform.position = foo;
+                        effects[13].transform.position = forwardOrHitPoint;
                         StartCoroutine(PlayEffect(13, 2));
                         return true;
                     }
 
                 }
-                else if (body == ShootType.HEAD)
+                else if (zone == ShootType.HEAD)
                 {
                     HeadShotCombo.GetInstacne().UpdateComboTime();
                     // Headshots multiply damage by 100, e.g. 3 becomes 300, which usually kills

@@ -213,7 +213,7 @@ public class DragonAIStart : MonoBehaviour {
     /// take  attack
     /// </summary>
     /// <param name="damage"></param>
-    public bool TakeDamage(int damage,int bulletIndex, Vector3 forward,ShootType Foo)
+    public bool TakeDamage(int damage,int bulletIndex, Vector3 forward,ShootType zone)
     {
         // 0 normal, 1 explosive, 2 electric, 3 freezing; other values are ignored. The result is
         // always false whatever happened. Hits once dead are ignored, so death runs only once.

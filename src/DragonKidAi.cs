@@ -257,7 +257,7 @@ public class DragonKidAi : MonoBehaviour
     /// serialized field of the same name. Indices 0 to 3 select normal, explosive, electric and
     /// frozen damage; any other value does nothing. Every path returns false.
     /// </summary>
-    public bool TakeDamage(int damage, int bulletIndex, Vector3 forward, ShootType Foo)
+    public bool TakeDamage(int damage, int bulletIndex, Vector3 forward, ShootType zone)
     {
         if (aiProperty.HP <= 0 || CurrentState == AIState.Pause)
             return false;

@@ -274,9 +274,9 @@ public class GroundAI : MonoBehaviour
     /// <summary>
     /// Returns true when gear absorbed the hit, so no damage is applied.
     /// </summary>
-    bool EquipmentBlock(ShootType Foo, Vector3 forward)
+    bool EquipmentBlock(ShootType zone, Vector3 forward)
     {
-        switch (Foo)
+        switch (zone)
         {
             case ShootType.HEAD:
                 if (hitTimesHead > 0)
@@ -311,7 +311,7 @@ public class GroundAI : MonoBehaviour
 	/// <summary>
 	/// Returns true only when gear blocked the arrow; a hit that deals damage still returns false.
 	/// </summary>
-	public bool TakeDamage(int damage, int bulletIndex, Vector3 foo, ShootType body)
+	public bool TakeDamage(int damage, int bulletIndex, Vector3 forward, ShootType zone)
 	{
         // Stops a multi-pellet volley from killing again or hitting a paused enemy.
         if (aiProperty.HP <= 0 || CurrentState == AIState.Pause)//状态暂停
@@ -319,12 +319,12 @@ public class GroundAI : MonoBehaviour
 
         // Only normal arrows (index 0) can be blocked by gear or score a head shot.
         if (bulletIndex == 0)
-	        if (EquipmentBlock(body, foo))
+	        if (EquipmentBlock(zone, forward))
 	            return true;
 
 	    if (bulletIndex == 0)
 		{
-			if (body == ShootType.HEAD)
+			if (zone == ShootType.HEAD)
 			{
                 HeadShotCombo.GetInstacne().UpdateComboTime();
 				StartCoroutine(PlayEffect(0, 2f));
