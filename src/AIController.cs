@@ -286,11 +286,11 @@ public class AIController : MonoBehaviour
     {
         yield return 2;
         CurrentState = AIState.Idle;
-        foreach (GameController.MonsterInfo i in game.monsterInfoList)
+        foreach (GameController.MonsterInfo info in game.monsterInfoList)
         {
-            if (i.ID == name)
+            if (info.ID == name)
             {
-                aiProperty.info = i;
+                aiProperty.info = info;
             }
         }
         aiProperty.Type = type;

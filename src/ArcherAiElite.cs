@@ -427,8 +427,8 @@ public class ArcherAiElite : MonoBehaviour
     /// </summary>
     void Idle()
     {
-        float f = Vector3.Distance(transform.position, player.transform.position);
-        if (f <= aiProperty.info.FieldDistance)
+        float distanceToPlayer = Vector3.Distance(transform.position, player.transform.position);
+        if (distanceToPlayer <= aiProperty.info.FieldDistance)
         {
             sounds[2].Play();
             StartCoroutine(PlayEffect(1, 2));

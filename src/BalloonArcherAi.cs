@@ -291,11 +291,11 @@ public class BalloonArcherAi : MonoBehaviour
         CurrentState = AIState.Idle;
         // If no entry matches the name, info keeps its default object and HP, attack time and
         // rewards come from those defaults. If several match, the last one wins.
-        foreach (var Foo in game.monsterInfoList)
+        foreach (var info in game.monsterInfoList)
         {
-            if (Foo.ID == name)
+            if (info.ID == name)
             {
-                aiProperty.info = Foo;
+                aiProperty.info = info;
             }
         }
         aiProperty.AICurValue = value;
