@@ -51,7 +51,6 @@ public class BalloonArcherAi : MonoBehaviour
     AIDamage[] m_damages = new AIDamage[3];
     private int hitTimesHead;
     private int hitTimesBody;
-    private int teep;
     [SerializeField]
     private GameObject balloon_obj;
     [SerializeField]
