@@ -887,8 +887,7 @@ public class AIController : MonoBehaviour
         body[2].GetComponent<MeshRenderer>().material = weapon_equipment[1];
         if (body[3])
         {
-            MeshRenderer[] ss = body[3].GetComponentsInChildren<MeshRenderer>();
-            foreach (MeshRenderer s in ss)
+            foreach (MeshRenderer s in body[3].GetComponentsInChildren<MeshRenderer>())
                 s.material = weapon_equipment[1];
         }
         if (body[4])
@@ -929,8 +928,7 @@ public class AIController : MonoBehaviour
                 body[2].GetComponent<MeshRenderer>().material = weapon_equipment[0];
             if (body[3])
             {
-                MeshRenderer[] ss = body[3].GetComponentsInChildren<MeshRenderer>();
-                foreach (MeshRenderer s in ss)
+                foreach (MeshRenderer s in body[3].GetComponentsInChildren<MeshRenderer>())
                     s.material = weapon_equipment[0];
             }
             if (body[4])

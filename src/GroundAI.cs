@@ -168,8 +168,7 @@ public class GroundAI : MonoBehaviour
 			body[2].GetComponent<MeshRenderer>().material = weapon_equipment[0];
 		if (body[3])
 		{
-			MeshRenderer[] temp = body[3].GetComponentsInChildren<MeshRenderer>();
-			foreach (MeshRenderer i in temp)
+			foreach (MeshRenderer i in body[3].GetComponentsInChildren<MeshRenderer>())
 			{
 				i.material = weapon_equipment[0];
 			}
@@ -791,8 +790,7 @@ public class GroundAI : MonoBehaviour
 			body[2].GetComponent<MeshRenderer>().material = weapon_equipment[1];
 		if (body[3])
 		{
-			MeshRenderer[] temp = body[3].GetComponentsInChildren<MeshRenderer>();
-			foreach (MeshRenderer i in temp)
+			foreach (MeshRenderer i in body[3].GetComponentsInChildren<MeshRenderer>())
 			{
 				i.material = weapon_equipment[1];
 			}
@@ -832,8 +830,7 @@ public class GroundAI : MonoBehaviour
 				body[2].GetComponent<MeshRenderer>().material = weapon_equipment[0];
 			if (body[3])
 			{
-				MeshRenderer[] temp = body[3].GetComponentsInChildren<MeshRenderer>();
-				foreach (MeshRenderer i in temp)
+				foreach (MeshRenderer i in body[3].GetComponentsInChildren<MeshRenderer>())
 				{
 					i.material = weapon_equipment[0];
 				}
