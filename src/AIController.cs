@@ -224,7 +224,7 @@ public class AIController : MonoBehaviour
     /// </summary>
     public IEnumerator HelmetDestory(Vector3 arrowForward)
     {
-        GameObject tempobj = Instantiate(body[4]) as GameObject;
+        GameObject tempobj = Instantiate(body[4]);
         tempobj.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
         tempobj.transform.localScale = body[4].transform.localScale * 100;
         tempobj.transform.position = body[4].transform.position;
@@ -261,7 +261,7 @@ public class AIController : MonoBehaviour
     public void ShieldDestroy(Vector3 arrowForward)
     {
         ShieldBlock();
-        GameObject tempobj = Instantiate(body[3],body[2].transform.position,body[2].transform.rotation) as GameObject;
+        GameObject tempobj = Instantiate(body[3],body[2].transform.position,body[2].transform.rotation);
         tempobj.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
         tempobj.transform.localScale =new Vector3(1,1,1);
         tempobj.transform.position = body[2].transform.position;

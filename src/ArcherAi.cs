@@ -150,7 +150,7 @@ public class ArcherAi : MonoBehaviour
 		GameObject tempobj;
 		// Spawns a loose copy of the helmet, pushed along the arrow direction and destroyed after
 		// 2 s; the worn helmet is hidden.
-		tempobj = Instantiate (body [4]) as GameObject;
+		tempobj = Instantiate (body [4]);
 		tempobj.transform.parent = GameObject.FindGameObjectWithTag ("RecycleBin").transform; //加入書包
 		tempobj.transform.localScale = Vector3.one;
 		tempobj.transform.position = body [4].transform.position;
@@ -179,7 +179,7 @@ public class ArcherAi : MonoBehaviour
 	{
 		ShieldBlock ();
 		// body[3] is the broken-shield prefab, spawned at the intact shield's pose.
-		GameObject tempobj = Instantiate (body [3], body [2].transform.position, body [2].transform.rotation) as GameObject;
+		GameObject tempobj = Instantiate (body [3], body [2].transform.position, body [2].transform.rotation);
 		tempobj.transform.parent = GameObject.FindGameObjectWithTag ("RecycleBin").transform; //加入書包
 		tempobj.transform.localScale = new Vector3 (1, 1, 1);
 		tempobj.transform.position = body [2].transform.position;

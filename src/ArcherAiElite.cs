@@ -199,7 +199,7 @@ public class ArcherAiElite : MonoBehaviour
     public void ShieldDestroy(Vector3 arrowForward)
     {
         ShieldBlock();
-        GameObject temp = (GameObject)Instantiate(body[3], body[2].transform.position, body[2].transform.rotation);
+        GameObject temp = Instantiate(body[3], body[2].transform.position, body[2].transform.rotation);
         temp.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
         temp.transform.localScale = new Vector3(1, 1, 1);
         temp.transform.position = body[2].transform.position;

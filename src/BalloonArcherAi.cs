@@ -207,7 +207,7 @@ public class BalloonArcherAi : MonoBehaviour
     public IEnumerator HelmetDestory(Vector3 arrowForward)
     {
         //Instantiate the helmet and add some force
-        GameObject tempobj = Instantiate(body[4]) as GameObject;
+        GameObject tempobj = Instantiate(body[4]);
         tempobj.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
         tempobj.transform.localScale = Vector3.one;
         tempobj.transform.position = body[4].transform.position;
@@ -249,7 +249,7 @@ public class BalloonArcherAi : MonoBehaviour
     public void ShieldDestroy(Vector3 arrowForward)
     {
         ShieldBlock();//first be blocked & play effect
-        GameObject temptobj = Instantiate(body[3], body[2].transform.position, body[2].transform.rotation) as GameObject;
+        GameObject temptobj = Instantiate(body[3], body[2].transform.position, body[2].transform.rotation);
         temptobj.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
         temptobj.transform.localScale = new Vector3(1, 1, 1);
         temptobj.transform.position = body[2].transform.position;
@@ -796,7 +796,7 @@ public class BalloonArcherAi : MonoBehaviour
         {
             sounds[5].Play();
             balloon_obj.SetActive(false);
-                GameObject temp = Instantiate(ball_for_archer_obj, balloon_obj.transform.position,Quaternion.identity) as GameObject;
+                GameObject temp = Instantiate(ball_for_archer_obj, balloon_obj.transform.position,Quaternion.identity);
             temp.transform.parent = GameObject.FindWithTag("RecycleBin").transform;
             Destroy(temp, 4.0f);
             StartCoroutine(PlayEffect(6, 2));

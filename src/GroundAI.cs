@@ -182,7 +182,7 @@ public class GroundAI : MonoBehaviour
     public IEnumerator HelmetDestory(Vector3 arrowForward)
     {
         //生成碎片 增加物理 飞走
-        GameObject tempobj = GameObject.Instantiate(body[4]) as GameObject;
+        GameObject tempobj = GameObject.Instantiate(body[4]);
         tempobj.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
         // Scaled by 100 because the copy is reparented under the bin without its original parent's
         // scale.
@@ -215,7 +215,7 @@ public class GroundAI : MonoBehaviour
         ShieldBlock();
 
         //生成碎片 增加物理 飞走
-        GameObject tempobj = Instantiate(body[3], body[2].transform.position, body[2].transform.rotation) as GameObject;
+        GameObject tempobj = Instantiate(body[3], body[2].transform.position, body[2].transform.rotation);
         tempobj.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
         tempobj.transform.localScale = new Vector3(1, 1, 1);
         tempobj.transform.position = body[2].transform.position;
