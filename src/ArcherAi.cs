@@ -220,8 +220,8 @@ public class ArcherAi : MonoBehaviour
 
 		aiProperty.AICurValue = value;
 		// Example: table HP 200 with value 1.5 gives 300 HP.
-		aiProperty.HP = (float)((float)aiProperty.info.HP * value);
-		aiProperty.AttackTime = (float)aiProperty.info.AttackTime;
+		aiProperty.HP = aiProperty.info.HP * value;
+		aiProperty.AttackTime = aiProperty.info.AttackTime;
 	
 	}
 
@@ -396,7 +396,7 @@ public class ArcherAi : MonoBehaviour
 		moveTime += Time.deltaTime;
 		if (moveTime >= patrolTime) {
 			moveTime = 0f;
-			patrolTime = Random.Range (1f, (float)aiProperty.info.ChangeTime);
+			patrolTime = Random.Range (1f, aiProperty.info.ChangeTime);
 
 			if (!Elite) {
 				// Normal archers pick a target within ±5 on x and 0 to -5 on z from where they
@@ -539,7 +539,7 @@ public class ArcherAi : MonoBehaviour
 			totalTime = Random.Range (1.5f, 2f);
 		attackTime += Time.deltaTime;
 		if (attackTime > totalTime) {
-			totalTime = Random.Range ((float)(aiProperty.info.AttackTime / 2f), (float)aiProperty.info.AttackTime);
+			totalTime = Random.Range (aiProperty.info.AttackTime / 2f, aiProperty.info.AttackTime);
 			if(IsAngry)
 			{
 				totalTime*=0.7f;

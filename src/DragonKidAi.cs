@@ -374,7 +374,7 @@ public class DragonKidAi : MonoBehaviour
         if (moveTime >= patrolTime)
         {
             moveTime = 0;
-            patrolTime = UnityEngine.Random.Range(1, (float)aiProperty.info.ChangeTime);
+            patrolTime = UnityEngine.Random.Range(1, aiProperty.info.ChangeTime);
             moveTarget = new Vector3(UnityEngine.Random.Range(-10.0f, 10.0f), this.transform.position.y, midPoint.z + UnityEngine.Random.Range(-30.0f, 30.0f));
         }
     }
