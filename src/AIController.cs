@@ -224,7 +224,7 @@ public class AIController : MonoBehaviour
     /// </summary>
     public IEnumerator HelmetDestory(Vector3 arrowForward)
     {
-        GameObject tempobj = Instantiate(body[4]) as GameObject;
+        GameObject tempobj = Instantiate(body[4]);
         tempobj.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
         tempobj.transform.localScale = body[4].transform.localScale * 100;
         tempobj.transform.position = body[4].transform.position;
@@ -261,7 +261,7 @@ public class AIController : MonoBehaviour
     public void ShieldDestroy(Vector3 arrowForward)
     {
         ShieldBlock();
-        GameObject tempobj = Instantiate(body[3],body[2].transform.position,body[2].transform.rotation) as GameObject;
+        GameObject tempobj = Instantiate(body[3],body[2].transform.position,body[2].transform.rotation);
         tempobj.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
         tempobj.transform.localScale =new Vector3(1,1,1);
         tempobj.transform.position = body[2].transform.position;
@@ -286,11 +286,11 @@ public class AIController : MonoBehaviour
     {
         yield return 2;
         CurrentState = AIState.Idle;
-        foreach (GameController.MonsterInfo i in game.monsterInfoList)
+        foreach (GameController.MonsterInfo info in game.monsterInfoList)
         {
-            if (i.ID == name)
+            if (info.ID == name)
             {
-                aiProperty.info = i;
+                aiProperty.info = info;
             }
         }
         aiProperty.Type = type;
@@ -887,8 +887,7 @@ public class AIController : MonoBehaviour
         body[2].GetComponent<MeshRenderer>().material = weapon_equipment[1];
         if (body[3])
         {
-            MeshRenderer[] ss = body[3].GetComponentsInChildren<MeshRenderer>();
-            foreach (MeshRenderer s in ss)
+            foreach (MeshRenderer s in body[3].GetComponentsInChildren<MeshRenderer>())
                 s.material = weapon_equipment[1];
         }
         if (body[4])
@@ -929,8 +928,7 @@ public class AIController : MonoBehaviour
                 body[2].GetComponent<MeshRenderer>().material = weapon_equipment[0];
             if (body[3])
             {
-                MeshRenderer[] ss = body[3].GetComponentsInChildren<MeshRenderer>();
-                foreach (MeshRenderer s in ss)
+                foreach (MeshRenderer s in body[3].GetComponentsInChildren<MeshRenderer>())
                     s.material = weapon_equipment[0];
             }
             if (body[4])

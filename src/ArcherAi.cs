@@ -150,7 +150,7 @@ public class ArcherAi : MonoBehaviour
 		GameObject tempobj;
 		// Spawns a loose copy of the helmet, pushed along the arrow direction and destroyed after
 		// 2 s; the worn helmet is hidden.
-		tempobj = Instantiate (body [4]) as GameObject;
+		tempobj = Instantiate (body [4]);
 		tempobj.transform.parent = GameObject.FindGameObjectWithTag ("RecycleBin").transform; //加入書包
 		tempobj.transform.localScale = Vector3.one;
 		tempobj.transform.position = body [4].transform.position;
@@ -179,7 +179,7 @@ public class ArcherAi : MonoBehaviour
 	{
 		ShieldBlock ();
 		// body[3] is the broken-shield prefab, spawned at the intact shield's pose.
-		GameObject tempobj = Instantiate (body [3], body [2].transform.position, body [2].transform.rotation) as GameObject;
+		GameObject tempobj = Instantiate (body [3], body [2].transform.position, body [2].transform.rotation);
 		tempobj.transform.parent = GameObject.FindGameObjectWithTag ("RecycleBin").transform; //加入書包
 		tempobj.transform.localScale = new Vector3 (1, 1, 1);
 		tempobj.transform.position = body [2].transform.position;
@@ -220,8 +220,8 @@ public class ArcherAi : MonoBehaviour
 
 		aiProperty.AICurValue = value;
 		// Example: table HP 200 with value 1.5 gives 300 HP.
-		aiProperty.HP = (float)((float)aiProperty.info.HP * value);
-		aiProperty.AttackTime = (float)aiProperty.info.AttackTime;
+		aiProperty.HP = aiProperty.info.HP * value;
+		aiProperty.AttackTime = aiProperty.info.AttackTime;
 	
 	}
 
@@ -229,9 +229,9 @@ public class ArcherAi : MonoBehaviour
 	/// Returns true when equipment absorbed the hit. Shield: first hit blocks (2→1), second breaks
 	/// it (1→0). Helmet breaks on its one hit.
 	/// </summary>
-	bool EquipmentBlock(ShootType Foo, Vector3 forward)
+	bool EquipmentBlock(ShootType zone, Vector3 forward)
 	{
-		switch(Foo) 
+		switch(zone) 
 		{
 		case ShootType.HEAD:
 			if(hitTimesHead>0)
@@ -260,7 +260,7 @@ public class ArcherAi : MonoBehaviour
 		return false;
 	}
 	
-	public bool TakeDamage(int damage,int bulletIndex,Vector3 foo,ShootType body)
+	public bool TakeDamage(int damage,int bulletIndex,Vector3 forward,ShootType zone)
 	{
 
 		// Dead or paused archers ignore hits; returning false means not absorbed.
@@ -269,7 +269,7 @@ public class ArcherAi : MonoBehaviour
 		// Only normal ammo can be blocked by equipment or count as a head shot.
 		if(bulletIndex==0)
 		{
-			if(EquipmentBlock(body,foo))
+			if(EquipmentBlock(zone,forward))
 			{		
 				// A shock or freeze keeps its state, as in NormalDamage.
 				if (CurrentState != AIState.FrozenHit && (CurrentState != AIState.ElectricShock || IselectricOver))
@@ -278,7 +278,7 @@ public class ArcherAi : MonoBehaviour
 				Archer_LOD1_Ani.SetBool ("attack", true);
 				return true;
 			}
-			else if(body==ShootType.HEAD)
+			else if(zone==ShootType.HEAD)
 			{
 				StartCoroutine(PlayEffect(0,2));
 				HeadShotCombo.GetInstacne().UpdateComboTime();
@@ -396,7 +396,7 @@ public class ArcherAi : MonoBehaviour
 		moveTime += Time.deltaTime;
 		if (moveTime >= patrolTime) {
 			moveTime = 0f;
-			patrolTime = Random.Range (1f, (float)aiProperty.info.ChangeTime);
+			patrolTime = Random.Range (1f, aiProperty.info.ChangeTime);
 
 			if (!Elite) {
 				// Normal archers pick a target within ±5 on x and 0 to -5 on z from where they
@@ -539,7 +539,7 @@ public class ArcherAi : MonoBehaviour
 			totalTime = Random.Range (1.5f, 2f);
 		attackTime += Time.deltaTime;
 		if (attackTime > totalTime) {
-			totalTime = Random.Range ((float)(aiProperty.info.AttackTime / 2f), (float)aiProperty.info.AttackTime);
+			totalTime = Random.Range (aiProperty.info.AttackTime / 2f, aiProperty.info.AttackTime);
 			if(IsAngry)
 			{
 				totalTime*=0.7f;

@@ -51,7 +51,6 @@ public class BalloonArcherAi : MonoBehaviour
     AIDamage[] m_damages = new AIDamage[3];
     private int hitTimesHead;
     private int hitTimesBody;
-    private int teep;
     [SerializeField]
     private GameObject balloon_obj;
     [SerializeField]
@@ -208,7 +207,7 @@ public class BalloonArcherAi : MonoBehaviour
     public IEnumerator HelmetDestory(Vector3 arrowForward)
     {
         //Instantiate the helmet and add some force
-        GameObject tempobj = Instantiate(body[4]) as GameObject;
+        GameObject tempobj = Instantiate(body[4]);
         tempobj.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
         tempobj.transform.localScale = Vector3.one;
         tempobj.transform.position = body[4].transform.position;
@@ -250,7 +249,7 @@ public class BalloonArcherAi : MonoBehaviour
     public void ShieldDestroy(Vector3 arrowForward)
     {
         ShieldBlock();//first be blocked & play effect
-        GameObject temptobj = Instantiate(body[3], body[2].transform.position, body[2].transform.rotation) as GameObject;
+        GameObject temptobj = Instantiate(body[3], body[2].transform.position, body[2].transform.rotation);
         temptobj.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
         temptobj.transform.localScale = new Vector3(1, 1, 1);
         temptobj.transform.position = body[2].transform.position;
@@ -291,11 +290,11 @@ public class BalloonArcherAi : MonoBehaviour
         CurrentState = AIState.Idle;
         // If no entry matches the name, info keeps its default object and HP, attack time and
         // rewards come from those defaults. If several match, the last one wins.
-        foreach (var Foo in game.monsterInfoList)
+        foreach (var info in game.monsterInfoList)
         {
-            if (Foo.ID == name)
+            if (info.ID == name)
             {
-                aiProperty.info = Foo;
+                aiProperty.info = info;
             }
         }
         aiProperty.AICurValue = value;
@@ -304,9 +303,9 @@ public class BalloonArcherAi : MonoBehaviour
         aiProperty.AttackTime = aiProperty.info.AttackTime;
     }
 
-    private bool EquipmentBlock(ShootType Foo, Vector3 forward)
+    private bool EquipmentBlock(ShootType zone, Vector3 forward)
     {
-        switch (Foo)
+        switch (zone)
         {
             case ShootType.HEAD:
                 // The helmet absorbs exactly one head hit. After that, head shots go through to
@@ -344,7 +343,7 @@ public class BalloonArcherAi : MonoBehaviour
         return false;
     }
 
-    public bool TakeDamage(int damage, int bulletIndex, Vector3 foo, ShootType body) //要給Player定義攻擊屬性"index"判斷造成傷害的類型
+    public bool TakeDamage(int damage, int bulletIndex, Vector3 forwardOrHitPoint, ShootType zone) //要給Player定義攻擊屬性"index"判斷造成傷害的類型
     {
         // Hits on a dead or paused archer are ignored and report false, like an unblocked hit.
         if (aiProperty.HP <= 0) return false;
@@ -353,7 +352,7 @@ public class BalloonArcherAi : MonoBehaviour
         // electric and freezing shots skip straight to their damage handlers.
         if (bulletIndex == 0)
         {
-            if (EquipmentBlock(body, foo))
+            if (EquipmentBlock(zone, forwardOrHitPoint))
             {
                 if (CurrentState == AIState.Idle)
                 {
@@ -372,9 +371,9 @@ public class BalloonArcherAi : MonoBehaviour
                 // into UnderAttack unless it is shocked or frozen.
                 return true;
             }
-            if (body == ShootType.HEAD || body==ShootType.Balloon)
+            if (zone == ShootType.HEAD || zone==ShootType.Balloon)
             {
-                if (body == ShootType.Balloon)
+                if (zone == ShootType.Balloon)
                 {
                     // The balloon takes two hits. The first only plays a puff and returns with no
                     // HP damage. The second multiplies damage by 100 and marks Balloondead, so
@@ -397,13 +396,13 @@ public class BalloonArcherAi : MonoBehaviour
                     else
                     {
                         
-                        effects[13].transform.position = foo;
+                        effects[13].transform.position = forwardOrHitPoint;
                         StartCoroutine(PlayEffect(13, 2));
                         return true;
                     }
 
                 }
-                else if (body == ShootType.HEAD)
+                else if (zone == ShootType.HEAD)
                 {
                     HeadShotCombo.GetInstacne().UpdateComboTime();
                     // Headshots multiply damage by 100, e.g. 3 becomes 300, which usually kills
@@ -797,7 +796,7 @@ public class BalloonArcherAi : MonoBehaviour
         {
             sounds[5].Play();
             balloon_obj.SetActive(false);
-                GameObject temp = Instantiate(ball_for_archer_obj, balloon_obj.transform.position,Quaternion.identity) as GameObject;
+                GameObject temp = Instantiate(ball_for_archer_obj, balloon_obj.transform.position,Quaternion.identity);
             temp.transform.parent = GameObject.FindWithTag("RecycleBin").transform;
             Destroy(temp, 4.0f);
             StartCoroutine(PlayEffect(6, 2));

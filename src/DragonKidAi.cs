@@ -257,7 +257,7 @@ public class DragonKidAi : MonoBehaviour
     /// serialized field of the same name. Indices 0 to 3 select normal, explosive, electric and
     /// frozen damage; any other value does nothing. Every path returns false.
     /// </summary>
-    public bool TakeDamage(int damage, int bulletIndex, Vector3 forward, ShootType Foo)
+    public bool TakeDamage(int damage, int bulletIndex, Vector3 forward, ShootType zone)
     {
         if (aiProperty.HP <= 0 || CurrentState == AIState.Pause)
             return false;
@@ -374,7 +374,7 @@ public class DragonKidAi : MonoBehaviour
         if (moveTime >= patrolTime)
         {
             moveTime = 0;
-            patrolTime = UnityEngine.Random.Range(1, (float)aiProperty.info.ChangeTime);
+            patrolTime = UnityEngine.Random.Range(1, aiProperty.info.ChangeTime);
             moveTarget = new Vector3(UnityEngine.Random.Range(-10.0f, 10.0f), this.transform.position.y, midPoint.z + UnityEngine.Random.Range(-30.0f, 30.0f));
         }
     }

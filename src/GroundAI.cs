@@ -168,8 +168,7 @@ public class GroundAI : MonoBehaviour
 			body[2].GetComponent<MeshRenderer>().material = weapon_equipment[0];
 		if (body[3])
 		{
-			MeshRenderer[] temp = body[3].GetComponentsInChildren<MeshRenderer>();
-			foreach (MeshRenderer i in temp)
+			foreach (MeshRenderer i in body[3].GetComponentsInChildren<MeshRenderer>())
 			{
 				i.material = weapon_equipment[0];
 			}
@@ -183,7 +182,7 @@ public class GroundAI : MonoBehaviour
     public IEnumerator HelmetDestory(Vector3 arrowForward)
     {
         //生成碎片 增加物理 飞走
-        GameObject tempobj = GameObject.Instantiate(body[4]) as GameObject;
+        GameObject tempobj = GameObject.Instantiate(body[4]);
         tempobj.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
         // Scaled by 100 because the copy is reparented under the bin without its original parent's
         // scale.
@@ -216,7 +215,7 @@ public class GroundAI : MonoBehaviour
         ShieldBlock();
 
         //生成碎片 增加物理 飞走
-        GameObject tempobj = Instantiate(body[3], body[2].transform.position, body[2].transform.rotation) as GameObject;
+        GameObject tempobj = Instantiate(body[3], body[2].transform.position, body[2].transform.rotation);
         tempobj.transform.parent = GameObject.FindGameObjectWithTag("RecycleBin").transform;
         tempobj.transform.localScale = new Vector3(1, 1, 1);
         tempobj.transform.position = body[2].transform.position;
@@ -274,9 +273,9 @@ public class GroundAI : MonoBehaviour
     /// <summary>
     /// Returns true when gear absorbed the hit, so no damage is applied.
     /// </summary>
-    bool EquipmentBlock(ShootType Foo, Vector3 forward)
+    bool EquipmentBlock(ShootType zone, Vector3 forward)
     {
-        switch (Foo)
+        switch (zone)
         {
             case ShootType.HEAD:
                 if (hitTimesHead > 0)
@@ -311,7 +310,7 @@ public class GroundAI : MonoBehaviour
 	/// <summary>
 	/// Returns true only when gear blocked the arrow; a hit that deals damage still returns false.
 	/// </summary>
-	public bool TakeDamage(int damage, int bulletIndex, Vector3 foo, ShootType body)
+	public bool TakeDamage(int damage, int bulletIndex, Vector3 forward, ShootType zone)
 	{
         // Stops a multi-pellet volley from killing again or hitting a paused enemy.
         if (aiProperty.HP <= 0 || CurrentState == AIState.Pause)//状态暂停
@@ -319,12 +318,12 @@ public class GroundAI : MonoBehaviour
 
         // Only normal arrows (index 0) can be blocked by gear or score a head shot.
         if (bulletIndex == 0)
-	        if (EquipmentBlock(body, foo))
+	        if (EquipmentBlock(zone, forward))
 	            return true;
 
 	    if (bulletIndex == 0)
 		{
-			if (body == ShootType.HEAD)
+			if (zone == ShootType.HEAD)
 			{
                 HeadShotCombo.GetInstacne().UpdateComboTime();
 				StartCoroutine(PlayEffect(0, 2f));
@@ -791,8 +790,7 @@ public class GroundAI : MonoBehaviour
 			body[2].GetComponent<MeshRenderer>().material = weapon_equipment[1];
 		if (body[3])
 		{
-			MeshRenderer[] temp = body[3].GetComponentsInChildren<MeshRenderer>();
-			foreach (MeshRenderer i in temp)
+			foreach (MeshRenderer i in body[3].GetComponentsInChildren<MeshRenderer>())
 			{
 				i.material = weapon_equipment[1];
 			}
@@ -832,8 +830,7 @@ public class GroundAI : MonoBehaviour
 				body[2].GetComponent<MeshRenderer>().material = weapon_equipment[0];
 			if (body[3])
 			{
-				MeshRenderer[] temp = body[3].GetComponentsInChildren<MeshRenderer>();
-				foreach (MeshRenderer i in temp)
+				foreach (MeshRenderer i in body[3].GetComponentsInChildren<MeshRenderer>())
 				{
 					i.material = weapon_equipment[0];
 				}
