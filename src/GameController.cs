@@ -421,34 +421,34 @@ public class GameController : MonoBehaviour
         gameScore.Gold += glod;
         Achievement.AddGold(glod);
 
-        int gg = PlayerPrefs.GetInt("Gold");
-        gg += glod;
+        int savedGold = PlayerPrefs.GetInt("Gold");
+        savedGold += glod;
 
         
-        PlayerPrefs.SetInt("Gold", gg);
+        PlayerPrefs.SetInt("Gold", savedGold);
     }
 
     void LoadJson()
     {
-        TextAsset ds = Resources.Load("JSON/level") as TextAsset;
-        levelList = JsonMapper.ToObject<List<LevelInfo>>(ds.text);
-        TextAsset df = Resources.Load("JSON/xiagu") as TextAsset;
+        TextAsset levelJson = Resources.Load("JSON/level") as TextAsset;
+        levelList = JsonMapper.ToObject<List<LevelInfo>>(levelJson.text);
+        TextAsset firstXiaguJson = Resources.Load("JSON/xiagu") as TextAsset;
         // Entries 0 and 1 are both loaded from the same xiagu file.
-        difficultyInfoList[0] = JsonMapper.ToObject<List<DifficultyInfo>>(df.text);
-        TextAsset dd = Resources.Load("JSON/xiagu") as TextAsset;
-        difficultyInfoList[1] = JsonMapper.ToObject<List<DifficultyInfo>>(dd.text);
-        TextAsset sl = Resources.Load("JSON/senlin") as TextAsset;
-        difficultyInfoList[2] = JsonMapper.ToObject<List<DifficultyInfo>>(sl.text);
-        TextAsset dx = Resources.Load("JSON/dongxue") as TextAsset;
-        difficultyInfoList[3] = JsonMapper.ToObject<List<DifficultyInfo>>(dx.text);
-        TextAsset ff = Resources.Load("JSON/GuaiWu") as TextAsset;
-        monsterInfoList = JsonMapper.ToObject<List<MonsterInfo>>(ff.text);
-        TextAsset sp = Resources.Load("JSON/zaiju") as TextAsset;
-        airshipInfoList = JsonMapper.ToObject<List<AirshipInfo>>(sp.text);
-        TextAsset gg = Resources.Load("JSON/SpecialBullet") as TextAsset;
-        specialBulletList = JsonMapper.ToObject<List<SpecialBullet>>(gg.text);
-        TextAsset pp = Resources.Load("JSON/Player") as TextAsset;
-        playerInfoList = JsonMapper.ToObject<List<PlayerInfo>>(pp.text);
+        difficultyInfoList[0] = JsonMapper.ToObject<List<DifficultyInfo>>(firstXiaguJson.text);
+        TextAsset secondXiaguJson = Resources.Load("JSON/xiagu") as TextAsset;
+        difficultyInfoList[1] = JsonMapper.ToObject<List<DifficultyInfo>>(secondXiaguJson.text);
+        TextAsset senlinJson = Resources.Load("JSON/senlin") as TextAsset;
+        difficultyInfoList[2] = JsonMapper.ToObject<List<DifficultyInfo>>(senlinJson.text);
+        TextAsset dongxueJson = Resources.Load("JSON/dongxue") as TextAsset;
+        difficultyInfoList[3] = JsonMapper.ToObject<List<DifficultyInfo>>(dongxueJson.text);
+        TextAsset monsterJson = Resources.Load("JSON/GuaiWu") as TextAsset;
+        monsterInfoList = JsonMapper.ToObject<List<MonsterInfo>>(monsterJson.text);
+        TextAsset airshipJson = Resources.Load("JSON/zaiju") as TextAsset;
+        airshipInfoList = JsonMapper.ToObject<List<AirshipInfo>>(airshipJson.text);
+        TextAsset specialBulletJson = Resources.Load("JSON/SpecialBullet") as TextAsset;
+        specialBulletList = JsonMapper.ToObject<List<SpecialBullet>>(specialBulletJson.text);
+        TextAsset playerJson = Resources.Load("JSON/Player") as TextAsset;
+        playerInfoList = JsonMapper.ToObject<List<PlayerInfo>>(playerJson.text);
     }
 
 
