@@ -35,7 +35,7 @@ public class BoomCollider : MonoBehaviour
         if (!IsHitEnemy)
         { 
         }
-        GameObject gameOb = Instantiate(BoomEffect, transform.position, Quaternion.identity) as GameObject;
+        GameObject gameOb = Instantiate(BoomEffect, transform.position, Quaternion.identity);
         Destroy(gameOb, 3.0f);
        
     }

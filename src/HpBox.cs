@@ -30,7 +30,7 @@ public class HpBox : MonoBehaviour
             GameController.GetInstacne().GetCurrentPlayer().ChangeHp(
                 GameController.GetInstacne().GetCurrentPlayer().MaxHP * value);
             GameObject instantiateobj;
-            instantiateobj = Instantiate(effect, transform.position, Quaternion.identity) as GameObject;
+            instantiateobj = Instantiate(effect, transform.position, Quaternion.identity);
             Destroy(instantiateobj, 4);
             gameObject.SetActive(false);
             Destroy(other.gameObject, 0.3f);
@@ -46,7 +46,7 @@ public class HpBox : MonoBehaviour
             GameController.GetInstacne().GetCurrentPlayer().ChangeHp(
                 GameController.GetInstacne().GetCurrentPlayer().MaxHP * value);
             GameObject instantiateobj;
-            instantiateobj = Instantiate(effect, transform.position, Quaternion.identity) as GameObject;
+            instantiateobj = Instantiate(effect, transform.position, Quaternion.identity);
             Destroy(instantiateobj, 4);
             gameObject.SetActive(false);
             Destroy(other.gameObject, 0.3f);

@@ -203,7 +203,7 @@ public class TowerAI : MonoBehaviour
 		        // no effect.
 		        if(other.transform.GetComponent<ArrowEffect>().bulletId != 1) 
 				{
-					GameObject temp_Hit = Instantiate(Resources.Load(OnHit_Effect_Path) as GameObject, other.transform.position, Quaternion.identity) as GameObject;
+					GameObject temp_Hit = Instantiate(Resources.Load(OnHit_Effect_Path) as GameObject, other.transform.position, Quaternion.identity);
 					Destroy(temp_Hit,1f);
 					HP -= other.transform.gameObject.GetComponent<Arrow>().Damage;
 				}
@@ -220,7 +220,7 @@ public class TowerAI : MonoBehaviour
 				gameObject.GetComponent<Animator>().SetTrigger("shake");
 				if(other.transform.GetComponent<ArrowEffect>().bulletId != 1) 
 				{
-					GameObject temp_Hit = Instantiate(Resources.Load(OnHit_Effect_Path) as GameObject, other.transform.position, Quaternion.identity) as GameObject;
+					GameObject temp_Hit = Instantiate(Resources.Load(OnHit_Effect_Path) as GameObject, other.transform.position, Quaternion.identity);
 					Destroy(temp_Hit,1f);
 					HP -= other.transform.gameObject.GetComponent<Arrow>().Damage ;
 				}
