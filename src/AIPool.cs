@@ -658,6 +658,4 @@ public class AIPool : MonoBehaviour
 
 	List<GameObject> templist;
 	GameObject root;
-
-	static Dictionary<string, int> fq;
 }

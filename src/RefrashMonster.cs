@@ -67,7 +67,6 @@ public class RefrashMonster : MonoBehaviour
     }
     
 
-    private static Dictionary<string, int> fn;
     /// <summary>
     /// Spawns up to num ground enemies at distinct random points, staggered in time; asking for
     /// more than the free points spawns only as many as are left.
