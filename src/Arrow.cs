@@ -68,12 +68,12 @@ public class Arrow : MonoBehaviour
         }
         if (AutoAim && tarObj != null)
         {
-            Vector3 vt3;
-            vt3 = new Vector3();
-            vt3.x = tarObj.transform.position.x;
+            Vector3 aimPoint;
+            aimPoint = new Vector3();
+            aimPoint.x = tarObj.transform.position.x;
             // Aims 0.8 units above the target's pivot.
-            vt3.y = tarObj.transform.position.y + 0.8f;
-            vt3.z = tarObj.transform.position.z;
+            aimPoint.y = tarObj.transform.position.y + 0.8f;
+            aimPoint.z = tarObj.transform.position.z;
             if (ChildTar != null)
             {
                 
@@ -84,12 +84,12 @@ public class Arrow : MonoBehaviour
                 {
                     if (tarObj.gameObject.activeSelf && tarObj.GetComponent<HPInfo>().Hp >0)
                     {
-                        transform.LookAt(vt3);
+                        transform.LookAt(aimPoint);
                     }
                 }
                 else
                 {
-                    ChildTar.LookAt(vt3);
+                    ChildTar.LookAt(aimPoint);
                     transform.rotation = Quaternion.Lerp(transform.rotation, ChildTar.transform.rotation, 12 * Time.deltaTime);
 
                 }

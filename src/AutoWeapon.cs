@@ -146,10 +146,10 @@ public class AutoWeapon : MonoBehaviour
     /// </summary>
     bool JudgeAngle(Transform tarTrans)
     {
-        Vector3 toha = tarTrans.position - transform.position;
-        float angle1 = Vector3.Angle(toha, Vector3.left);
-        float angle2 = Vector3.Angle(toha, Vector3.up);
-        float angle3 = Vector3.Angle(toha, Vector3.forward);
+        Vector3 toTarget = tarTrans.position - transform.position;
+        float angle1 = Vector3.Angle(toTarget, Vector3.left);
+        float angle2 = Vector3.Angle(toTarget, Vector3.up);
+        float angle3 = Vector3.Angle(toTarget, Vector3.forward);
         if (IsRight == true)
         {
             if (angle1 > 90 && angle1 < 150 && angle2 > 45 && angle2 < 135)

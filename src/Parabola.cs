@@ -110,8 +110,8 @@ public class Parabola : MonoBehaviour {
     /// </summary>
     float angle_360(Vector3 from_, Vector3 to_)//计算带方向的角度，防止超界
     {
-        Vector3 v3 = Vector3.Cross(from_, to_);
-        if (v3.z > 0)
+        Vector3 cross = Vector3.Cross(from_, to_);
+        if (cross.z > 0)
         {
             return Vector3.Angle(from_, to_);
         }
