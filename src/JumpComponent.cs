@@ -31,7 +31,7 @@ public class JumpComponent : MonoBehaviour {
     /// ½·g·t subtracted on y. Example: target at the same height, t 1, g -10 gives an upward speed
     /// of 5.
     /// </summary>
-    public void Jump(System.Action a,Vector3 _jumpPos,float _time)
+    public void Jump(System.Action callback,Vector3 _jumpPos,float _time)
     {
         if (isJump == true)
             return;
@@ -39,13 +39,13 @@ public class JumpComponent : MonoBehaviour {
         jumpPos = _jumpPos;
         time = _time;
 
-        _callback = a;
+        _callback = callback;
         isJump = true;
 
         dTime = 0;
 
-        Vector3 l = _jumpPos - transform.position;
-        lookAt = new Vector3(l.x, 0f, l.z);
+        Vector3 toTarget = _jumpPos - transform.position;
+        lookAt = new Vector3(toTarget.x, 0f, toTarget.z);
 
         //vt = 1/2*g*t+v0
         speed = new Vector3((jumpPos.x - transform.position.x) / time, (jumpPos.y - transform.position.y) / time - 0.5f * g * time, (jumpPos.z - transform.position.z) / time);
