@@ -500,7 +500,7 @@ public class PlayerCharacter : MonoBehaviour {
     /// band also handles jumps from any earlier active stage. Nothing changes if the target stage
     /// is already showing.
     /// </summary>
-    public void ChangeBalloonByHp(float hp, Vector3 hitpoints) {
+    public void ChangeBalloonByHp(float hp, Vector3 hitPos) {
         if (hp <= 75 && hp > 50) {
             if (Ballons[0].activeSelf) {
                 Ballons[0].SetActive(false);
@@ -512,7 +512,7 @@ public class PlayerCharacter : MonoBehaviour {
                 // 2 for 75, 50, 25.
                 BalloonLeakRoot.transform.GetChild(0).gameObject.SetActive(true);
 
-                AudioController.GetInstacne().NewHitWood(hitpoints);
+                AudioController.GetInstacne().NewHitWood(hitPos);
             }
         }
         else if (hp <= 50 && hp > 25) {
@@ -523,7 +523,7 @@ public class PlayerCharacter : MonoBehaviour {
                 StartCoroutine(LaterInActive(Ballons[2]));
                 BalloonLeakRoot.transform.GetChild(1).gameObject.SetActive(true);
 
-                AudioController.GetInstacne().NewHitWood(hitpoints);
+                AudioController.GetInstacne().NewHitWood(hitPos);
             }
             else if (Ballons[0].activeSelf) {
                 Ballons[0].SetActive(false);
@@ -533,7 +533,7 @@ public class PlayerCharacter : MonoBehaviour {
 
                 BalloonLeakRoot.transform.GetChild(1).gameObject.SetActive(true);
 
-                AudioController.GetInstacne().NewHitWood(hitpoints);
+                AudioController.GetInstacne().NewHitWood(hitPos);
             }
         }
         else if (hp <= 25 && hp > 0) {
@@ -543,7 +543,7 @@ public class PlayerCharacter : MonoBehaviour {
                 Ballons[3].SetActive(true);
                 StartCoroutine(LaterInActive(Ballons[3]));
 
-                AudioController.GetInstacne().NewHitWood(hitpoints);
+                AudioController.GetInstacne().NewHitWood(hitPos);
 
                 BalloonLeakRoot.transform.GetChild(2).gameObject.SetActive(true);
 
@@ -555,7 +555,7 @@ public class PlayerCharacter : MonoBehaviour {
 
                 StartCoroutine(LaterInActive(Ballons[3]));
 
-                AudioController.GetInstacne().NewHitWood(hitpoints);
+                AudioController.GetInstacne().NewHitWood(hitPos);
 
                 BalloonLeakRoot.transform.GetChild(2).gameObject.SetActive(true);
 
@@ -567,7 +567,7 @@ public class PlayerCharacter : MonoBehaviour {
                 Ballons[3].SetActive(true);
                 StartCoroutine(LaterInActive(Ballons[3]));
 
-                AudioController.GetInstacne().NewHitWood(hitpoints);
+                AudioController.GetInstacne().NewHitWood(hitPos);
 
                 BalloonLeakRoot.transform.GetChild(2).gameObject.SetActive(true);
 
@@ -581,7 +581,7 @@ public class PlayerCharacter : MonoBehaviour {
 
                 Ballons[4].SetActive(true);
 
-                AudioController.GetInstacne().NewHitWood(hitpoints);
+                AudioController.GetInstacne().NewHitWood(hitPos);
                 BallonsLevel.transform.FindChild("Balloon_top").gameObject.SetActive(false);
                 BallonsLevel.transform.FindChild("qiqiu1").gameObject.SetActive(false);
 
@@ -603,7 +603,7 @@ public class PlayerCharacter : MonoBehaviour {
 
 
 
-                AudioController.GetInstacne().NewHitWood(hitpoints);
+                AudioController.GetInstacne().NewHitWood(hitPos);
                 BallonsLevel.transform.FindChild("Balloon_top").gameObject.SetActive(false);
                 BallonsLevel.transform.FindChild("qiqiu1").gameObject.SetActive(false);
                 UIController.GetInstacne().StopRunLowHPHurt();
