@@ -154,7 +154,7 @@ public class PlayerController : MonoBehaviour {
         CurrentPath = Path;
     }
 
-    private float sbTime;
+    private float timeSinceDraw;
 
     void Update() {
         if (Input.GetKeyDown(KeyCode.O)) {
@@ -164,15 +164,15 @@ public class PlayerController : MonoBehaviour {
             ChangeHp(500);
         }
 
-        sbTime += Time.deltaTime;
+        timeSinceDraw += Time.deltaTime;
         switch (CurrentPlayerState) {
             case PlayerState.Idle:
                  if (!IsLockDraw) { // 這是最上面宣告的Bool
                     if (Input.GetMouseButtonDown(0) || Input.GetAxis("Fire1") > 0) {
-                        // sbTime is reset only here, so a new draw can start only 0.1 s after the
+                        // timeSinceDraw is reset only here, so a new draw can start only 0.1 s after the
                         // last one began.
-                        if (sbTime > 0.1f) {
-                            sbTime = 0;
+                        if (timeSinceDraw > 0.1f) {
+                            timeSinceDraw = 0;
                             CurrentPlayerState = PlayerState.Aiming;
 
                         }
