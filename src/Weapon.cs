@@ -63,7 +63,7 @@ public class Weapon : MonoBehaviour {
     /// <summary>
     /// Counts SetBowValue calls made on index 3 and is reset to 0 by Shoot.
     /// </summary>
-    private float time = 0;
+    private float iceRampSteps = 0;
 
     /// <summary>
     /// Cleared in Start when the active scene is not StartScene; while it stays true, animBoom and
@@ -164,10 +164,10 @@ public class Weapon : MonoBehaviour {
             }
             if (iceShader[1] != null)
             {
-                time = time + 1;
+                iceRampSteps = iceRampSteps + 1;
                 // Grows by 1/70 per call whatever the value is; after 7 calls it is 0.45 + 7/70 =
                 // 0.55.
-                iceShader[1].GetComponent<Renderer>().sharedMaterial.SetFloat("_node_3093", 0.45f + time / 70);
+                iceShader[1].GetComponent<Renderer>().sharedMaterial.SetFloat("_node_3093", 0.45f + iceRampSteps / 70);
                 // Offset of 0.15 plus the draw amount: with value 0.5 the shader sits at baseIceX
                 // + 0.65.
                 float tempX = baseIceX + 0.15f;
@@ -239,7 +239,7 @@ public class Weapon : MonoBehaviour {
             iceShader[1].gameObject.transform.localPosition = TargetPos;
 
             // Restarts the _node_3093 ramp for the next draw.
-            time = 0;
+            iceRampSteps = 0;
 
             if (BulletEffect[1].activeSelf == false)
             {
