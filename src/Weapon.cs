@@ -234,8 +234,7 @@ public class Weapon : MonoBehaviour {
         if (iceShader[1] != null)
         {
             iceShader[1].GetComponent<Renderer>().sharedMaterial.SetFloat("_node_3093", 0f);
-            float tempX = baseIceX;
-            Vector3 TargetPos = new Vector3(tempX, iceShader[1].gameObject.transform.localPosition.y, iceShader[1].gameObject.transform.localPosition.z);
+            Vector3 TargetPos = new Vector3(baseIceX, iceShader[1].gameObject.transform.localPosition.y, iceShader[1].gameObject.transform.localPosition.z);
             iceShader[1].gameObject.transform.localPosition = TargetPos;
 
             // Restarts the _node_3093 ramp for the next draw.
