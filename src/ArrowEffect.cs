@@ -93,20 +93,20 @@ public class ArrowEffect : MonoBehaviour {
                 
                 if (bulletId == 3)
                 {
-                    GameObject O = Instantiate(IceGroundEffect, hit.point, Quaternion.identity) as GameObject;
-                    O.transform.parent = recyclebin.transform;
-                    Destroy(O, 2);
+                    GameObject effect = Instantiate(IceGroundEffect, hit.point, Quaternion.identity) as GameObject;
+                    effect.transform.parent = recyclebin.transform;
+                    Destroy(effect, 2);
                 }
                 else if (bulletId == 1)
                 {
-                    GameObject O = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
-                    Destroy(O, 1.8f);
+                    GameObject effect = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
+                    Destroy(effect, 1.8f);
                 }
                 else
                 {
-                    GameObject O = Instantiate(TerrainEffect, hit.point, Quaternion.identity) as GameObject;
-                    O.transform.parent = recyclebin.transform;
-                    Destroy(O, 2);
+                    GameObject effect = Instantiate(TerrainEffect, hit.point, Quaternion.identity) as GameObject;
+                    effect.transform.parent = recyclebin.transform;
+                    Destroy(effect, 2);
                 }
 
                 if (bulletId == 0)
@@ -135,20 +135,20 @@ public class ArrowEffect : MonoBehaviour {
 
                 if (bulletId == 3)
                 {
-                    GameObject O = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
-                    O.transform.parent = recyclebin.transform;
-                    Destroy(O, 2);
+                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
+                    effect.transform.parent = recyclebin.transform;
+                    Destroy(effect, 2);
                 }
                 else if (bulletId == 1)
                 {
-                    GameObject O = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
-                    Destroy(O, 1.8f);
+                    GameObject effect = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
+                    Destroy(effect, 1.8f);
                 }
                 else
                 {
-                    GameObject O = Instantiate(BoleEffect, hit.point, Quaternion.identity) as GameObject;
-                    O.transform.parent = recyclebin.transform;
-                    Destroy(O, 2);
+                    GameObject effect = Instantiate(BoleEffect, hit.point, Quaternion.identity) as GameObject;
+                    effect.transform.parent = recyclebin.transform;
+                    Destroy(effect, 2);
                 }
                 if (bulletId == 0)
                 {
@@ -173,31 +173,31 @@ public class ArrowEffect : MonoBehaviour {
                 break;
             case "Leaf":
                 // Leaves get an effect only; the arrow keeps flying and may hit more leaves.
-                GameObject L = Instantiate(LeafEffect, hit.point, Quaternion.identity) as GameObject;
-                L.transform.parent = recyclebin.transform;
-                Destroy(L, 2);
+                GameObject leaf = Instantiate(LeafEffect, hit.point, Quaternion.identity) as GameObject;
+                leaf.transform.parent = recyclebin.transform;
+                Destroy(leaf, 2);
                 break;
             case "Stone":
                 if (bulletId == 3)
                 {
-                    GameObject O = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
-                    O.transform.parent = recyclebin.transform;
-                    Destroy(O, 2);
+                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
+                    effect.transform.parent = recyclebin.transform;
+                    Destroy(effect, 2);
                     // Bomb and ice arrows vanish at once on stone, so the timed Destroy below has
                     // no effect on them.
                     Destroy(gameObject);
                 }
                 else if (bulletId == 1)
                 {
-                    GameObject O = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
-                    Destroy(O, 1.8f);
+                    GameObject effect = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
+                    Destroy(effect, 1.8f);
                     Destroy(gameObject);
                 }
                 else
                 {
-                    GameObject O = Instantiate(StoneEffect, hit.point, Quaternion.identity) as GameObject;
-                    O.transform.parent = recyclebin.transform;
-                    Destroy(O, 2);
+                    GameObject effect = Instantiate(StoneEffect, hit.point, Quaternion.identity) as GameObject;
+                    effect.transform.parent = recyclebin.transform;
+                    Destroy(effect, 2);
                 }
 
                 if (bulletId == 0)
@@ -231,21 +231,21 @@ public class ArrowEffect : MonoBehaviour {
             case "Crystal":
                 if (bulletId == 3)
                 {
-                    GameObject O = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
-                    O.transform.parent = recyclebin.transform;
-                    Destroy(O, 2);
+                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
+                    effect.transform.parent = recyclebin.transform;
+                    Destroy(effect, 2);
                 }
                 else if (bulletId == 1)
                 {
-                    GameObject O = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
-                    Destroy(O, 1.8f);
+                    GameObject effect = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
+                    Destroy(effect, 1.8f);
                     Destroy(gameObject);
                 }
                 else
                 {
-                    GameObject O = Instantiate(CrystalEffect, hit.point, Quaternion.identity) as GameObject;
-                    O.transform.parent = recyclebin.transform;
-                    Destroy(O, 2);
+                    GameObject effect = Instantiate(CrystalEffect, hit.point, Quaternion.identity) as GameObject;
+                    effect.transform.parent = recyclebin.transform;
+                    Destroy(effect, 2);
                 }
 
                 if (bulletId == 0)
@@ -288,15 +288,15 @@ public class ArrowEffect : MonoBehaviour {
                 if (bulletId == 3)
                 {
                     
-                    GameObject O = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
-                    O.transform.parent = recyclebin.transform;
-                    Destroy(O, 2);
+                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
+                    effect.transform.parent = recyclebin.transform;
+                    Destroy(effect, 2);
                 }
                 else
                 {
-                    GameObject O = Instantiate(BoleEffect, hit.point, Quaternion.identity) as GameObject;
-                    O.transform.parent = recyclebin.transform;
-                    Destroy(O, 2);
+                    GameObject effect = Instantiate(BoleEffect, hit.point, Quaternion.identity) as GameObject;
+                    effect.transform.parent = recyclebin.transform;
+                    Destroy(effect, 2);
                 }
                 
                 // Only the first arrow to hit a box grants its bullet; later arrows just stay
@@ -338,15 +338,15 @@ public class ArrowEffect : MonoBehaviour {
                 
                 if (bulletId == 3)
                 {
-                    GameObject O = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
-                    O.transform.parent = recyclebin.transform;
-                    Destroy(O, 2);
+                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
+                    effect.transform.parent = recyclebin.transform;
+                    Destroy(effect, 2);
                 }
                 else if(bulletId==1)
                 {
-                    GameObject O = Instantiate(BulletsMode[0], hit.point, Quaternion.identity) as GameObject;
-                    O.transform.parent = recyclebin.transform;
-                    Destroy(O, 2);
+                    GameObject effect = Instantiate(BulletsMode[0], hit.point, Quaternion.identity) as GameObject;
+                    effect.transform.parent = recyclebin.transform;
+                    Destroy(effect, 2);
                     Destroy(gameObject);
                 }
 
@@ -383,9 +383,9 @@ public class ArrowEffect : MonoBehaviour {
                             // vector.
                             if (hit.transform.gameObject.GetComponent<AIDamage>().TakeDamage(GetComponent<Arrow>().Damage, bulletId, hit.point))
                             {
-                                GameObject O = Instantiate(StoneEffect, hit.point, Quaternion.identity) as GameObject;
-                                O.transform.parent = recyclebin.transform;
-                                Destroy(O, 2);
+                                GameObject effect = Instantiate(StoneEffect, hit.point, Quaternion.identity) as GameObject;
+                                effect.transform.parent = recyclebin.transform;
+                                Destroy(effect, 2);
                             }
                             ArrowHitAI(hit.transform);
                         }
@@ -396,9 +396,9 @@ public class ArrowEffect : MonoBehaviour {
                             // sticks it into the target.
                             if (hit.transform.gameObject.GetComponent<AIDamage>().TakeDamage(GetComponent<Arrow>().Damage, bulletId, hit.transform.forward))
                             {
-                                GameObject O = Instantiate(StoneEffect, hit.point, Quaternion.identity) as GameObject;
-                                O.transform.parent = recyclebin.transform;
-                                Destroy(O, 2);
+                                GameObject effect = Instantiate(StoneEffect, hit.point, Quaternion.identity) as GameObject;
+                                effect.transform.parent = recyclebin.transform;
+                                Destroy(effect, 2);
 
                                 m_arrow.Rebound(hit.point);
                             }
@@ -456,9 +456,9 @@ public class ArrowEffect : MonoBehaviour {
                 hit.transform.gameObject.GetComponent<ChestBox>().OnHit();
                 if (bulletId == 0)
                 {
-                    GameObject O = Instantiate(StoneEffect, hit.point, Quaternion.identity) as GameObject;
-                    O.transform.parent = recyclebin.transform;
-                    Destroy(O, 2);
+                    GameObject effect = Instantiate(StoneEffect, hit.point, Quaternion.identity) as GameObject;
+                    effect.transform.parent = recyclebin.transform;
+                    Destroy(effect, 2);
                 }
 
                 StopMove = true;
