@@ -353,23 +353,23 @@ public class AudioController : MonoBehaviour
 
     public void NewHitWood(Vector3 pos)
     {
-        GameObject ef =  Instantiate(hitWoodEffect, pos, Quaternion.identity) as GameObject;
+        GameObject effect =  Instantiate(hitWoodEffect, pos, Quaternion.identity) as GameObject;
         // The effect instance is destroyed after 1.8 seconds, so its particles must finish within
         // that time.
-        Destroy(ef, 1.8f);
+        Destroy(effect, 1.8f);
     }
 
     public void RunVenomOnScreen()
     {
         if (VenomOnScreen != null)
         { 
-            // Integer Range excludes its max value, so xx lies in -0.6..0.6 and yy in -0.2..0.2 in
+            // Integer Range excludes its max value, so offsetX lies in -0.6..0.6 and offsetY in -0.2..0.2 in
             // steps of 0.1. The local z position is kept.
-            float xx = UnityEngine.Random.Range(-6, 7);
-            xx /= 10;
-            float yy = UnityEngine.Random.Range(-2, 3);
-            yy /= 10;
-            VenomOnScreen.gameObject.transform.localPosition = new Vector3(xx, yy, VenomOnScreen.gameObject.transform.localPosition.z);
+            float offsetX = UnityEngine.Random.Range(-6, 7);
+            offsetX /= 10;
+            float offsetY = UnityEngine.Random.Range(-2, 3);
+            offsetY /= 10;
+            VenomOnScreen.gameObject.transform.localPosition = new Vector3(offsetX, offsetY, VenomOnScreen.gameObject.transform.localPosition.z);
             VenomOnScreen.Play();
         }
     }
