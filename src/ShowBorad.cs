@@ -44,9 +44,9 @@ public class ShowBorad : MonoBehaviour {
         TextGold.text = gold.ToString("f2");
     }
 
-    void ShowmTime(float m_Time)
+    void ShowTime(float time)
     {
-        TextTime.text = m_Time.ToString("f2");
+        TextTime.text = time.ToString("f2");
     }
 
     void ShowDistance(float distance)
@@ -57,7 +57,7 @@ public class ShowBorad : MonoBehaviour {
     public void SetBroad(Score _score)
     {
         ShowGold(_score.Gold);
-        ShowmTime(_score.Time);
+        ShowTime(_score.Time);
         ShowDistance(_score.Distance);
     }
 
@@ -74,7 +74,7 @@ public class ShowBorad : MonoBehaviour {
 
         // Each value uses the "f2" format, so 3.456 is shown as "3.46".
         ShowGold(_score.Gold);
-        ShowmTime(_score.Time);
+        ShowTime(_score.Time);
         ShowDistance(_score.Distance);
     }
 }

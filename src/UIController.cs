@@ -395,9 +395,9 @@ public class UIController : MonoBehaviour {
     /// <summary>
     /// 玩家射击次数
     /// </summary>
-    public void AddShotTimes(int a)
+    public void AddShotTimes(int count)
     {
-        ShotTimes += a;
+        ShotTimes += count;
     }
     //播放当前关卡玩家的得分
     public void ShowMidBroad() {

@@ -39,7 +39,7 @@ public class UIMidWayCanvas : MonoBehaviour {
         // Stage number shown is the current level number minus 2.
         int num = GameController.GetInstacne().GetNowLevelNum()-2;
         float gold = _score.Gold;
-        float aa =_score.Distance;
+        float distance =_score.Distance;
         int HitRate = 0 ;
         // Integer math with zero shots kept at 0. Example: 3 hits of 4 shots gives 300/4 = 75,
         // times 100 is 7500, and /100 returns 75.
@@ -52,6 +52,6 @@ public class UIMidWayCanvas : MonoBehaviour {
         TextGold.text = gold.ToString("f2");
         // HitRate is an int, so "f2" still prints two decimals, e.g. "75.00%".
         HitRat.text = HitRate.ToString("f2") + "%";
-        TextDistance.text = aa.ToString("f2") + " M";
+        TextDistance.text = distance.ToString("f2") + " M";
     }
 }
