@@ -10,7 +10,7 @@ public class UIInfo{
 
 /// <summary>
 /// Loads the UI list from Resources/JSON/UI in Awake, so other scripts can read it from Start on. A
-/// missing asset makes Balloonjson null and throws.
+/// missing asset makes UIjson null and throws.
 /// </summary>
 public class UIJSONReader : MonoBehaviour {
 
@@ -21,8 +21,8 @@ public class UIJSONReader : MonoBehaviour {
     public static List<UIInfo> UIList = new List<UIInfo>();
 
 	void Awake () {
-        TextAsset Balloonjson = Resources.Load(sFilePath) as TextAsset;
-        UIList = JsonMapper.ToObject<List<UIInfo>>(Balloonjson.text);
+        TextAsset UIjson = Resources.Load(sFilePath) as TextAsset;
+        UIList = JsonMapper.ToObject<List<UIInfo>>(UIjson.text);
 	}
 	
 	void Start () {
