@@ -11,7 +11,7 @@ public class UIMoveButton : MonoBehaviour {
     private bool IsLeftButton;
     [SerializeField]
     VehicleMoveCrl Crl;
-    private bool OnReflect;
+    private bool NoMovePending;
 	void Start () {
         button = this.gameObject.GetComponent<Button>();
         UUIEventListener.Get(button.gameObject).onEnter = OnButtonEnter;
@@ -21,7 +21,7 @@ public class UIMoveButton : MonoBehaviour {
 	
 	void Update () {
         // Read every frame, so a click uses the StartMove state of the frame it lands in.
-        OnReflect = !Crl.StartMove;
+        NoMovePending = !Crl.StartMove;
     }
 
     void OnButtonEnter(GameObject go)
@@ -32,7 +32,7 @@ public class UIMoveButton : MonoBehaviour {
     }
     void OnButtonClick(GameObject go)
     {
-        if (OnReflect)
+        if (NoMovePending)
         {
             if (IsLeftButton)
             {
