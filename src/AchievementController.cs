@@ -25,7 +25,7 @@ public class AchievementController : MonoBehaviour
     public List <AchievementInfo> AchievementInfoList = new List<AchievementInfo>();
     [HideInInspector]
     public List<AchievementInfoLocal> AchievementInfoLocalList = new List<AchievementInfoLocal>();
-    private float tempfloat;
+    private float pendingDistance;
    
     private bool adddis;
     public class AchievementInfo
@@ -282,10 +282,10 @@ public class AchievementController : MonoBehaviour
     /// </summary>
     public void AddDistance(float dis)
     {
-        tempfloat += dis;
-        if (tempfloat >= 3)
+        pendingDistance += dis;
+        if (pendingDistance >= 3)
         {
-            tempfloat -= 3;
+            pendingDistance -= 3;
             adddis = true;
             Totle_mile += 3;
             PlayerPrefs.SetInt("Totle_mile", Totle_mile);
