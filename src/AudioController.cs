@@ -353,7 +353,7 @@ public class AudioController : MonoBehaviour
 
     public void NewHitWood(Vector3 pos)
     {
-        GameObject effect =  Instantiate(hitWoodEffect, pos, Quaternion.identity) as GameObject;
+        GameObject effect =  Instantiate(hitWoodEffect, pos, Quaternion.identity);
         // The effect instance is destroyed after 1.8 seconds, so its particles must finish within
         // that time.
         Destroy(effect, 1.8f);

@@ -362,7 +362,7 @@ public class UIController : MonoBehaviour {
             angle = 360.0f - angle;
         }
 
-        GameObject obj = Instantiate(HurtPlaneUI, HurtPlaneUI.transform.position, Quaternion.identity) as GameObject;
+        GameObject obj = Instantiate(HurtPlaneUI, HurtPlaneUI.transform.position, Quaternion.identity);
         obj.transform.parent= HurtPlaneRoot.transform;
         obj.transform.localScale = Vector3.one;
         obj.transform.localRotation = Quaternion.Euler(0,0,angle);
