@@ -40,8 +40,7 @@ public class LoadScene : MonoBehaviour {
             // Without a LoadingStart key, no scene load is started here.
             if (PlayerPrefs.HasKey("LoadingStart"))
             {
-                int num1 = PlayerPrefs.GetInt("LoadingStart");
-                if ( num1 == 1)
+                if (PlayerPrefs.GetInt("LoadingStart") == 1)
                 {
                     StartCoroutine(Load("StartScene"));
                 }

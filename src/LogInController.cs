@@ -134,9 +134,8 @@ public class LogInController : MonoBehaviour {
 
     public void setUpdate()
     {
-        int heh = gameObject.GetComponent<UIUpdateBow>().isUpdateingBalloon;
         // Stored here and applied by Awake the next time this scene loads.
-        PlayerPrefs.SetInt("Updateing", heh);
+        PlayerPrefs.SetInt("Updateing", gameObject.GetComponent<UIUpdateBow>().isUpdateingBalloon);
     }
 
     public void ChangeActiveLogo()
