@@ -154,7 +154,7 @@ public class UIUpdateBow : MonoBehaviour
     /// Delay before the bow glow starts, passed to BowUpdateOver.
     /// </summary>
     float waitTime = 1.5f;
-    #region  Monobehavior functions
+    #region  MonoBehaviour functions
 
     /// <summary>
     /// The level list loads first because Start and the price checks index it. Missing keys are
