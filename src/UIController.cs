@@ -362,7 +362,7 @@ public class UIController : MonoBehaviour {
             angle = 360.0f - angle;
         }
 
-        GameObject obj = Instantiate(HurtPlaneUI, HurtPlaneUI.transform.position, Quaternion.identity) as GameObject;
+        GameObject obj = Instantiate(HurtPlaneUI, HurtPlaneUI.transform.position, Quaternion.identity);
         obj.transform.parent= HurtPlaneRoot.transform;
         obj.transform.localScale = Vector3.one;
         obj.transform.localRotation = Quaternion.Euler(0,0,angle);
@@ -395,9 +395,9 @@ public class UIController : MonoBehaviour {
     /// <summary>
     /// 玩家射击次数
     /// </summary>
-    public void AddShotTimes(int a)
+    public void AddShotTimes(int count)
     {
-        ShotTimes += a;
+        ShotTimes += count;
     }
     //播放当前关卡玩家的得分
     public void ShowMidBroad() {
