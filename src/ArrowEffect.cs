@@ -93,18 +93,18 @@ public class ArrowEffect : MonoBehaviour {
                 
                 if (bulletId == 3)
                 {
-                    GameObject effect = Instantiate(IceGroundEffect, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(IceGroundEffect, hit.point, Quaternion.identity);
                     effect.transform.parent = recyclebin.transform;
                     Destroy(effect, 2);
                 }
                 else if (bulletId == 1)
                 {
-                    GameObject effect = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(Boom_Obj, hit.point, Quaternion.identity);
                     Destroy(effect, 1.8f);
                 }
                 else
                 {
-                    GameObject effect = Instantiate(TerrainEffect, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(TerrainEffect, hit.point, Quaternion.identity);
                     effect.transform.parent = recyclebin.transform;
                     Destroy(effect, 2);
                 }
@@ -135,18 +135,18 @@ public class ArrowEffect : MonoBehaviour {
 
                 if (bulletId == 3)
                 {
-                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity);
                     effect.transform.parent = recyclebin.transform;
                     Destroy(effect, 2);
                 }
                 else if (bulletId == 1)
                 {
-                    GameObject effect = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(Boom_Obj, hit.point, Quaternion.identity);
                     Destroy(effect, 1.8f);
                 }
                 else
                 {
-                    GameObject effect = Instantiate(BoleEffect, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(BoleEffect, hit.point, Quaternion.identity);
                     effect.transform.parent = recyclebin.transform;
                     Destroy(effect, 2);
                 }
@@ -173,14 +173,14 @@ public class ArrowEffect : MonoBehaviour {
                 break;
             case "Leaf":
                 // Leaves get an effect only; the arrow keeps flying and may hit more leaves.
-                GameObject leaf = Instantiate(LeafEffect, hit.point, Quaternion.identity) as GameObject;
+                GameObject leaf = Instantiate(LeafEffect, hit.point, Quaternion.identity);
                 leaf.transform.parent = recyclebin.transform;
                 Destroy(leaf, 2);
                 break;
             case "Stone":
                 if (bulletId == 3)
                 {
-                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity);
                     effect.transform.parent = recyclebin.transform;
                     Destroy(effect, 2);
                     // Bomb and ice arrows vanish at once on stone, so the timed Destroy below has
@@ -189,13 +189,13 @@ public class ArrowEffect : MonoBehaviour {
                 }
                 else if (bulletId == 1)
                 {
-                    GameObject effect = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(Boom_Obj, hit.point, Quaternion.identity);
                     Destroy(effect, 1.8f);
                     Destroy(gameObject);
                 }
                 else
                 {
-                    GameObject effect = Instantiate(StoneEffect, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(StoneEffect, hit.point, Quaternion.identity);
                     effect.transform.parent = recyclebin.transform;
                     Destroy(effect, 2);
                 }
@@ -231,19 +231,19 @@ public class ArrowEffect : MonoBehaviour {
             case "Crystal":
                 if (bulletId == 3)
                 {
-                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity);
                     effect.transform.parent = recyclebin.transform;
                     Destroy(effect, 2);
                 }
                 else if (bulletId == 1)
                 {
-                    GameObject effect = Instantiate(Boom_Obj, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(Boom_Obj, hit.point, Quaternion.identity);
                     Destroy(effect, 1.8f);
                     Destroy(gameObject);
                 }
                 else
                 {
-                    GameObject effect = Instantiate(CrystalEffect, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(CrystalEffect, hit.point, Quaternion.identity);
                     effect.transform.parent = recyclebin.transform;
                     Destroy(effect, 2);
                 }
@@ -288,13 +288,13 @@ public class ArrowEffect : MonoBehaviour {
                 if (bulletId == 3)
                 {
                     
-                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity);
                     effect.transform.parent = recyclebin.transform;
                     Destroy(effect, 2);
                 }
                 else
                 {
-                    GameObject effect = Instantiate(BoleEffect, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(BoleEffect, hit.point, Quaternion.identity);
                     effect.transform.parent = recyclebin.transform;
                     Destroy(effect, 2);
                 }
@@ -338,13 +338,13 @@ public class ArrowEffect : MonoBehaviour {
                 
                 if (bulletId == 3)
                 {
-                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(IceSampleEffect, hit.point, Quaternion.identity);
                     effect.transform.parent = recyclebin.transform;
                     Destroy(effect, 2);
                 }
                 else if(bulletId==1)
                 {
-                    GameObject effect = Instantiate(BulletsMode[0], hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(BulletsMode[0], hit.point, Quaternion.identity);
                     effect.transform.parent = recyclebin.transform;
                     Destroy(effect, 2);
                     Destroy(gameObject);
@@ -358,7 +358,7 @@ public class ArrowEffect : MonoBehaviour {
 
                 if (aiType == "TowerBaseInPool_Level_1(Clone)" || aiType == "TowerBaseInPool_Level_2(Clone)")
                 {
-                    GameObject bole = Instantiate(BoleEffect, hit.point, Quaternion.identity) as GameObject;
+                    GameObject bole = Instantiate(BoleEffect, hit.point, Quaternion.identity);
                     bole.transform.parent = recyclebin.transform;
                     Destroy(bole, 2f);
                     // A standing tower stops the arrow itself (TowerAI); a wrecked one does not.
@@ -367,7 +367,7 @@ public class ArrowEffect : MonoBehaviour {
                 }
                 else if (aiType == "TowerBaseInPool_Level_3(Clone)")
                 {
-                    GameObject stone = Instantiate(StoneEffect, hit.point, Quaternion.identity) as GameObject;
+                    GameObject stone = Instantiate(StoneEffect, hit.point, Quaternion.identity);
                     stone.transform.parent = recyclebin.transform;
                     Destroy(stone, 2f);
                     if (hit.transform.GetComponent<TowerAI>().HP <= 0)
@@ -383,7 +383,7 @@ public class ArrowEffect : MonoBehaviour {
                             // vector.
                             if (hit.transform.gameObject.GetComponent<AIDamage>().TakeDamage(GetComponent<Arrow>().Damage, bulletId, hit.point))
                             {
-                                GameObject effect = Instantiate(StoneEffect, hit.point, Quaternion.identity) as GameObject;
+                                GameObject effect = Instantiate(StoneEffect, hit.point, Quaternion.identity);
                                 effect.transform.parent = recyclebin.transform;
                                 Destroy(effect, 2);
                             }
@@ -396,7 +396,7 @@ public class ArrowEffect : MonoBehaviour {
                             // sticks it into the target.
                             if (hit.transform.gameObject.GetComponent<AIDamage>().TakeDamage(GetComponent<Arrow>().Damage, bulletId, hit.transform.forward))
                             {
-                                GameObject effect = Instantiate(StoneEffect, hit.point, Quaternion.identity) as GameObject;
+                                GameObject effect = Instantiate(StoneEffect, hit.point, Quaternion.identity);
                                 effect.transform.parent = recyclebin.transform;
                                 Destroy(effect, 2);
 
@@ -434,7 +434,7 @@ public class ArrowEffect : MonoBehaviour {
                 }
                 
                 // Spawned at the barrel's centre, not the hit point.
-                GameObject boom = Instantiate(BulletsMode[0], hit.transform.position, Quaternion.identity) as GameObject;
+                GameObject boom = Instantiate(BulletsMode[0], hit.transform.position, Quaternion.identity);
                
                 hit.transform.gameObject.GetComponent<TowerBoomBucket>().RunAttackEffect();
 
@@ -456,7 +456,7 @@ public class ArrowEffect : MonoBehaviour {
                 hit.transform.gameObject.GetComponent<ChestBox>().OnHit();
                 if (bulletId == 0)
                 {
-                    GameObject effect = Instantiate(StoneEffect, hit.point, Quaternion.identity) as GameObject;
+                    GameObject effect = Instantiate(StoneEffect, hit.point, Quaternion.identity);
                     effect.transform.parent = recyclebin.transform;
                     Destroy(effect, 2);
                 }
@@ -500,7 +500,7 @@ public class ArrowEffect : MonoBehaviour {
 
         if (BulletsMode.Length > 0 && bulletId < BulletsMode.Length)
         {
-            GameObject bulletEffect = Instantiate(BulletsMode[bulletId - 1], position, Quaternion.identity) as GameObject;
+            GameObject bulletEffect = Instantiate(BulletsMode[bulletId - 1], position, Quaternion.identity);
 
             if (pat != null)
             { bulletEffect.transform.parent = pat; }
@@ -539,7 +539,7 @@ public class ArrowEffect : MonoBehaviour {
         if (BulletsMode.Length > 0 && bulletId < BulletsMode.Length)
         {
             RunAudio();
-            GameObject bulletEffect = Instantiate(BulletsMode[bulletId - 1], pat.position, Quaternion.identity) as GameObject;
+            GameObject bulletEffect = Instantiate(BulletsMode[bulletId - 1], pat.position, Quaternion.identity);
             if (bulletId == 1)
             {
                 Destroy(bulletEffect, 0.5f);
