@@ -452,7 +452,7 @@ public class VehicleMoveCrl : MonoBehaviour
     //观看交通工具时判断手指滑动的方向，决定在另一个交通工具方向的移动方向
     //遊戲的硬體邏輯在這邊，
     //為了視覺效果十分淺顯易懂但為了符合APK實機，動用全局變數
-    void JudgeSwipe()
+    void HardWareJudge()
     {
         //如果当前界面交通工具出现移动情况直接退出移动判断
         if (StartMove)
