@@ -363,8 +363,8 @@ public class AudioController : MonoBehaviour
     {
         if (VenomOnScreen != null)
         { 
-            // Integer Range excludes its max value, so offsetX lies in -0.6..0.6 and offsetY in -0.2..0.2 in
-            // steps of 0.1. The local z position is kept.
+            // Integer Range excludes its max value, so offsetX lies in -0.6..0.6 and offsetY in
+            // -0.2..0.2 in steps of 0.1. The local z position is kept.
             float offsetX = UnityEngine.Random.Range(-6, 7);
             offsetX /= 10;
             float offsetY = UnityEngine.Random.Range(-2, 3);

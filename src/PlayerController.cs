@@ -169,8 +169,8 @@ public class PlayerController : MonoBehaviour {
             case PlayerState.Idle:
                  if (!IsLockDraw) { // 這是最上面宣告的Bool
                     if (Input.GetMouseButtonDown(0) || Input.GetAxis("Fire1") > 0) {
-                        // timeSinceDraw is reset only here, so a new draw can start only 0.1 s after the
-                        // last one began.
+                        // timeSinceDraw is reset only here, so a new draw can start only 0.1 s after
+                        // the last one began.
                         if (timeSinceDraw > 0.1f) {
                             timeSinceDraw = 0;
                             CurrentPlayerState = PlayerState.Aiming;
